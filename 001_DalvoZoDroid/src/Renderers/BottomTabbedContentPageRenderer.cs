@@ -1,0 +1,12 @@
+namespace DalvoZo.Droid.Renderers;
+
+public sealed class BottomTabbedContentPageRenderer : PageRenderer
+{
+    public BottomTabbedContentPageRenderer()
+        : base(Platform.CurrentActivity)
+    {
+        // this class intentionally doesn't implement anything
+        // the general idea is to get a reference to the context
+        // of the current activity
+    }
+}

@@ -1,0 +1,11 @@
+using System.Text.Json.Serialization;
+
+namespace DalvoZo.Core.ApiClient.Domain.Product
+{
+    [JsonConverter(typeof(JsonStringEnumConverter))]
+    public enum ProductType
+    {
+        SimpleProduct = 5,
+        GroupedProduct = 10
+    }
+}

@@ -1,0 +1,12 @@
+using DalvoZo.Core.Dtos;
+using System.Collections.Generic;
+namespace DalvoZo.Core.ApiClient.Dtos.Catalog
+{
+    public sealed record ProductSpecificationModelDto : ModelDto
+    {
+        /// <summary>
+        /// Groups stays null unless set; nothing here creates an empty list.
+        /// </summary>
+        public IList<ProductSpecificationAttributeGroupModelDto> Groups { get; set; }
+    }
+}

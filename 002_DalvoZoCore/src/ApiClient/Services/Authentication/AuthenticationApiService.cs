@@ -1,0 +1,43 @@
+using DalvoZo.Core.ApiClient.Dtos.Authentication;
+using System;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace DalvoZo.Core.ApiClient.Services.Authentication
+{
+    public sealed class AuthenticationApiService : BaseApiService, IAuthenticationApiService
+    {
+        public AuthenticationApiService(Account.IAccountApiService accountApiService) : base(accountApiService)
+        {
+        }
+
+        public async Task<(HttpStatusCode statusCode, AuthenticateResponse authenticateResponse)> AuthenticateAsync(AuthenticateRequest authenticateRequest)
+        {
+            try
+            {
+                (HttpStatusCode statusCode, AuthenticateResponse authenticateResponse) =
+                    await RequestAsync<AuthenticateResponse>(ApiDefaults.AuthenticateEndpoint, RestSharp.Method.POST, authenticateRequest, null, null, string.Empty);
+
+                return (statusCode, authenticateResponse);
+            }
+            catch (Exception)
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+        public async Task<(HttpStatusCode statusCode, AuthenticateResponse authenticateResponse)> ExternalAuthenticateAsync(ExternalAuthenticateRequest externalAuthenticateRequest)
+        {
+            try
+            {
+                (HttpStatusCode statusCode, AuthenticateResponse authenticateResponse) =
+                    await RequestAsync<AuthenticateResponse>(ApiDefaults.ExternalAuthenticateEndpoint, RestSharp.Method.POST, externalAuthenticateRequest, null, null, string.Empty);
+
+                return (statusCode, authenticateResponse);
+            }
+            catch (Exception)
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using DalvoZo.Core.ApiClient.Configurations;
+using DalvoZo.Core.ApiClient.Dtos.Common;
+using DalvoZo.Core.ApiClient.Services.Account;
+using RestSharp;
+using System.Collections.Generic;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace DalvoZo.Core.ApiClient.Services.Common
+{
+    public sealed class CommonApiService : BaseApiService,
+                                           ICommonApiService
+    {
+        public CommonApiService(IAccountApiService accountApiService) : base(accountApiService)
+        {
+        }
+
+        #region Methods
+
+        public async Task<(HttpStatusCode, object)> SetLanguageAsync(int languageId)
+        {
+            try
+            {
+                var response = await RequestAsync<object>(string.Format(ApiDefaults.SetLanguageEndpoint, languageId), Method.Post, queryParameters: new List<QueryParameter>
+            {
+                new QueryParameter("returnUrl", "/", encode: true)
+            });
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, ContactUsModelDto)> ContactUsSendAsync(ContactUsModelDto model)
+        {
+            try
+            {
+                var response = await RequestAsync<ContactUsModelDto>(ApiDefaults.ContactUsSendEndpoint, Method.Post, model);
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, string)> GetServerTimeUtcStringAsync()
+        {
+            try
+            {
+                var response = await RequestAsync<string>(ApiDefaults.GetServerTimeUtcEndpoint, Method.Get);
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, default);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,38 @@
+using DalvoZo.Core.ApiClient.Configurations;
+using DalvoZo.Core.ApiClient.Dtos.Topics;
+using DalvoZo.Core.ApiClient.Services.Account;
+using RestSharp;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace DalvoZo.Core.ApiClient.Services.Common
+{
+    public sealed class TopicApiService : BaseApiService,
+                                          ITopicApiService
+    {
+        public TopicApiService(IAccountApiService accountApiService) : base(accountApiService)
+        {
+        }
+
+        #region Methods
+
+        public async Task<(HttpStatusCode, TopicModelDto)> GetTopicDetailsAsync(int topicId)
+        {
+            try
+            {
+                var response = await RequestAsync<TopicModelDto>(string.Format(ApiDefaults.GetTopicDetailsEndpoint, topicId), Method.Get);
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        #endregion
+    }
+}

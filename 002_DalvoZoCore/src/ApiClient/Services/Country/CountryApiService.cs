@@ -1,0 +1,113 @@
+using DalvoZo.Core.ApiClient.Configurations;
+using DalvoZo.Core.ApiClient.Dtos.Checkout;
+using DalvoZo.Core.ApiClient.Dtos.Common;
+using DalvoZo.Core.ApiClient.Dtos.Country;
+using DalvoZo.Core.ApiClient.Services.Account;
+using RestSharp;
+using System.Collections.Generic;
+using System.Net;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+namespace DalvoZo.Core.ApiClient.Services.Country
+{
+    public sealed class CountryApiService : BaseApiService,
+                                            ICountryApiService
+    {
+        public CountryApiService(IAccountApiService accountApiService) : base(accountApiService)
+        {
+        }
+
+        #region Methods
+
+        public async Task<(HttpStatusCode, List<StateProvinceModelDto>)> GetStateProvincesByCountryId(int countryId, bool addSelectStateItem)
+        {
+            try
+            {
+                var response = await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetStateProvincesByCountryIdEndpoint, countryId), Method.Get, queryParameters: new List<QueryParameter>
+            {
+                new QueryParameter("addSelectStateItem", $"{addSelectStateItem}", encode: true)
+            });
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, List<StateProvinceModelDto>)> GetCitiesByStateProvinceIdAsync(string stateProvinceId, bool addSelectCityItem, bool resultsOnly)
+        {
+            try
+            {
+                var response = await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetCitiesByStateProvinceEndpoint, stateProvinceId, addSelectCityItem, resultsOnly), Method.Get);
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, List<StateProvinceModelDto>)> GetStreetsByCityIdAsync(string cityId, bool addSelectStreetItem, bool resultsOnly)
+        {
+            try
+            {
+                var response = await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetStreetsByCityIdEndpoint, cityId, addSelectStreetItem, resultsOnly), Method.Get);
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, List<ZipPostalCodeModelDto>)> GetZipPostalCodesByStreetAsync(string streetId, string streetNumber)
+        {
+            try
+            {
+                var response = await RequestAsync<List<ZipPostalCodeModelDto>>(string.Format(ApiDefaults.GetZipPostalCodeByStreetIdEndpoint, streetId, streetNumber), Method.Get);
+
+                return (
+                    response.Item1,
+                    response.Item2
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, CompanyDetailsDto)> GetCompanyDetails(string vatNumber)
+        {
+            try
+            {
+                var response = await RequestWithFullResponseAsync(string.Format(ApiDefaults.GetCompanyDetailsEndpoint, vatNumber), Method.Get);
+
+                return (
+                    response.StatusCode,
+                    response.Content is not null ? JsonSerializer.Deserialize<CompanyDetailsDto>(response.Content) : null
+                    );
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        #endregion
+    }
+}

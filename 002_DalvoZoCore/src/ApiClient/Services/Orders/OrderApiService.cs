@@ -1,0 +1,129 @@
+using DalvoZo.Core.ApiClient.Dtos.Orders;
+using DalvoZo.Core.ApiClient.Dtos.Sundries;
+using DalvoZo.Core.ApiClient.Services.Account;
+using RestSharp;
+using System.Collections.Generic;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace DalvoZo.Core.ApiClient.Services.Orders
+{
+    /// <inheritdoc />
+    public sealed class OrderApiService : BaseApiService, IOrderApiService
+    {
+        /// <summary>
+        /// Default constructor
+        /// </summary>
+        /// <param name="accountApiService">Account Api Service</param>
+        public OrderApiService(IAccountApiService accountApiService) : base(accountApiService)
+        {
+        }
+
+        /// <inheritdoc />
+        public async Task<(HttpStatusCode httpStatus, IList<OrderDto> orders)> GetAllCustomerOrdersAsync()
+        {
+            try
+            {
+                (HttpStatusCode httpStatus,
+                    CustomerOrdersResponse r) = await RequestAsync<CustomerOrdersResponse>(ApiDefaults.CustomerOrdersEndpoint);
+
+                return (httpStatus, r?.Orders ?? new List<OrderDto>());
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        /// <inheritdoc />
+        public async Task<(HttpStatusCode httpStatus, OrderDetailsDto orderDetailsDto)> GetOrderDetailsAsync(
+            int orderId)
+        {
+            try
+            {
+                (HttpStatusCode httpStatus, OrderDetailsDto model) = await RequestAsync<OrderDetailsDto>(
+                    string.Format(ApiDefaults.OrderDetailsEndpoint, orderId));
+                return (httpStatus, model);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        /// <inheritdoc />
+        public async Task<(HttpStatusCode httpStatus, string id)> ReOrderAsync(int orderId)
+        {
+            try
+            {
+                (HttpStatusCode httpStatus, string id) = await RequestAsync<string>(
+                    string.Format(ApiDefaults.ReorderEndpoint, orderId));
+                return (httpStatus, id);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        /// <inheritdoc />
+        public async Task<(HttpStatusCode, string)> RePostPaymentAsync(int orderId)
+        {
+            try
+            {
+                var resp = await RequestWithFullResponseAsync(
+                    string.Format(ApiDefaults.RetryPaymentEndpoint, orderId));
+
+                return (resp.StatusCode, resp.Content);
+            }
+            catch
+            {
+                return (HttpStatusCode.NotAcceptable, string.Empty);
+            }
+        }
+
+        /// <inheritdoc />
+        public async Task<(HttpStatusCode httpStatus, string message)> CancelOrderAsync(int orderId, string reason = "")
+        {
+            try
+            {
+                (HttpStatusCode httpStatus, string message) = await RequestAsync<string>(
+                    ApiDefaults.CancelOrderEndpoint,
+                    method: Method.Post,
+                    parameters: new List<QueryParameter>()
+                    {
+                        new QueryParameter(name: "orderId", value: orderId.ToString(), urlEncode: true),
+                        new QueryParameter(name: "reason", value: reason, urlEncode: true)
+                    });
+                return (httpStatus, message);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        /// <inheritdoc />
+        public async Task<(HttpStatusCode httpStatus, ShipmentTrackerDto shipment)>
+            GetOrderShipmentsAsync(int orderId)
+        {
+            try
+            {
+                (HttpStatusCode httpStatus,
+                    ShipmentTrackerDto shipmentDetailModel) = await RequestAsync<ShipmentTrackerDto>(
+                        ApiDefaults.OrderShipmentsEndpoint,
+                        method: Method.Get,
+                        parameters: new List<QueryParameter>()
+                        {
+                            new QueryParameter(name: "orderId", value: orderId.ToString(), urlEncode: true)
+                        });
+
+                return (httpStatus, shipmentDetailModel);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,63 @@
+namespace DalvoZo.Core.ApiClient.Services.Partners
+{
+    using DalvoZo.Core.ApiClient.Dtos.Partner;
+    using RestSharp;
+    using System.Collections.Generic;
+    using System.Net;
+    using System.Threading.Tasks;
+    using DalvoZo.Core.ApiClient.Services.Account;
+
+    public sealed class PartnerApiService : BaseApiService, IPartnerApiService
+    {
+        public PartnerApiService(IAccountApiService accountApiService)
+            : base(accountApiService)
+        {
+        }
+
+        public async Task<(HttpStatusCode responseStatusCode, PartnerLandingModelDto partnerLandingModelDto)> GetLandingAsync()
+        {
+            try
+            {
+                var response = await RequestAsync<PartnerLandingModelDto>(ApiDefaults.PartnerLandingEndpoint);
+                var (responseStatusCode, partnerLandingModelDto) = response;
+                return (responseStatusCode, partnerLandingModelDto);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode responseStatusCode, PartnerDetailsModelDto partnerDetailsModelDto)> GetPartnerDetailsAsync(int partnerId)
+        {
+            try
+            {
+                var queryParams = new List<QueryParameter>
+                {
+                    new QueryParameter("id", partnerId.ToString())
+                };
+                var response = await RequestAsync<PartnerDetailsModelDto>(ApiDefaults.PartnerDetailsEndpoint, queryParams: queryParams);
+                var (responseStatusCode, partnerDetailsModelDto) = response;
+                return (responseStatusCode, partnerDetailsModelDto);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode responseStatusCode, PartnerDetailsModelDto partnerDetailsModelDto)> ApplyAsync(PartnerApplyModelDto partnerApplyModelDto)
+        {
+            try
+            {
+                var response = await RequestAsync<PartnerDetailsModelDto>(ApiDefaults.PartnerApplyEndpoint, Method.Post, partnerApplyModelDto);
+                var (responseStatusCode, partnerDetailsModelDto) = response;
+                return (responseStatusCode, partnerDetailsModelDto);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+    }
+}

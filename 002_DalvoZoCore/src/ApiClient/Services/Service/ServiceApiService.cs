@@ -1,0 +1,56 @@
+using System.Net;
+using System.Threading.Tasks;
+using DalvoZo.Core.ApiClient.Dtos.Service;
+using DalvoZo.Core.ApiClient.Services.Account;
+using RestSharp;
+
+namespace DalvoZo.Core.ApiClient.Services.Service
+{
+    public sealed class ServiceApiService : BaseApiService, IServiceApiService
+    {
+        #region Ctor
+
+        public ServiceApiService(IAccountApiService accountApiService) : base(accountApiService)
+        {
+        }
+
+        #endregion
+
+        #region Methods
+
+        public async Task<(HttpStatusCode, ServiceSheetModelDto)> GetServiceSheedAsync()
+        {
+            try
+            {
+                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.GetServiceSheetEndpoint);
+
+                var result = response;
+                (HttpStatusCode statusCode, ServiceSheetModelDto serviceSheetModel) = response;
+
+                return result;
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode, ServiceSheetModelDto)> CreateServiceSheetAsync(ServiceSheetModelDto serviceSheetModel){
+            try
+            {
+                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.CreateServiceSheetEndpoint, Method.POST, serviceSheetModel);
+
+                var result = response;
+                (HttpStatusCode statusCode, ServiceSheetModelDto newServiceSheetModel) = response;
+
+                return result;
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        #endregion
+    }
+}

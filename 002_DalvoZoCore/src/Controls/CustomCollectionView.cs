@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace DalvoZo.Core.Controls
+{
+    public sealed class CustomCollectionView : CollectionView
+    {
+        public CustomCollectionView()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace DalvoZo.Core.Controls
+{
+    public class CustomTabbedPage : TabbedPage
+    {
+        public CustomTabbedPage()
+        {
+        }
+    }
+}

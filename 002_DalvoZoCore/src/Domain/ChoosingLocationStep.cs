@@ -1,0 +1,12 @@
+namespace DalvoZo.Core.Domain
+{
+    public enum ChoosingLocationStep
+    {
+        Country,
+        County,
+        State,
+        City,
+        Street,
+        None
+    }
+}

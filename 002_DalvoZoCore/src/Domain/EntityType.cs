@@ -1,0 +1,11 @@
+namespace DalvoZo.Core.Domain
+{
+    public enum EntityType
+    {
+        None,
+        Product,
+        Category,
+        Manufacturer,
+        Topic
+    }
+}

@@ -1,0 +1,12 @@
+namespace DalvoZo.Core.Domain
+{
+    public enum ShipmentStatusType
+    {
+        OrderPlaced,
+        PickedUp,
+        Warehouse,
+        Transit,
+        Delivered,
+        Canceled,
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalvoZo.Core.Domain
+{
+    public enum Store
+    {
+        AppStore = 1,
+        GooglePlay = 2, 
+        AppGallery = 3,
+    }
+}

@@ -1,0 +1,8 @@
+namespace DalvoZo.Core.Domain
+{
+    public enum StoryAction
+    {
+        Next,
+        Previous
+    }
+}

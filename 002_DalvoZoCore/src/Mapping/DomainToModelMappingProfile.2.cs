@@ -1,0 +1,451 @@
+namespace DalvoZo.Core.Mapping
+{
+    using System;
+    using System.Drawing;
+    using AutoMapper;
+    using DalvoZo.Core.ApiClient.Dtos.Catalog;
+    using DalvoZo.Core.ApiClient.Dtos.Categories;
+    using DalvoZo.Core.ApiClient.Dtos.Checkout;
+    using DalvoZo.Core.ApiClient.Dtos.Common;
+    using DalvoZo.Core.ApiClient.Dtos.Gifts;
+    using DalvoZo.Core.ApiClient.Dtos.Orders;
+    using DalvoZo.Core.ApiClient.Dtos.Product;
+    using DalvoZo.Core.ApiClient.Dtos.ShoppingCart;
+    using DalvoZo.Core.ApiClient.Dtos.SevenSpikes;
+    using DalvoZo.Core.ApiClient.Dtos.Stories;
+    using DalvoZo.Core.ApiClient.Dtos.Topics;
+    using DalvoZo.Core.Models.Categories;
+    using DalvoZo.Core.Models.Checkout;
+    using DalvoZo.Core.Models.Common;
+    using DalvoZo.Core.Models.Customers;
+    using DalvoZo.Core.Models.Gifts;
+    using DalvoZo.Core.Models.Manufacturers;
+    using DalvoZo.Core.Models.Orders;
+    using DalvoZo.Core.Models.Products;
+    using DalvoZo.Core.Models.ShoppingCart;
+    using DalvoZo.Core.Models.SevenSpikes;
+    using DalvoZo.Core.Models.Stories;
+    using DalvoZo.Core.Models.Topics;
+    using DalvoZo.Core.Models.Vendor;
+
+    public sealed class DomainToModelMappingProfile : Profile
+    {
+        public DomainToModelMappingProfile()
+        {
+            this.CreateMap<ActionModelDto, ActionModel>()
+                .ForMember(
+                    c => c.TargetUrl,
+                    c => c.MapFrom(s => s.TargetUrl.Trim()));
+
+            this.CreateMap<WidgetZoneAnywhereSlidersModelDto, AnywhereSlidersModel>();
+            this.CreateMap<AnywhereSliderDto, AnywhereSliderModel>().ForMember(
+                c => c.ImageUrl,
+                c => c.MapFrom(s => s.PicturePath));
+            this.CreateMap<AnywhereSliderDto, AnywhereSliderModel>().ForMember(
+                c => c.MobileAppImageUrl,
+                c => c.MapFrom(s => s.MobileAppPicturePath));
+
+
+            this.CreateMap<CategoryDto, CategoryModel>()
+                .ForMember(
+                    c => c.SubCategories,
+                    c => c.MapFrom(s => s.SubCategories));
+
+            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                .ForMember(
+                    c => c.Title,
+                    c => c.MapFrom(s => s.Settings.Title));
+
+            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                .ForMember(
+                    c => c.IsHomePage,
+                    c => c.MapFrom(s => s.Settings.JCarouselEntitySettings.ShowTitle && !string.IsNullOrWhiteSpace(s.Settings.Title)));
+
+            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                .ForMember(
+                    c => c.ProductSimples,
+                    c => c.MapFrom(s => s.Products));
+
+            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                .ForMember(
+                    c => c.SubCategories,
+                    c => c.MapFrom(s => s.SubCategories));
+
+            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                .ForMember(
+                    c => c.Manufacturers,
+                    c => c.MapFrom(s => s.Manufacturers));
+
+            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                .ForMember(
+                    c => c.Vendors,
+                    c => c.MapFrom(s => s.Vendors));
+
+            this.CreateMap<OrderDto, OrderModel>()
+                .ForMember(
+                    c => c.CreationDate,
+                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOnUtc)));
+
+            this.CreateMap<OrderDto, OrderModel>()
+                .ForMember(
+                    c => c.OrderTotalPrice,
+                    c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.Name,
+                    c => c.MapFrom(s => s.Name.Trim()));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.ShortDescription,
+                    c => c.MapFrom(s => s.ShortDescription));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.ReviewsCount,
+                    c => c.MapFrom(s => s.ReviewOverviewModel.TotalReviews));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.AverageReview,
+                    c => c.MapFrom(s => s.ReviewOverviewModel.RatingSum));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.DefaultPictureModel,
+                    c => c.MapFrom(s => s.DefaultPictureModel.ImageUrl));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.IsInWishlist,
+                    c => c.MapFrom(s => s.AddToWishlistModel.Disabled));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.ProductPrice,
+                    c => c.MapFrom(s => s.ProductPrice));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.ProductPriceRangeModel,
+                    c => c.MapFrom(s => s.ProductsPriceRange));
+
+            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                .ForMember(
+                    c => c.CanAddToCart,
+                    c => c.MapFrom(s => s.AddToCartInformation.BasicallyInfo.IsEnabled));
+
+            this.CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
+                .ForMember(
+                    c => c.OldPrice,
+                    c => c.MapFrom(s => s.OldPrice));
+
+            this.CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
+                .ForMember(
+                    c => c.Price,
+                    c => c.MapFrom(s => s.Price));
+
+            this.CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
+                .ForMember(
+                    c => c.PriceValue,
+                    c => c.MapFrom(s => s.Product.PriceValue));
+
+            this.CreateMap<ReviewOverviewModelDto, RatingOverviewModel>();
+
+            this.CreateMap<ProductReviewOverviewModelDto, ProductReviewOverviewModel>()
+                .ForMember(
+                    c => c.RatingSum,
+                    c => c.MapFrom(s => s.RatingSum));
+
+            this.CreateMap<PictureModelDto, PictureModel>()
+                .ForMember(
+                    c => c.ImageUrl,
+                    c => c.MapFrom(s => s.ImageUrl.Replace("\\\\", "")));
+
+            this.CreateMap<StoriesModelDto, StoriesModel>()
+                .ForMember(
+                    c => c.CreatedOn,
+                    c => c.MapFrom(s => s.CreatedOn));
+
+            this.CreateMap<StoryModelDto, StoryModel>()
+                .ForMember(
+                    c => c.PictureModel,
+                    c => c.MapFrom(s => s.PictureModel.ImageUrl));
+
+            this.CreateMap<SubscriptionBenefitsDto, SubscriptionBenefitsModel>()
+                .ForMember(
+                    c => c.PriceModel,
+                    c => c.MapFrom(s => s.PriceModel));
+
+            this.CreateMap<SubscriptionBenefitsDto, SubscriptionBenefitsModel>()
+                .ForMember(
+                    c => c.ProductPriceModel,
+                    c => c.MapFrom(s => s.ProductPriceModel));
+
+            this.CreateMap<AvailableCustomerAddressesDto, AvailableCustomerAddressesModel>()
+                .ForMember(
+                    c => c.Addresses,
+                    c => c.MapFrom(s => s.AvailableCustomerAddresses));
+
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.City,
+                    c => c.MapFrom(s => s.City));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.Address1,
+                    c => c.MapFrom(s => s.Address1));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.Address2,
+                    c => c.MapFrom(s => s.Address2));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.ZipPostalCode,
+                    c => c.MapFrom(s => s.ZipPostalCode));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.DisableCounty,
+                    c => c.MapFrom(s => s.DisableCounty));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.DisableCity,
+                    c => c.MapFrom(s => s.DisableCity));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.DisableStateProvince,
+                    c => c.MapFrom(s => s.DisableStateProvince));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.LatLong,
+                    c => c.MapFrom(s => $"{s.Latitude};{s.Longitude}"));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.DisableZipCode,
+                    c => c.MapFrom(s => s.DisableZipCode));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.DisableAddress1,
+                    c => c.MapFrom(s => s.DisableAddress1));
+            this.CreateMap<AddressDto, AddressModel>()
+                .ForMember(
+                    c => c.DisableAddress2,
+                    c => c.MapFrom(s => s.DisableAddress2));
+
+            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                .ForMember(
+                    c => c.CreatedOnUtc,
+                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOnUtc)));
+
+            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                .ForMember(
+                    c => c.OrderSubtotal,
+                    c => c.MapFrom(s => s.OrderSubtotal.PriceWithCurrency));
+
+            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                .ForMember(
+                    c => c.OrderTotal,
+                    c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency));
+
+            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                .ForMember(
+                    c => c.OrderShipping,
+                    c => c.MapFrom(s => s.OrderShipping.PriceWithCurrency));
+
+            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                .ForMember(
+                    c => c.PaymentMethodAdditionalFeeWithTax,
+                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeWithTax.PriceWithCurrency));
+
+            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                .ForMember(
+                    c => c.OrderDiscount,
+                    c => c.MapFrom(s => s.OrderDiscount.PriceWithCurrency));
+
+            this.CreateMap<OrderItemDto, OrderItemModel>()
+                .ForMember(
+                    c => c.UnitPriceInclTax,
+                    c => c.MapFrom(s => s.UnitPriceInclTax.PriceWithCurrency));
+
+            this.CreateMap<OrderItemDto, OrderItemModel>()
+                .ForMember(
+                    c => c.UnitPriceExclTax,
+                    c => c.MapFrom(s => s.UnitPriceExclTax.PriceWithCurrency));
+
+            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                .ForMember(
+                    c => c.SubTotalInclTax,
+                    c => c.MapFrom(s => s.SubTotalInclTax.PriceWithCurrency));
+
+            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                .ForMember(
+                    c => c.SubTotalExclTax,
+                    c => c.MapFrom(s => s.SubTotalExclTax.PriceWithCurrency));
+
+            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                .ForMember(
+                    c => c.OrderShipping,
+                    c => c.MapFrom(s => s.OrderShipping.PriceWithCurrency));
+
+            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                .ForMember(
+                    c => c.PaymentMethodAdditionalFeeInclTax,
+                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeInclTax.PriceWithCurrency));
+
+            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                .ForMember(
+                    c => c.PaymentMethodAdditionalFeeExclTax,
+                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeExclTax.PriceWithCurrency));
+
+            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                .ForMember(
+                    c => c.OrderTotal,
+                    c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency));
+
+            this.CreateMap<CorePaymentMethodModelDto, CorePaymentMethodModel>()
+                .ForMember(
+                    c => c.IsSelected,
+                    c => c.MapFrom(s => s.BasicInformation.IsSelected));
+
+            this.CreateMap<CoreShippingMethodModelDto, CoreShippingMethodModel>()
+                .ForMember(
+                    c => c.IsSelected,
+                    c => c.MapFrom(s => s.BasicInformation.IsSelected));
+
+            this.CreateMap<CoreShippingMethodModelDto, CoreShippingMethodModel>()
+                .ForMember(
+                    c => c.Fee,
+                    c => c.MapFrom(s => s.Fee.PriceWithCurrency));
+
+            this.CreateMap<PickupPointModelDto, PickupPointsModel>()
+                .ForMember(
+                    c => c.PickupPoints,
+                    c => c.MapFrom(s => s.PickupPoints));
+
+            this.CreateMap<PickupPointDto, PickupPointModel>()
+                .ForMember(
+                    c => c.Fee,
+                    c => c.MapFrom(s => s.Fee.PriceWithCurrency));
+
+            this.CreateMap<SelectListItemDto, CoreSimpleDisplayAddress>()
+                .ForMember(
+                    c => c.IsSelected,
+                    c => c.MapFrom(s => s.Selected));
+
+            this.CreateMap<SubCategoryModelDto, SubcategorySimpleModel>()
+                .ForMember(
+                    c => c.Name,
+                    c => c.MapFrom(s => s.Name.Trim()));
+
+            this.CreateMap<SubCategoryModelDto, SubcategorySimpleModel>()
+                .ForMember(
+                    c => c.SeName,
+                    c => c.MapFrom(s => s.SeName.Trim()));
+
+            this.CreateMap<ProductReviewModelDto, ProductReviewModel>()
+                .ForMember(
+                    c => c.Title,
+                    c => c.MapFrom(s => s.Title.Trim()));
+
+            this.CreateMap<ProductReviewModelDto, ProductReviewModel>()
+                .ForMember(
+                    c => c.WrittenOnStr,
+                    c => c.MapFrom(s => DateTime.Parse(s.WrittenOnStr)));
+
+            this.CreateMap<CustomerProductReviewModelDto, CustomerProductReviewModel>()
+                .ForMember(
+                    c => c.CanCurrentCustomerLeaveReview,
+                    c => c.MapFrom(s => s.CanCurrentCustomerWriteReview));
+
+            this.CreateMap<VendorProductReviewsModelDto, VendorProductReviewsModel>()
+                .ForMember(
+                    c => c.VendorModel,
+                    c => c.MapFrom(s => s.VendorReviews.VendorModel));
+
+            this.CreateMap<TierPriceModelDto, TierPriceModel>()
+                .ForMember(
+                    c => c.Price,
+                    c => c.MapFrom(s => s.Price));
+
+            this.CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>()
+                .ForMember(
+                    c => c.OldPrice,
+                    c => c.MapFrom(s => s.OldPrice));
+
+            this.CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>()
+                .ForMember(
+                    c => c.Price,
+                    c => c.MapFrom(s => s.Price));
+
+            this.CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>()
+                .ForMember(
+                    c => c.IsKilled,
+                    c => c.MapFrom(s => s.Price == s.OldPrice));
+
+            this.CreateMap<ProductAttributeValueModelDto, ProductAttributeValueModel>()
+                .ForMember(
+                    c => c.PriceAdjustment,
+                    c => c.MapFrom(s => s.PriceAdjustment));
+
+            this.CreateMap<ProductAttributeValueModelDto, ProductAttributeValueModel>()
+                .ForMember(
+                    c => c.ColorSquaresRgb,
+                    c => c.MapFrom(s => string.IsNullOrWhiteSpace(s.ColorSquaresRgb) ? (Color?)null : Color.FromArgb(int.Parse(s.ColorSquaresRgb, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture))));
+
+            this.CreateMap<TopicModelDto, TopicModel>()
+                .ForMember(
+                    c => c.Title,
+                    c => c.MapFrom(s => s.Title.Trim()));
+
+            this.CreateMap<TopicModelDto, TopicModel>()
+                .ForMember(
+                    c => c.Body,
+                    c => c.MapFrom(s => s.Body.Trim()));
+
+            this.CreateMap<TopicModelDto, TopicModel>()
+                .ForMember(
+                    c => c.CreatedOn,
+                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOn)));
+
+            this.CreateMap<ThumbnailModelsDto, ThumbnailModels>()
+                .ForMember(
+                    c => c.ThumbnailModelList,
+                    c => c.MapFrom(s => s.ThumbnailModels));
+
+            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                .ForMember(
+                    c => c.UnitPrice,
+                    c => c.MapFrom(s => s.UnitPrice));
+
+            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                .ForMember(
+                    c => c.SubTotal,
+                    c => c.MapFrom(s => s.SubTotal));
+
+            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                .ForMember(
+                    c => c.Discount,
+                    c => c.MapFrom(s => s.Discount));
+
+            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                .ForMember(
+                    c => c.ShoppingCartPictureModel,
+                    c => c.MapFrom(s => s.Picture.ImageUrl));
+
+            this.CreateMap<CategoryDetailsDto, CategoryDetailsModel>()
+                .ForMember(
+                    c => c.Name,
+                    c => c.MapFrom(s => s.Name.Trim()));
+
+            this.CreateMap<GiftsModelDto.GiftModelDto, GiftModel>()
+                .ForMember(
+                    c => c.PriceParameters,
+                    c => c.MapFrom(s => s.PriceParameters));
+            this.CreateMap<CustomerInfoDto, CustomerInfoModel>()
+                .ForMember(
+                    c => c.VatNumberStatusNote,
+                    c => c.MapFrom(s => s.VatNumberStatusNote.Trim()));
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using AutoMapper;
+using System.Threading.Tasks;
+
+namespace DalvoZo.Core.Mapping
+{
+    public sealed class MapperConfiguration
+    {
+        public static async Task<IMapper> CreateMapperAsync()
+        {
+            var configuration = await Task.Run(() => new AutoMapper.MapperConfiguration(configuration =>
+            {
+                configuration.AddProfile<DomainToModelMappingProfile>();
+                configuration.AddProfile<ModelToDomainMappingProfile>();
+            }));
+
+            return configuration.CreateMapper();
+        }
+    }
+}

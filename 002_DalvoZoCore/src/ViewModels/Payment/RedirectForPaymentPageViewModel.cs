@@ -1,0 +1,11 @@
+namespace DalvoZo.Core.ViewModels.Payment
+{
+    public sealed class RedirectForPaymentPageViewModel : BaseViewModel
+    {
+        public RedirectForPaymentPageViewModel() 
+            : base(hasNoInternetContent: true)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using DalvoZo.Core.ViewModels.Account;
+using Rg.Plugins.Popup.Services;
+using DalvoZo.Core.Helpers;
+using DalvoZo.Core.Models.Pages.Account;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Account
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CustomerAddressesPage : BaseContentPage<CustomerAddressesPageViewModel>
+    {
+        public CustomerAddressesPage()
+        {
+            InitializeComponent();
+            Context.OnFilled();
+        }
+    }
+}

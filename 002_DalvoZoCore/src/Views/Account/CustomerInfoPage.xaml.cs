@@ -1,0 +1,20 @@
+using Xamarin.Forms;//Forms
+using Xamarin.Forms.Xaml;
+using DalvoZo.Core.Controls; //To use Custom controls
+using DalvoZo.Core.ViewModels.Account;
+using DalvoZo.Core.Services;
+using DalvoZo.Core.Services.ToastService;
+using DalvoZo.Core.ViewModels.Helpers;
+
+namespace DalvoZo.Core.Views.Account
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CustomerInfoPage : BaseContentPage<CustomerInfoPageViewModel>
+    {
+
+        public CustomerInfoPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using DalvoZo.Core.ViewModels.Cart;
+
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Cart
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class ShoppingCartPage : BaseContentPage<ShoppingCartPageViewModel>
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using DalvoZo.Core.Interfaces.Checkout;
+using DalvoZo.Core.ViewModels.Checkout;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Checkout
+{
+    /// <summary>  
+    /// Класс страницы CheckoutPage  
+    /// Реализует методы событий страницы  
+    /// </summary> 
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CheckoutPage : BaseContentPage<CheckoutPageViewModel>   
+    {      
+        #region Constructor
+        /// <summary>  
+        /// Конструктор страницы  
+        /// </summary> 
+        public CheckoutPage()
+        {
+            // инициализация компонентов страницы
+            InitializeComponent();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+using DalvoZo.Core.ViewModels.Checkout;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Checkout
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CheckoutPage : BaseContentPage<CheckoutPageViewModel>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using DalvoZo.Core.ViewModels.Checkout;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Checkout
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CheckoutPage : BaseContentPage<CheckoutPageViewModel>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using DalvoZo.Core.ViewModels.Common;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Common
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CreateEditAddressPage : BaseContentPage<CreateEditAddressPageViewModel>
+    {
+        public CreateEditAddressPage()
+        {
+            InitializeComponent();
+        }
+	}
+}

@@ -1,0 +1,15 @@
+using DalvoZo.Core.ViewModels.Orders;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Orders
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class OrderDetailsPage : BaseContentPage<OrderDetailsPageViewModel>
+    {
+        public OrderDetailsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

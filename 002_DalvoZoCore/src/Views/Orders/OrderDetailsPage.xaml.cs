@@ -1,0 +1,18 @@
+using DalvoZo.Core.ViewModels.Orders;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Orders
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class OrderDetailsPage : BaseContentPage<OrderDetailsPageViewModel>
+    {
+        public OrderDetailsPage(int orderId)
+        {
+            ViewModel.OrderId = orderId;
+            
+            InitializeComponent();
+
+            ResolveStatusBarHeight();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using DalvoZo.Core.ViewModels.Products;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Products
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class CompareProductsPage : BaseContentPage<CompareProductsPageViewModel>
+    {
+    }
+}

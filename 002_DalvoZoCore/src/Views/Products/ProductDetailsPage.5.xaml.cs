@@ -1,0 +1,12 @@
+using DalvoZo.Core.ViewModels.Base;
+using DalvoZo.Core.ViewModels.Products;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.Products
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class ProductDetailsPage : BaseContentPage<ProductDetailsPageViewModel>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using DalvoZo.Core.ViewModels.SideMenu;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.SideMenu
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class BrandsPage : BaseContentPage<BrandsPageViewModel>
+    {
+    }
+}

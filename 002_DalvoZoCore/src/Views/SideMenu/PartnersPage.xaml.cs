@@ -1,0 +1,16 @@
+using DalvoZo.Core.ViewModels.SideMenu;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.SideMenu
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class PartnersPage : BaseContentPage<PartnersPageViewModel>
+    {
+        public PartnersPage()
+        {
+            InitializeComponent();
+            ResolveStatusBarHeight();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using DalvoZo.Core.ViewModels.SideMenu;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalvoZo.Core.Views.SideMenu
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public sealed partial class SideMenuPage : BaseContentPage<SideMenuPageViewModel>
+    {
+    }
+}
