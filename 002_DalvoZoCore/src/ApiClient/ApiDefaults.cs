@@ -17,13 +17,13 @@ public static class ApiDefaults
     /// No trailing slash here and no leading slash on the routes, so whatever joins the two must
     /// supply the "/" between them.
     /// </summary>
-    public static string BaseApiUrl => @"https://shop.example";
+    public static string BaseApiUrl => System.Environment.GetEnvironmentVariable("DALVOZO_API_URL") ?? @"https://shop.example";
 
     /// <summary>
     /// A complete URL on another host, not a route under BaseApiUrl. The "format=json" query is
     /// part of the value.
     /// </summary>
-    public static string IpifyApiUrl => @"https://api.ipify.org?format=json";
+    public static string IpifyApiUrl => System.Environment.GetEnvironmentVariable("DALVOZO_IPIFY_URL") ?? @"https://api.ipify.org?format=json";
 
     /// <summary>
     /// Gone is HTTP 410. Since the status is read through this property, the value used for client

@@ -1,4 +1,3 @@
-using DalvoZo.Core.Dtos;
 namespace DalvoZo.Core.ApiClient.Dtos.Catalog
 {
     public sealed record ProductSpecificationAttributeValueModelDto : ModelDto

@@ -1,4 +1,3 @@
-using DalvoZo.Core.Dtos;
 using System.Collections.Generic;
 namespace DalvoZo.Core.ApiClient.Dtos.Catalog
 {

@@ -83,4 +83,6 @@ public sealed record JCarouselEntitySettingsModelDto() : ModelDto
     ///     Gets or sets the size of the products images
     /// </summary>
     public int ProductImageSize { get; set; }
+
+    public string FrameColor { get; set; }
 }

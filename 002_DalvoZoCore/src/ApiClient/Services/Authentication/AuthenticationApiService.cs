@@ -11,12 +11,12 @@ namespace DalvoZo.Core.ApiClient.Services.Authentication
         {
         }
 
-        public async Task<(HttpStatusCode statusCode, AuthenticateResponse authenticateResponse)> AuthenticateAsync(AuthenticateRequest authenticateRequest)
+        public async Task<(HttpStatusCode code, AuthenticateResponse response)> AuthenticateAsync(AuthenticateRequest authenticateRequest)
         {
             try
             {
                 (HttpStatusCode statusCode, AuthenticateResponse authenticateResponse) =
-                    await RequestAsync<AuthenticateResponse>(ApiDefaults.AuthenticateEndpoint, RestSharp.Method.POST, authenticateRequest, null, null, string.Empty);
+                    await RequestAsync<AuthenticateResponse>(ApiDefaults.AuthenticateEndpoint, RestSharp.Method.Post, authenticateRequest, null, null, string.Empty);
 
                 return (statusCode, authenticateResponse);
             }
@@ -25,12 +25,12 @@ namespace DalvoZo.Core.ApiClient.Services.Authentication
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode statusCode, AuthenticateResponse authenticateResponse)> ExternalAuthenticateAsync(ExternalAuthenticateRequest externalAuthenticateRequest)
+        public async Task<(HttpStatusCode code, AuthenticateResponse response)> ExternalAuthenticateAsync(ExternalAuthenticateRequest externalAuthenticateRequest)
         {
             try
             {
                 (HttpStatusCode statusCode, AuthenticateResponse authenticateResponse) =
-                    await RequestAsync<AuthenticateResponse>(ApiDefaults.ExternalAuthenticateEndpoint, RestSharp.Method.POST, externalAuthenticateRequest, null, null, string.Empty);
+                    await RequestAsync<AuthenticateResponse>(ApiDefaults.ExternalAuthenticateEndpoint, RestSharp.Method.Post, externalAuthenticateRequest, null, null, string.Empty);
 
                 return (statusCode, authenticateResponse);
             }

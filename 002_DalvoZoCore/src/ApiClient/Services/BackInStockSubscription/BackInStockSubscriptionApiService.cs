@@ -12,11 +12,11 @@ namespace DalvoZo.Core.ApiClient.Services.BackInStockSubscription
         {
         }
 
-        public async Task<(HttpStatusCode StatusCode, BackInStockSubscribeModelDto model)> GetProductSubscriptionAsync(int productId)
+        public async Task<(HttpStatusCode code, BackInStockSubscribeModelDto response)> GetProductSubscriptionAsync(int productId)
         {
             try
             {
-                (HttpStatusCode StatusCode, BackInStockSubscribeModelDto subscribeModel) = await RequestAsync<BackInStockSubscribeModelDto>(string.Format(ApiDefaults.SubscripePopupGetEndpoint, productId));
+                (HttpStatusCode StatusCode, BackInStockSubscribeModelDto subscribeModel) = await RequestAsync<BackInStockSubscribeModelDto>(string.Format(ApiDefaults.SubscripePopupGetEndpoint, productId), RestSharp.Method.Get);
 
                 return (StatusCode, subscribeModel);
             }
@@ -25,11 +25,11 @@ namespace DalvoZo.Core.ApiClient.Services.BackInStockSubscription
                 return (ApiDefaults.ClientExceptionStatusCode, model: null);
             }
         }
-        public async Task<(HttpStatusCode StatusCode, string hasVisitedProductPage)> SubscribeAsync(int productId)
+        public async Task<(HttpStatusCode code, string response)> SubscribeAsync(int productId)
         {
             try
             {
-                (HttpStatusCode StatusCode, string hasVisitedProductPage) = await RequestAsync<string>(string.Format(ApiDefaults.SubscribePopupPostEndpoint, productId), RestSharp.Method.POST);
+                (HttpStatusCode StatusCode, string hasVisitedProductPage) = await RequestAsync<string>(string.Format(ApiDefaults.SubscribePopupPostEndpoint, productId), RestSharp.Method.Post);
 
                 return (StatusCode, hasVisitedProductPage);
             }
@@ -38,13 +38,13 @@ namespace DalvoZo.Core.ApiClient.Services.BackInStockSubscription
                 return (ApiDefaults.ClientExceptionStatusCode, hasVisitedProductPage: null);
             }
         }
-        public async Task<(HttpStatusCode StatusCode, CustomerBackInStockSubscriptionsModelDto model)> GetCustomerSubscriptionsAsync(int pageNumber)
+        public async Task<(HttpStatusCode code, CustomerBackInStockSubscriptionsModelDto response)> GetCustomerSubscriptionsAsync(int pageNumber)
         {
             try
             {
                 (HttpStatusCode StatusCode, CustomerBackInStockSubscriptionsModelDto customerBackInStockSubscriptionsModel) =
                     await RequestAsync<CustomerBackInStockSubscriptionsModelDto>(
-                        ApiDefaults.CustomerSubscriptionsEndpoint,
+                        ApiDefaults.CustomerSubscriptionsEndpoint, RestSharp.Method.Get,
                         queryParameters: new List<RestSharp.QueryParameter> { new RestSharp.QueryParameter("pageNumber", $"{pageNumber}") });
 
                 return (StatusCode, customerBackInStockSubscriptionsModel);
@@ -54,14 +54,14 @@ namespace DalvoZo.Core.ApiClient.Services.BackInStockSubscription
                 return (ApiDefaults.ClientExceptionStatusCode, model: null);
             }
         }
-        public async Task<(HttpStatusCode StatusCode, CustomerBackInStockSubscriptionsModelDto model)> PostCustomerSubscriptionsAsync(Dictionary<string, string> form)
+        public async Task<(HttpStatusCode code, CustomerBackInStockSubscriptionsModelDto response)> PostCustomerSubscriptionsAsync(Dictionary<string, string> form)
         {
             try
             {
                 (HttpStatusCode StatusCode, CustomerBackInStockSubscriptionsModelDto customerBackInStockSubscriptionsModel) =
                     await RequestAsync<CustomerBackInStockSubscriptionsModelDto>(
                         ApiDefaults.CustomerSubscriptionsPostEndpoint,
-                        RestSharp.Method.POST,
+                        RestSharp.Method.Post,
                         form);
 
                 return (StatusCode, customerBackInStockSubscriptionsModel);

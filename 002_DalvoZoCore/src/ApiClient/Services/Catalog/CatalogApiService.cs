@@ -17,7 +17,7 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
         {
         }
 
-        public async Task<(HttpStatusCode statusCode, CategoryResponseDto model)> GetCategoryAsync(CatalogProductsCommandDto catalogProductsCommandDto, int categoryId, int imageSize = 0)
+        public async Task<(HttpStatusCode code, CategoryResponseDto response)> GetCategoryAsync(CatalogProductsCommandDto catalogProductsCommandDto, int categoryId, int imageSize = 0)
         {
             try
             {
@@ -33,12 +33,12 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, IList<CategoryDto> categories)> GetAllCategoriesAsync(int categoryImageSize, bool includeSubcategories = false)
+        public async Task<(HttpStatusCode code, IList<CategoryDto> response)> GetAllCategoriesAsync(int categoryImageSize, bool includeSubcategories = false)
         {
             try
             {
-                var (statusCode, model) = await RequestAsync<IList<CategoryDto>>(ApiDefaults.GetCatalogRootEndpoint,
-                    queryParams: new List<QueryParameter>()
+                var (statusCode, model) = await RequestAsync<IList<CategoryDto>>(ApiDefaults.GetCatalogRootEndpoint, Method.Get,
+                    queryParameters: new List<QueryParameter>()
                     {
                         new("imageSize", categoryImageSize.ToString()),
                         new("includeSubcategories", includeSubcategories.ToString())
@@ -51,7 +51,7 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, ManufacturerModelDto model)> GetManufacturerAsync(
+        public async Task<(HttpStatusCode code, ManufacturerModelDto response)> GetManufacturerAsync(
             int id)
         {
             try
@@ -68,11 +68,11 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
             }
         }
         
-        public async Task<(HttpStatusCode statusCode, List<ManufacturerModelDto> manufacturers)> GetManufacturersAsync(int imageSize = 0)
+        public async Task<(HttpStatusCode code, List<ManufacturerModelDto> response)> GetManufacturersAsync(int imageSize = 0)
         {
             try
             {
-                var (statusCode, manufacturers) = await RequestAsync<List<ManufacturerModelDto>>(string.Format(ApiDefaults.GetAllManufacturersEndpoint, imageSize));
+                var (statusCode, manufacturers) = await RequestAsync<List<ManufacturerModelDto>>(string.Format(ApiDefaults.GetAllManufacturersEndpoint, imageSize), Method.Get);
                 
                 return (statusCode, manufacturers);
             }
@@ -82,12 +82,12 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, List<AutocompleteItemModelDto> result)> GetSearchAutocompleteSuggestionsAsync(string term, int imageSize = 0)
+        public async Task<(HttpStatusCode code, List<AutocompleteItemModelDto> response)> GetSearchAutocompleteSuggestionsAsync(string term, int imageSize = 0)
         {
             try
             {
-                var (statusCode, result) = await RequestAsync<List<AutocompleteItemModelDto>>(ApiDefaults.SearchTermAutoCompleteEndpoint, 
-                    queryParams: new List<QueryParameter>()
+                var (statusCode, result) = await RequestAsync<List<AutocompleteItemModelDto>>(ApiDefaults.SearchTermAutoCompleteEndpoint, Method.Get, 
+                    queryParameters: new List<QueryParameter>()
                     {
                         new("term", term ?? ""),
                         new("imageSize", imageSize.ToString())
@@ -100,7 +100,7 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, CatalogProductsModelDto result)> SearchProductsAsync(SearchRequest request)
+        public async Task<(HttpStatusCode code, CatalogProductsModelDto response)> SearchProductsAsync(SearchRequest request)
         {
             try
             {

@@ -17,7 +17,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
         {
         }
 
-        public async Task<(HttpStatusCode statusCode, CompletedResponse model)> GetCheckoutCompletedModelAsync()
+        public async Task<(HttpStatusCode code, CompletedResponse response)> GetCheckoutCompletedModelAsync()
         {
             try
             {
@@ -30,7 +30,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
         
-        public async Task<(HttpStatusCode statusCode, object result)> ConfirmOrderAsync()
+        public async Task<(HttpStatusCode code, object response)> ConfirmOrderAsync()
         {
             try
             {
@@ -57,7 +57,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
         
-        public async Task<(HttpStatusCode statusCode, string content)> CompleteRedirectionPaymentAsync()
+        public async Task<(HttpStatusCode code, string response)> CompleteRedirectionPaymentAsync()
         {
             try
             {
@@ -70,12 +70,12 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, CoreOnePageCheckoutModelDto model)> GetCheckoutModelAsync(int imageSize = 0)
+        public async Task<(HttpStatusCode code, CoreOnePageCheckoutModelDto response)> GetCheckoutModelAsync(int imageSize = 0)
         {
             try
             {
-                var (statusCode, model) = await RequestAsync<CoreOnePageCheckoutModelDto>(ApiDefaults.CoreOnePageCheckoutEndpoint, 
-                    queryParams: new List<QueryParameter>()
+                var (statusCode, model) = await RequestAsync<CoreOnePageCheckoutModelDto>(ApiDefaults.CoreOnePageCheckoutEndpoint, Method.Get, 
+                    queryParameters: new List<QueryParameter>()
                     {
                         new("pictureSize", imageSize.ToString())
                     });
@@ -88,7 +88,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, NextStepResponse<CoreOnePageCheckoutModelDto> model)> SaveBillingAddressAsync(BaseModelDtoRequest<CoreSaveBillingModelDto> request)
+        public async Task<(HttpStatusCode code, NextStepResponse<CoreOnePageCheckoutModelDto> response)> SaveBillingAddressAsync(BaseModelDtoRequest<CoreSaveBillingModelDto> request)
         {
             try
             {
@@ -102,7 +102,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, NextStepResponse<CoreOnePageCheckoutModelDto> model)> SaveShippingAddressAsync(BaseModelDtoRequest<CoreSaveShippingModelDto> request)
+        public async Task<(HttpStatusCode code, NextStepResponse<CoreOnePageCheckoutModelDto> response)> SaveShippingAddressAsync(BaseModelDtoRequest<CoreSaveShippingModelDto> request)
         {
             try
             {
@@ -116,7 +116,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, NextStepResponse<CoreOnePageCheckoutModelDto> model)> SaveShippingMethodAsync(IDictionary<string,string> body, string shippingOption)
+        public async Task<(HttpStatusCode code, NextStepResponse<CoreOnePageCheckoutModelDto> response)> SaveShippingMethodAsync(IDictionary<string,string> body, string shippingOption)
         {
             try
             {
@@ -133,7 +133,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, NextStepResponse<CoreOnePageCheckoutModelDto> model)> SavePaymentMethodAsync(CheckoutPaymentMethodModelDto checkoutPaymentMethodModel, string paymentMethod)
+        public async Task<(HttpStatusCode code, NextStepResponse<CoreOnePageCheckoutModelDto> response)> SavePaymentMethodAsync(CheckoutPaymentMethodModelDto checkoutPaymentMethodModel, string paymentMethod)
         {
             try
             {
@@ -150,12 +150,12 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, List<StateProvinceModelDto> cityList)> GetCitiesByStateProvinceIdForLockers(string stateProvinceId, bool addSelectCityItem, bool resultsOnly)
+        public async Task<(HttpStatusCode code, List<StateProvinceModelDto> response)> GetCitiesByStateProvinceIdForLockers(string stateProvinceId, bool addSelectCityItem, bool resultsOnly)
         {
             try
             {
-                var (statusCode, cityList) = await RequestAsync<List<StateProvinceModelDto>>(ApiDefaults.GetCitiesByStateProvinceIdForLockersEndpoint,
-                    queryParams: new List<QueryParameter>()
+                var (statusCode, cityList) = await RequestAsync<List<StateProvinceModelDto>>(ApiDefaults.GetCitiesByStateProvinceIdForLockersEndpoint, Method.Get,
+                    queryParameters: new List<QueryParameter>()
                     {
                        new("stateProvinceId",stateProvinceId),
                        new("addSelectCityItem",addSelectCityItem.ToString()),
@@ -170,7 +170,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, ChooseLockerResultModelDto chooseLockerModel)> GetLockersAsync(ChooseLockerModelDto chooseLockerModel)
+        public async Task<(HttpStatusCode code, ChooseLockerResultModelDto response)> GetLockersAsync(ChooseLockerModelDto chooseLockerModel)
         {
             try
             {
@@ -184,13 +184,13 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
             }
         }
 
-        public async Task<(HttpStatusCode statusCode, ChooseLockerResultModelDto chooseLockerModel)> SaveLockerAsync(int lockerId)
+        public async Task<(HttpStatusCode code, ChooseLockerResultModelDto response)> SaveLockerAsync(int lockerId)
         {
             try
             {
                 var (statusCode, chooseLockerResultModel) = await RequestAsync<ChooseLockerResultModelDto>(ApiDefaults.SaveLockerEndpoint,
                     method: Method.Post,
-                    queryParams: new List<QueryParameter>()
+                    queryParameters: new List<QueryParameter>()
                     {
                         new("lockerId", lockerId.ToString())
                     });

@@ -1,4 +1,3 @@
-using DalvoZo.Core.ApiClient.Configurations;
 using DalvoZo.Core.ApiClient.Dtos.Common;
 using DalvoZo.Core.ApiClient.Services.Account;
 using RestSharp;
@@ -17,7 +16,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
 
         #region Methods
 
-        public async Task<(HttpStatusCode, object)> SetLanguageAsync(int languageId)
+        public async Task<(HttpStatusCode code, object response)> SetLanguageAsync(int languageId)
         {
             try
             {
@@ -37,7 +36,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
             }
         }
 
-        public async Task<(HttpStatusCode, ContactUsModelDto)> ContactUsSendAsync(ContactUsModelDto model)
+        public async Task<(HttpStatusCode code, ContactUsModelDto response)> ContactUsSendAsync(ContactUsModelDto model)
         {
             try
             {
@@ -54,7 +53,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
             }
         }
 
-        public async Task<(HttpStatusCode, string)> GetServerTimeUtcStringAsync()
+        public async Task<(HttpStatusCode code, string response)> GetServerTimeUtcStringAsync()
         {
             try
             {

@@ -1,4 +1,3 @@
-using DalvoZo.Core.ApiClient.Configurations;
 using DalvoZo.Core.ApiClient.Dtos.Common;
 using DalvoZo.Core.ApiClient.Services.Account;
 using RestSharp;
@@ -17,13 +16,13 @@ namespace DalvoZo.Core.ApiClient.Services.Common
 
         #region Methods
 
-        public async Task<(HttpStatusCode, PublicIpAddressDto)> GetCurrentPublicIpAddressAsync()
+        public async Task<(HttpStatusCode code, PublicIpAddressDto response)> GetCurrentPublicIpAddressAsync()
         {
             try
             {
                 var response = await RequestAsync<PublicIpAddressDto>(string.Empty, Method.Get, queryParameters: new List<QueryParameter>{
                 new QueryParameter("format", "json", encode: true)
-            }, url: ApiDefaults.IpifyApiUrl);
+            }, customBaseUrl: ApiDefaults.IpifyApiUrl);
 
                 return (
                     response.Item1,

@@ -1,4 +1,3 @@
-using DalvoZo.Core.ApiClient.Configurations;
 using DalvoZo.Core.ApiClient.Dtos.Topics;
 using DalvoZo.Core.ApiClient.Services.Account;
 using RestSharp;
@@ -16,7 +15,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
 
         #region Methods
 
-        public async Task<(HttpStatusCode, TopicModelDto)> GetTopicDetailsAsync(int topicId)
+        public async Task<(HttpStatusCode code, TopicModelDto response)> GetTopicDetailsAsync(int topicId)
         {
             try
             {

@@ -1,4 +1,3 @@
-using DalvoZo.Core.ApiClient.Configurations;
 using DalvoZo.Core.ApiClient.Dtos.Checkout;
 using DalvoZo.Core.ApiClient.Dtos.Common;
 using DalvoZo.Core.ApiClient.Dtos.Country;
@@ -20,7 +19,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
 
         #region Methods
 
-        public async Task<(HttpStatusCode, List<StateProvinceModelDto>)> GetStateProvincesByCountryId(int countryId, bool addSelectStateItem)
+        public async Task<(HttpStatusCode code, List<StateProvinceModelDto> response)> GetStateProvincesByCountryId(int countryId, bool addSelectStateItem)
         {
             try
             {
@@ -40,7 +39,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
             }
         }
 
-        public async Task<(HttpStatusCode, List<StateProvinceModelDto>)> GetCitiesByStateProvinceIdAsync(string stateProvinceId, bool addSelectCityItem, bool resultsOnly)
+        public async Task<(HttpStatusCode code, List<StateProvinceModelDto> response)> GetCitiesByStateProvinceIdAsync(string stateProvinceId, bool addSelectCityItem, bool resultsOnly)
         {
             try
             {
@@ -57,7 +56,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
             }
         }
 
-        public async Task<(HttpStatusCode, List<StateProvinceModelDto>)> GetStreetsByCityIdAsync(string cityId, bool addSelectStreetItem, bool resultsOnly)
+        public async Task<(HttpStatusCode code, List<StateProvinceModelDto> response)> GetStreetsByCityIdAsync(string cityId, bool addSelectStreetItem, bool resultsOnly)
         {
             try
             {
@@ -74,7 +73,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
             }
         }
 
-        public async Task<(HttpStatusCode, List<ZipPostalCodeModelDto>)> GetZipPostalCodesByStreetAsync(string streetId, string streetNumber)
+        public async Task<(HttpStatusCode code, List<ZipPostalCodeModelDto> response)> GetZipPostalCodesByStreetAsync(string streetId, string streetNumber)
         {
             try
             {
@@ -91,7 +90,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
             }
         }
 
-        public async Task<(HttpStatusCode, CompanyDetailsDto)> GetCompanyDetails(string vatNumber)
+        public async Task<(HttpStatusCode code, CompanyDetailsDto response)> GetCompanyDetails(string vatNumber)
         {
             try
             {

@@ -19,17 +19,17 @@ namespace DalvoZo.Core.ApiClient.Services.CustomForms
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, CustomFormModelDto customForm)> GetCustomFormByWidgetZoneAsync(
+        public async Task<(HttpStatusCode code, CustomFormModelDto response)> GetCustomFormByWidgetZoneAsync(
             string widgetZone)
         {
             try
             {
                 (HttpStatusCode httpStatus, CustomFormModelDto customForm) =
                     await RequestAsync<CustomFormModelDto>(
-                    endpoint: ApiDefaults.GetCustomFormByWidgetZoneEndpoint,
-                    parameters: new List<QueryParameter>()
+                    endpoint: ApiDefaults.GetCustomFormByWidgetZoneEndpoint, method: Method.Get,
+                    queryParameters: new List<QueryParameter>()
                     {
-                        new QueryParameter(name: "widgetZone", value: widgetZone, urlEncode: true)
+                        new QueryParameter(name: "widgetZone", value: widgetZone, encode: true)
                     });
 
                 return (httpStatus, customForm);
@@ -41,7 +41,7 @@ namespace DalvoZo.Core.ApiClient.Services.CustomForms
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, CustomFormResult customFormResult)> SubmitFormAsync(
+        public async Task<(HttpStatusCode code, CustomFormResult response)> SubmitFormAsync(
             int customFormId, Dictionary<string, string> body)
         {
             try

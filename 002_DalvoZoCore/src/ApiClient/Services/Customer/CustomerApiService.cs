@@ -24,11 +24,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Send password recovery email
         /// </summary>
         /// <param name="passwordRecoveryRequest">Password Recovery Request Dto</param>
-        public async Task<(HttpStatusCode StatusCode, object Response)> SendPasswordRecoveryEmailAsync(PasswordRecoveryDto passwordRecoveryRequest)
+        public async Task<(HttpStatusCode code, object response)> SendPasswordRecoveryEmailAsync(PasswordRecoveryDto passwordRecoveryRequest)
         {
             try
             {
-                return await RequestAsync<object>(ApiDefaults.PasswordRecoverySendEndpoint, Method.POST, passwordRecoveryRequest, null);
+                return await RequestAsync<object>(ApiDefaults.PasswordRecoverySendEndpoint, Method.Post, passwordRecoveryRequest, null);
             }
             catch
             {
@@ -42,11 +42,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <param name="passwordRecoveryToken">Password Recovery Redirected Token</param>
         /// <param name="email">Customer Email</param>
         /// <param name="customerGuid">Customer Guid</param>
-        public async Task<(HttpStatusCode StatusCode, object Response)> GetPasswordRecoveryConfirmModelAsync(string passwordRecoveryToken, string email, Guid customerGuid)
+        public async Task<(HttpStatusCode code, object response)> GetPasswordRecoveryConfirmModelAsync(string passwordRecoveryToken, string email, Guid customerGuid)
         {
             try
             {
-                return await RequestAsync<object>(ApiDefaults.PasswordRecoveryConfirmEndpoint, Method.POST, null, new List<QueryParameter>
+                return await RequestAsync<object>(ApiDefaults.PasswordRecoveryConfirmEndpoint, Method.Post, null, new List<QueryParameter>
                 {
                     new QueryParameter("token", passwordRecoveryToken),
                     new QueryParameter("email", email),
@@ -66,11 +66,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <param name="passwordRecoveryToken">Password Recovery Redirected Token</param>
         /// <param name="email">Customer Email</param>
         /// <param name="customerGuid">Customer Guid</param>
-        public async Task<(HttpStatusCode StatusCode, object Response)> PasswordRecoveryConfirmAsync(string passwordRecoveryToken, string email, Guid customerGuid, ResetPasswordDto resetPasswordRequest)
+        public async Task<(HttpStatusCode code, object response)> PasswordRecoveryConfirmAsync(string passwordRecoveryToken, string email, Guid customerGuid, ResetPasswordDto resetPasswordRequest)
         {
             try
             {
-                return await RequestAsync<object>(ApiDefaults.PasswordRecoveryConfirmPostEndpoint, Method.POST, resetPasswordRequest,
+                return await RequestAsync<object>(ApiDefaults.PasswordRecoveryConfirmPostEndpoint, Method.Post, resetPasswordRequest,
                     new List<QueryParameter>
                     {
                         new QueryParameter("token", passwordRecoveryToken),
@@ -87,11 +87,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <summary>
         /// Gets the Register Model Dto from Prepare Register Model.
         /// </summary>
-        public async Task<(HttpStatusCode StatusCode, RegisterModelDto Response)> GetRegisterModelAsync()
+        public async Task<(HttpStatusCode code, RegisterModelDto response)> GetRegisterModelAsync()
         {
             try
             {
-                return await RequestAsync<RegisterModelDto>(ApiDefaults.PrepareRegisterModelEndpoint, Method.GET);
+                return await RequestAsync<RegisterModelDto>(ApiDefaults.PrepareRegisterModelEndpoint, Method.Get);
             }
             catch
             {
@@ -102,11 +102,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <summary>
         /// Register
         /// </summary>
-        public async Task<(HttpStatusCode StatusCode, object Response)> RegisterAsync(RegisterRequest registerRequest)
+        public async Task<(HttpStatusCode code, object response)> RegisterAsync(RegisterRequest registerRequest)
         {
             try
             {
-                return await RequestAsync<object>(ApiDefaults.RegisterEndpoint, Method.POST, registerRequest);
+                return await RequestAsync<object>(ApiDefaults.RegisterEndpoint, Method.Post, registerRequest);
             }
             catch
             {
@@ -118,21 +118,21 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Get Customer by guid
         /// </summary>
         /// <param name="guid">Customer Guid</param>
-        public async Task<(HttpStatusCode StatusCode, CustomerDto Response)> GetCustomerByGuidAsync(Guid guid)
+        public async Task<(HttpStatusCode code, CustomerDto response)> GetCustomerByGuidAsync(Guid guid)
         {
             try
             {
-                var result = await RequestAsync<CustomerDto>(ApiDefaults.GetCustomerByGuidEndpoint, Method.GET, null, new List<QueryParameter>
+                var result = await RequestAsync<CustomerDto>(ApiDefaults.GetCustomerByGuidEndpoint, Method.Get, null, new List<QueryParameter>
                 {
                     new QueryParameter("guid", guid.ToString())
                 }, null, null, true);
 
-                if (result.StatusCode == HttpStatusCode.OK)
+                if (result.HttpStatusCode == HttpStatusCode.OK)
                     return result;
 
                 await accountApiService.GetAdministratorTokenAsync(true);
 
-                return await RequestAsync<CustomerDto>(ApiDefaults.GetCustomerByGuidEndpoint, Method.GET, null, new List<QueryParameter>
+                return await RequestAsync<CustomerDto>(ApiDefaults.GetCustomerByGuidEndpoint, Method.Get, null, new List<QueryParameter>
                     {
                         new QueryParameter("guid", guid.ToString())
                     }, null, null, true);
@@ -146,11 +146,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <summary>
         /// Get customer info data
         /// </summary>
-        public async Task<(HttpStatusCode StatusCode, CustomerInfoModelDto Response)> GetCustomerInfoAsync()
+        public async Task<(HttpStatusCode code, CustomerInfoModelDto response)> GetCustomerInfoAsync()
         {
             try
             {
-                return await RequestAsync<CustomerInfoModelDto>(ApiDefaults.CustomerInfoEndpoint, Method.GET);
+                return await RequestAsync<CustomerInfoModelDto>(ApiDefaults.CustomerInfoEndpoint, Method.Get);
             }
             catch
             {
@@ -162,11 +162,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Update customer info data
         /// </summary>
         /// <param name="updateCustomerInfoRequest">Customer Info Data To Update</param>
-        public async Task<(HttpStatusCode StatusCode, InfoResponse Response)> UpdateCustomerInfoAsync(BaseModelDtoRequest<CustomerInfoModelDto> updateCustomerInfoRequest)
+        public async Task<(HttpStatusCode code, InfoResponse response)> UpdateCustomerInfoAsync(BaseModelDtoRequest<CustomerInfoModelDto> updateCustomerInfoRequest)
         {
             try
             {
-                return await RequestAsync<InfoResponse>(ApiDefaults.CustomerInfoEndpoint, Method.POST, updateCustomerInfoRequest);
+                return await RequestAsync<InfoResponse>(ApiDefaults.CustomerInfoEndpoint, Method.Post, updateCustomerInfoRequest);
             }
             catch
             {
@@ -177,11 +177,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <summary>
         /// Get customer addresses
         /// </summary>
-        public async Task<(HttpStatusCode StatusCode, CustomerAddressListModelDto Response)> GetCustomerAddressesAsync()
+        public async Task<(HttpStatusCode code, CustomerAddressListModelDto response)> GetCustomerAddressesAsync()
         {
             try
             {
-                return await RequestAsync<CustomerAddressListModelDto>(ApiDefaults.GetCustomerAddressesEndpoint, Method.GET);
+                return await RequestAsync<CustomerAddressListModelDto>(ApiDefaults.GetCustomerAddressesEndpoint, Method.Get);
             }
             catch
             {
@@ -193,11 +193,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Delete customer address
         /// </summary>
         /// <param name="addressId">The Id of Address</param>
-        public async Task<(HttpStatusCode StatusCode, CustomerAddressListModelDto Response)> DeleteCustomerAddressAsync(int addressId)
+        public async Task<(HttpStatusCode code, CustomerAddressListModelDto response)> DeleteCustomerAddressAsync(int addressId)
         {
             try
             {
-                return await RequestAsync<CustomerAddressListModelDto>(string.Format(ApiDefaults.DeleteCustomerAddressEndpoint, addressId), Method.DELETE);
+                return await RequestAsync<CustomerAddressListModelDto>(string.Format(ApiDefaults.DeleteCustomerAddressEndpoint, addressId), Method.Delete);
             }
             catch
             {
@@ -209,11 +209,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Get or bind customer new address model.
         /// </summary>
         /// <returns>CustomerAddressEditModelDto</returns>
-        public async Task<(HttpStatusCode StatusCode, CustomerAddressEditModelDto Response)> GetCustomerNewAddressModelAsync()
+        public async Task<(HttpStatusCode code, CustomerAddressEditModelDto response)> GetCustomerNewAddressModelAsync()
         {
             try
             {
-                return await RequestAsync<CustomerAddressEditModelDto>(ApiDefaults.GetCustomerNewAddressEndpoint, Method.GET);
+                return await RequestAsync<CustomerAddressEditModelDto>(ApiDefaults.GetCustomerNewAddressEndpoint, Method.Get);
             }
             catch
             {
@@ -225,11 +225,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Get or bind customer edit address model.
         /// </summary>
         /// <returns>CustomerAddressEditModelDto</returns>
-        public async Task<(HttpStatusCode StatusCode, CustomerAddressEditModelDto Response)> GetCustomerAddressEditAsync(int addressId)
+        public async Task<(HttpStatusCode code, CustomerAddressEditModelDto response)> GetCustomerAddressEditAsync(int addressId)
         {
             try
             {
-                return await RequestAsync<CustomerAddressEditModelDto>(string.Format(ApiDefaults.GetCustomerEditAddressEndpoint, addressId), Method.GET);
+                return await RequestAsync<CustomerAddressEditModelDto>(string.Format(ApiDefaults.GetCustomerEditAddressEndpoint, addressId), Method.Get);
             }
             catch
             {
@@ -241,11 +241,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Change password
         /// </summary>
         /// <param name="changePasswordRequest">Request Data For Change Password</param>
-        public async Task<(HttpStatusCode StatusCode, ChangePasswordModelDto Response)> ChangePasswordAsync(ChangePasswordModelDto changePasswordRequest)
+        public async Task<(HttpStatusCode code, ChangePasswordModelDto response)> ChangePasswordAsync(ChangePasswordModelDto changePasswordRequest)
         {
             try
             {
-                return await RequestAsync<ChangePasswordModelDto>(ApiDefaults.ChangePasswordEndpoint, Method.POST, changePasswordRequest);
+                return await RequestAsync<ChangePasswordModelDto>(ApiDefaults.ChangePasswordEndpoint, Method.Post, changePasswordRequest);
             }
             catch
             {
@@ -257,11 +257,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Gdpr tools delete.
         /// </summary>
         /// <returns>String Response From Api</returns>
-        public async Task<(HttpStatusCode StatusCode, string Response)> GdprToolsDeleteAsync()
+        public async Task<(HttpStatusCode code, string response)> GdprToolsDeleteAsync()
         {
             try
             {
-                return await RequestAsync<string>(ApiDefaults.GdprToolsDeleteEndpoint ?? "", Method.DELETE);
+                return await RequestAsync<string>(ApiDefaults.GdprToolsDeleteEndpoint ?? "", Method.Delete);
             }
             catch
             {
@@ -273,11 +273,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Generate a new address and add it to Customer's list of address
         /// </summary>
         /// <param name="request">The request data of new address to add</param>
-        public async Task<(HttpStatusCode StatusCode, AddressAddResponse Response)> AddCustomerAddressAsync(BaseModelDtoRequest<CustomerAddressEditModelDto> request)
+        public async Task<(HttpStatusCode code, AddressAddResponse response)> AddCustomerAddressAsync(BaseModelDtoRequest<CustomerAddressEditModelDto> request)
         {
             try
             {
-                return await RequestAsync<AddressAddResponse>(ApiDefaults.AddCustomerNewAddressEndpoint, Method.POST, request);
+                return await RequestAsync<AddressAddResponse>(ApiDefaults.AddCustomerNewAddressEndpoint, Method.Post, request);
             }
             catch
             {
@@ -290,11 +290,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// </summary>
         /// <param name="request">The request data of address to edit</param>
         /// <param name="addressId">The Id of address to edit</param>
-        public async Task<(HttpStatusCode StatusCode, AddressAddResponse Response)> UpdateCustomerAddressAsync(BaseModelDtoRequest<CustomerAddressEditModelDto> request, int addressId)
+        public async Task<(HttpStatusCode code, AddressAddResponse response)> UpdateCustomerAddressAsync(BaseModelDtoRequest<CustomerAddressEditModelDto> request, int addressId)
         {
             try
             {
-                return await RequestAsync<AddressAddResponse>(string.Format(ApiDefaults.PutCustomerEditAddressEndpoint, addressId), Method.PUT, request);
+                return await RequestAsync<AddressAddResponse>(string.Format(ApiDefaults.PutCustomerEditAddressEndpoint, addressId), Method.Put, request);
             }
             catch
             {
@@ -306,11 +306,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Get customer warranties
         /// </summary>
         /// <param name="availability">The Availability of Warranties</param>
-        public async Task<(HttpStatusCode StatusCode, CustomerWarrantiesModelDto Response)> GetCustomerWarrantiesAsync(bool? availability)
+        public async Task<(HttpStatusCode code, CustomerWarrantiesModelDto response)> GetCustomerWarrantiesAsync(bool? availability)
         {
             try
             {
-                return await RequestAsync<CustomerWarrantiesModelDto>(string.Format(ApiDefaults.CustomerWarrantiesEndpoint, availability), Method.GET);
+                return await RequestAsync<CustomerWarrantiesModelDto>(string.Format(ApiDefaults.CustomerWarrantiesEndpoint, availability), Method.Get);
             }
             catch
             {
@@ -321,11 +321,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// <summary>
         /// Get customer cards
         /// </summary>
-        public async Task<(HttpStatusCode StatusCode, CardsModelDto Response)> GetCustomerCardsAsync()
+        public async Task<(HttpStatusCode code, CardsModelDto response)> GetCustomerCardsAsync()
         {
             try
             {
-                return await RequestAsync<CardsModelDto>(ApiDefaults.GetCustomerCardsEndpoint, Method.GET);
+                return await RequestAsync<CardsModelDto>(ApiDefaults.GetCustomerCardsEndpoint, Method.Get);
             }
             catch
             {
@@ -337,11 +337,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Delete customer card
         /// </summary>
         /// <param name="cardId">The Id of Card to delete</param>
-        public async Task<(HttpStatusCode StatusCode, CardModelDto Response)> DeleteCardAsync(int cardId)
+        public async Task<(HttpStatusCode code, CardModelDto response)> DeleteCardAsync(int cardId)
         {
             try
             {
-                return await RequestAsync<CardModelDto>(ApiDefaults.DeleteCardEndpoint, Method.DELETE, null, new List<QueryParameter>
+                return await RequestAsync<CardModelDto>(ApiDefaults.DeleteCardEndpoint, Method.Delete, null, new List<QueryParameter>
                 {
                     new QueryParameter("cardId", cardId.ToString())
                 });
@@ -356,11 +356,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Get customer reward points.
         /// </summary>
         /// <returns>CustomerRewardPointsModelDto</returns>
-        public async Task<(HttpStatusCode StatusCode, CustomerRewardPointsModelDto Response)> GetCustomerRewardPointsAsync(int pageIndex = 1)
+        public async Task<(HttpStatusCode code, CustomerRewardPointsModelDto response)> GetCustomerRewardPointsAsync(int pageIndex = 1)
         {
             try
             {
-                return await RequestAsync<CustomerRewardPointsModelDto>(ApiDefaults.CustomerRewardPointsEndpoint, Method.GET, null, new[] { new QueryParameter("pageNumber", pageIndex.ToString()) });
+                return await RequestAsync<CustomerRewardPointsModelDto>(ApiDefaults.CustomerRewardPointsEndpoint, Method.Get, null, new[] { new QueryParameter("pageNumber", pageIndex.ToString()) });
             }
             catch
             {
@@ -372,11 +372,11 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         /// Get customer Role.
         /// </summary>
         /// <returns>CustomerRoleDto Data</returns>
-        public async Task<(HttpStatusCode StatusCode, CustomerRoleDto Response)> GetCustomerRoleAsync()
+        public async Task<(HttpStatusCode code, CustomerRoleDto response)> GetCustomerRoleAsync()
         {
             try
             {
-                return await RequestAsync<CustomerRoleDto>(ApiDefaults.GetCustomerRoleEndpoint, Method.GET);
+                return await RequestAsync<CustomerRoleDto>(ApiDefaults.GetCustomerRoleEndpoint, Method.Get);
             }
             catch
             {

@@ -25,7 +25,7 @@ namespace DalvoZo.Core.ApiClient.Services.Logging
         /// </summary>
         /// <param name="log">The log entry</param>
         /// <returns></returns>
-        public async Task<(HttpStatusCode StatusCode, object content)> InsertLogAsync(LogDto log)
+        public async Task<(HttpStatusCode code, object response)> InsertLogAsync(LogDto log)
         {
             try
             {
@@ -33,7 +33,7 @@ namespace DalvoZo.Core.ApiClient.Services.Logging
                     endpoint: ApiDefaults.InsertLogEndpoint,
                     method: Method.Post,
                     body: log,
-                    errorRewrite: true);
+                    isAdministratorRequest: true);
 
                 if (httpStatus != HttpStatusCode.OK)
                 {
@@ -42,7 +42,7 @@ namespace DalvoZo.Core.ApiClient.Services.Logging
                         endpoint: ApiDefaults.InsertLogEndpoint,
                         method: Method.Post,
                         body: log,
-                        errorRewrite: true);
+                        isAdministratorRequest: true);
                 }
 
                 return (httpStatus, content);

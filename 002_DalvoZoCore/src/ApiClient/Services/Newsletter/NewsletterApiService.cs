@@ -18,17 +18,17 @@ namespace DalvoZo.Core.ApiClient.Services.Newsletter
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string message)> SubscribeToNewsletterAsync(string email)
+        public async Task<(HttpStatusCode code, string response)> SubscribeToNewsletterAsync(string email)
         {
             try
             {
                 (HttpStatusCode httpStatus, string message) = await RequestAsync<string>(
                     endpoint: ApiDefaults.SubscribeNewsletterEndpoint,
                     method: Method.Get,
-                    parameters: new List<QueryParameter>()
+                    queryParameters: new List<QueryParameter>()
                     {
-                        new QueryParameter(name: "email", value: email, urlEncode: true),
-                        new QueryParameter(name: "subscribe", value: "true", urlEncode: true)
+                        new QueryParameter(name: "email", value: email, encode: true),
+                        new QueryParameter(name: "subscribe", value: "true", encode: true)
                     });
 
                 return (httpStatus, message);
@@ -40,17 +40,17 @@ namespace DalvoZo.Core.ApiClient.Services.Newsletter
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string message)> UnsubscribeFromNewsletterAsync(string email)
+        public async Task<(HttpStatusCode code, string response)> UnsubscribeFromNewsletterAsync(string email)
         {
             try
             {
                 (HttpStatusCode httpStatus, string message) = await RequestAsync<string>(
                     endpoint: ApiDefaults.SubscribeNewsletterEndpoint,
                     method: Method.Get,
-                    parameters: new List<QueryParameter>()
+                    queryParameters: new List<QueryParameter>()
                     {
-                        new QueryParameter(name: "email", value: email, urlEncode: true),
-                        new QueryParameter(name: "subscribe", value: "false", urlEncode: true)
+                        new QueryParameter(name: "email", value: email, encode: true),
+                        new QueryParameter(name: "subscribe", value: "false", encode: true)
                     });
 
                 return (httpStatus, message);

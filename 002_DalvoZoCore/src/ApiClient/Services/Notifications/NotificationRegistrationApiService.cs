@@ -16,7 +16,7 @@ namespace DalvoZo.Core.ApiClient.Services.Notifications
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string message)> RegisterDeviceAsync(DeviceInstallationDto deviceInstallation)
+        public async Task<(HttpStatusCode, string)> RegisterDeviceAsync(DeviceInstallationDto deviceInstallation)
         {
             try
             {
@@ -34,16 +34,16 @@ namespace DalvoZo.Core.ApiClient.Services.Notifications
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string message)> DeregisterDeviceAsync(string deviceId)
+        public async Task<(HttpStatusCode, string)> DeregisterDeviceAsync(string deviceId)
         {
             try
             {
                 (HttpStatusCode httpStatus, string message) = await RequestAsync<string>(
                     endpoint: ApiDefaults.NotificationsDeleteIntallationEndpoint,
                     method: Method.Delete,
-                    parameters: new QueryParameter[]
+                    queryParameters: new QueryParameter[]
                     {
-                        new QueryParameter(name: "deviceId", value: deviceId, urlEncode: true)
+                        new QueryParameter(name: "deviceId", value: deviceId, encode: true)
                     });
 
                 return (httpStatus, message);

@@ -19,11 +19,11 @@ namespace DalvoZo.Core.ApiClient.Services.Oney
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string content)> GetLegalMentionsAsync()
+        public async Task<(HttpStatusCode, string)> GetLegalMentionsAsync()
         {
             try
             {
-                var response = await RequestWithFullResponseAsync(ApiDefaults.LegalMentionsEndpoint);
+                var response = await RequestWithFullResponseAsync(ApiDefaults.LegalMentionsEndpoint, Method.Get);
                 return (response.StatusCode, response.Content);
             }
             catch
@@ -33,12 +33,12 @@ namespace DalvoZo.Core.ApiClient.Services.Oney
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, OneyThresholdModelDto model)> GetPriceValueTresholdsAsync()
+        public async Task<(HttpStatusCode, OneyThresholdModelDto)> GetPriceValueTresholdsAsync()
         {
             try
             {
                 (HttpStatusCode httpStatus, OneyThresholdModelDto model) =
-                    await RequestAsync<OneyThresholdModelDto>(ApiDefaults.PriceValueTresholdEndpoint);
+                    await RequestAsync<OneyThresholdModelDto>(ApiDefaults.PriceValueTresholdEndpoint, Method.Get);
 
                 return (httpStatus, model);
             }
@@ -49,16 +49,16 @@ namespace DalvoZo.Core.ApiClient.Services.Oney
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, ProductDetailsInstallmentModelDto model)> GetProductInstallmentsAsync(decimal productPrice)
+        public async Task<(HttpStatusCode, ProductDetailsInstallmentModelDto)> GetProductInstallmentsAsync(decimal productPrice)
         {
             try
             {
                 (HttpStatusCode httpStatus, ProductDetailsInstallmentModelDto model) =
                     await RequestAsync<ProductDetailsInstallmentModelDto>(
-                        endpoint: ApiDefaults.ProductInstallmentsEndpoint,
-                        parameters: new[]
+                        endpoint: ApiDefaults.ProductInstallmentsEndpoint, method: Method.Get,
+                        queryParameters: new[]
                         {
-                            new QueryParameter(name: "productPrice", value: productPrice.ToString(provider: CultureInfo.InvariantCulture), urlEncode: true)
+                            new QueryParameter(name: "productPrice", value: productPrice.ToString(provider: CultureInfo.InvariantCulture), encode: true)
                         });
 
                 return (httpStatus, model);
@@ -70,12 +70,12 @@ namespace DalvoZo.Core.ApiClient.Services.Oney
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, PublicPaymentModelDto model)> GetCheckoutInstallmentsAsync()
+        public async Task<(HttpStatusCode, PublicPaymentModelDto)> GetCheckoutInstallmentsAsync()
         {
             try
             {
                 (HttpStatusCode httpStatus, PublicPaymentModelDto model) =
-                    await RequestAsync<PublicPaymentModelDto>(ApiDefaults.CheckoutInstallmentsEndpoint);
+                    await RequestAsync<PublicPaymentModelDto>(ApiDefaults.CheckoutInstallmentsEndpoint, Method.Get);
 
                 return (httpStatus, model);
             }
@@ -86,16 +86,16 @@ namespace DalvoZo.Core.ApiClient.Services.Oney
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, PublicPaymentModelDto model)> PostInstallmentsAsync(string installmentId)
+        public async Task<(HttpStatusCode, PublicPaymentModelDto)> PostInstallmentsAsync(string installmentId)
         {
             try
             {
                 (HttpStatusCode httpStatus, PublicPaymentModelDto model) = await RequestAsync<PublicPaymentModelDto>(
                     endpoint: ApiDefaults.SelectInstallmentEndpoint,
                     method: Method.Post,
-                    parameters: new[]
+                    queryParameters: new[]
                     {
-                        new QueryParameter(name: "installmentId", value: installmentId, urlEncode: true)
+                        new QueryParameter(name: "installmentId", value: installmentId, encode: true)
                     });
 
                 return (httpStatus, model);

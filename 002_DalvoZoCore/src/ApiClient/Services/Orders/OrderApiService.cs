@@ -20,12 +20,12 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, IList<OrderDto> orders)> GetAllCustomerOrdersAsync()
+        public async Task<(HttpStatusCode, IList<OrderDto>)> GetAllCustomerOrdersAsync()
         {
             try
             {
                 (HttpStatusCode httpStatus,
-                    CustomerOrdersResponse r) = await RequestAsync<CustomerOrdersResponse>(ApiDefaults.CustomerOrdersEndpoint);
+                    CustomerOrdersResponse r) = await RequestAsync<CustomerOrdersResponse>(ApiDefaults.CustomerOrdersEndpoint, Method.Get);
 
                 return (httpStatus, r?.Orders ?? new List<OrderDto>());
             }
@@ -36,13 +36,13 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, OrderDetailsDto orderDetailsDto)> GetOrderDetailsAsync(
+        public async Task<(HttpStatusCode, OrderDetailsDto)> GetOrderDetailsAsync(
             int orderId)
         {
             try
             {
                 (HttpStatusCode httpStatus, OrderDetailsDto model) = await RequestAsync<OrderDetailsDto>(
-                    string.Format(ApiDefaults.OrderDetailsEndpoint, orderId));
+                    string.Format(ApiDefaults.OrderDetailsEndpoint, orderId), Method.Get);
                 return (httpStatus, model);
             }
             catch
@@ -52,12 +52,12 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string id)> ReOrderAsync(int orderId)
+        public async Task<(HttpStatusCode, string)> ReOrderAsync(int orderId)
         {
             try
             {
                 (HttpStatusCode httpStatus, string id) = await RequestAsync<string>(
-                    string.Format(ApiDefaults.ReorderEndpoint, orderId));
+                    string.Format(ApiDefaults.ReorderEndpoint, orderId), Method.Get);
                 return (httpStatus, id);
             }
             catch
@@ -72,7 +72,7 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
             try
             {
                 var resp = await RequestWithFullResponseAsync(
-                    string.Format(ApiDefaults.RetryPaymentEndpoint, orderId));
+                    string.Format(ApiDefaults.RetryPaymentEndpoint, orderId), Method.Get);
 
                 return (resp.StatusCode, resp.Content);
             }
@@ -83,17 +83,17 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string message)> CancelOrderAsync(int orderId, string reason = "")
+        public async Task<(HttpStatusCode, string)> CancelOrderAsync(int orderId, string reason = "")
         {
             try
             {
                 (HttpStatusCode httpStatus, string message) = await RequestAsync<string>(
                     ApiDefaults.CancelOrderEndpoint,
                     method: Method.Post,
-                    parameters: new List<QueryParameter>()
+                    queryParameters: new List<QueryParameter>()
                     {
-                        new QueryParameter(name: "orderId", value: orderId.ToString(), urlEncode: true),
-                        new QueryParameter(name: "reason", value: reason, urlEncode: true)
+                        new QueryParameter(name: "orderId", value: orderId.ToString(), encode: true),
+                        new QueryParameter(name: "reason", value: reason, encode: true)
                     });
                 return (httpStatus, message);
             }
@@ -104,7 +104,7 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, ShipmentTrackerDto shipment)>
+        public async Task<(HttpStatusCode, ShipmentTrackerDto)>
             GetOrderShipmentsAsync(int orderId)
         {
             try
@@ -113,9 +113,9 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
                     ShipmentTrackerDto shipmentDetailModel) = await RequestAsync<ShipmentTrackerDto>(
                         ApiDefaults.OrderShipmentsEndpoint,
                         method: Method.Get,
-                        parameters: new List<QueryParameter>()
+                        queryParameters: new List<QueryParameter>()
                         {
-                            new QueryParameter(name: "orderId", value: orderId.ToString(), urlEncode: true)
+                            new QueryParameter(name: "orderId", value: orderId.ToString(), encode: true)
                         });
 
                 return (httpStatus, shipmentDetailModel);

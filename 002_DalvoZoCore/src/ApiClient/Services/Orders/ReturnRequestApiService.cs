@@ -18,12 +18,12 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, FindOrderModelDto model)> GetFindOrderModelAsync()
+        public async Task<(HttpStatusCode, FindOrderModelDto)> GetFindOrderModelAsync()
         {
             try
             {
                 (HttpStatusCode httpStatus,
-                    FindOrderModelDto findOrderModel) = await RequestAsync<FindOrderModelDto>(ApiDefaults.FindOrderEndpoint);
+                    FindOrderModelDto findOrderModel) = await RequestAsync<FindOrderModelDto>(ApiDefaults.FindOrderEndpoint, Method.Get);
 
                 return (httpStatus, findOrderModel);
             }
@@ -34,7 +34,7 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, ReturnRequestModelDto model)> FindOrderAsync(
+        public async Task<(HttpStatusCode, ReturnRequestModelDto)> FindOrderAsync(
             FindOrderModelDto findOrderModelDto)
         {
             try
@@ -54,17 +54,17 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, ReturnRequestModelDto model)> GetReturnRequestModelAsync(
+        public async Task<(HttpStatusCode, ReturnRequestModelDto)> GetReturnRequestModelAsync(
             int orderId)
         {
             try
             {
                 (HttpStatusCode httpStatus, ReturnRequestModelDto returnRequestModel) =
                     await RequestAsync<ReturnRequestModelDto>(
-                        endpoint: ApiDefaults.ReturnRequestEndpoint,
-                        parameters: new[]
+                        endpoint: ApiDefaults.ReturnRequestEndpoint, method: Method.Get,
+                        queryParameters: new[]
                         {
-                            new RestSharp.QueryParameter(name: "orderId", value: orderId.ToString(), urlEncode: true)
+                            new RestSharp.QueryParameter(name: "orderId", value: orderId.ToString(), encode: true)
                         });
 
                 return (httpStatus, returnRequestModel);
@@ -76,7 +76,7 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
         }
 
         /// <inheritdoc />
-        public async Task<(HttpStatusCode httpStatus, string id)> SubmitReturnRequestAsync(int orderId,
+        public async Task<(HttpStatusCode, string)> SubmitReturnRequestAsync(int orderId,
             ReturnRequestModelDto returnRequestModelDto)
         {
             try
@@ -85,9 +85,9 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
                     endpoint: ApiDefaults.ReturnRequestEndpoint,
                     method: Method.Post,
                     body: returnRequestModelDto,
-                    parameters: new[]
+                    queryParameters: new[]
                     {
-                        new RestSharp.QueryParameter(name: "orderId", value: orderId.ToString(), urlEncode: true)
+                        new RestSharp.QueryParameter(name: "orderId", value: orderId.ToString(), encode: true)
                     });
 
                 return (response.StatusCode, response.Content);

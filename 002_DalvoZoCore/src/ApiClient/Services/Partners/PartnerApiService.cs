@@ -14,11 +14,11 @@ namespace DalvoZo.Core.ApiClient.Services.Partners
         {
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, PartnerLandingModelDto partnerLandingModelDto)> GetLandingAsync()
+        public async Task<(HttpStatusCode, PartnerLandingModelDto)> GetLandingAsync()
         {
             try
             {
-                var response = await RequestAsync<PartnerLandingModelDto>(ApiDefaults.PartnerLandingEndpoint);
+                var response = await RequestAsync<PartnerLandingModelDto>(ApiDefaults.PartnerLandingEndpoint, Method.Get);
                 var (responseStatusCode, partnerLandingModelDto) = response;
                 return (responseStatusCode, partnerLandingModelDto);
             }
@@ -28,7 +28,7 @@ namespace DalvoZo.Core.ApiClient.Services.Partners
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, PartnerDetailsModelDto partnerDetailsModelDto)> GetPartnerDetailsAsync(int partnerId)
+        public async Task<(HttpStatusCode, PartnerDetailsModelDto)> GetPartnerDetailsAsync(int partnerId)
         {
             try
             {
@@ -36,7 +36,7 @@ namespace DalvoZo.Core.ApiClient.Services.Partners
                 {
                     new QueryParameter("id", partnerId.ToString())
                 };
-                var response = await RequestAsync<PartnerDetailsModelDto>(ApiDefaults.PartnerDetailsEndpoint, queryParams: queryParams);
+                var response = await RequestAsync<PartnerDetailsModelDto>(ApiDefaults.PartnerDetailsEndpoint, Method.Get, queryParameters: queryParams);
                 var (responseStatusCode, partnerDetailsModelDto) = response;
                 return (responseStatusCode, partnerDetailsModelDto);
             }
@@ -46,7 +46,7 @@ namespace DalvoZo.Core.ApiClient.Services.Partners
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, PartnerDetailsModelDto partnerDetailsModelDto)> ApplyAsync(PartnerApplyModelDto partnerApplyModelDto)
+        public async Task<(HttpStatusCode, PartnerDetailsModelDto)> ApplyAsync(PartnerApplyModelDto partnerApplyModelDto)
         {
             try
             {

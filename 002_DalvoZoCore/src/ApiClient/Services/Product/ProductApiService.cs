@@ -16,7 +16,7 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             : base(accountApiService)
         {
         }
-        public async Task<(HttpStatusCode responseStatusCode, List<ProductShippingMethodDto> productShippingMethods)> GetProductShippingMethodsAsync(int imageSize)
+        public async Task<(HttpStatusCode, List<ProductShippingMethodDto>)> GetProductShippingMethodsAsync(int imageSize)
         {
             try
             {
@@ -32,7 +32,7 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, ProductDetailsResponse productDetailsResponse)> GetProductDetailsAsync(int productId, int productImageSize = 0, int productManufacturerImageSize = 0)
+        public async Task<(HttpStatusCode, ProductDetailsResponse)> GetProductDetailsAsync(int productId, int productImageSize = 0, int productManufacturerImageSize = 0)
         {
             try
             {
@@ -42,7 +42,7 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                     new QueryParameter("productImageSize", productImageSize.ToString()),
                     new QueryParameter("productManufacturerImageSize", productManufacturerImageSize.ToString())
                 };
-                var response = await RequestAsync<ProductDetailsResponse>(ApiDefaults.GetProductDetailsEndpoint, queryParams: queryParams);
+                var response = await RequestAsync<ProductDetailsResponse>(ApiDefaults.GetProductDetailsEndpoint, Method.Get, queryParameters: queryParams);
                 var (responseStatusCode, productDetailsResponse) = response;
                 return (responseStatusCode, productDetailsResponse);
             }
@@ -51,11 +51,11 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, ProductReviewsModelDto productReviews)> GetProductReviewsAsync(int productId)
+        public async Task<(HttpStatusCode, ProductReviewsModelDto)> GetProductReviewsAsync(int productId)
         {
             try
             {
-                var response = await RequestAsync<ProductReviewsModelDto>(string.Format(ApiDefaults.ProductReviewsEndpoint, productId));
+                var response = await RequestAsync<ProductReviewsModelDto>(string.Format(ApiDefaults.ProductReviewsEndpoint, productId), Method.Get);
                 var (responseStatusCode, productReviews) = response;
                 return (responseStatusCode, productReviews);
             }
@@ -64,11 +64,11 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, ProductReviewsModelDto productReviewsModel)> AddProductReviewAsync(ProductReviewsModelDto model, int productId)
+        public async Task<(HttpStatusCode, ProductReviewsModelDto)> AddProductReviewAsync(ProductReviewsModelDto model, int productId)
         {
             try
             {
-                var response = await RequestAsync<ProductReviewsModelDto>(string.Format(ApiDefaults.ProductReviewsAddEndpoint, productId), Method.Post, jsonBody: model);
+                var response = await RequestAsync<ProductReviewsModelDto>(string.Format(ApiDefaults.ProductReviewsAddEndpoint, productId), Method.Post, body: model);
                 var (responseStatusCode, productReviewsModel) = response;
                 return (responseStatusCode, productReviewsModel);
             }
@@ -77,14 +77,14 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, SetProductReviewHelpfulnessResponse setProductReviewHelpfulnessResponse)> SetProductReviewHelpfulnessAsync(int productReviewId, bool washelpful)
+        public async Task<(HttpStatusCode, SetProductReviewHelpfulnessResponse)> SetProductReviewHelpfulnessAsync(int productReviewId, bool washelpful)
         {
             try
             {
                 var queryParams = new List<QueryParameter> {
                     new QueryParameter("washelpful", $"{washelpful}")
                 };
-                var response = await RequestAsync<SetProductReviewHelpfulnessResponse>(string.Format(ApiDefaults.SetProductReviewHelpfulnessEndpoint, productReviewId), Method.Post, queryParams: queryParams);
+                var response = await RequestAsync<SetProductReviewHelpfulnessResponse>(string.Format(ApiDefaults.SetProductReviewHelpfulnessEndpoint, productReviewId), Method.Post, queryParameters: queryParams);
                 var (responseStatusCode, setProductReviewHelpfulnessResponse) = response;
                 return (responseStatusCode, setProductReviewHelpfulnessResponse);
             }
@@ -93,14 +93,14 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, CustomerProductReviewsModelDto customerProductReviewsModel)> GetCustomerProductReviewsAsync(int pageNumber)
+        public async Task<(HttpStatusCode, CustomerProductReviewsModelDto)> GetCustomerProductReviewsAsync(int pageNumber)
         {
             try
             {
                 var queryParams = new List<QueryParameter> {
                     new QueryParameter("pageNumber", $"{pageNumber}")
                 };
-                var response = await RequestAsync<CustomerProductReviewsModelDto>(ApiDefaults.CustomerProductReviewsEndpoint, queryParams: queryParams);
+                var response = await RequestAsync<CustomerProductReviewsModelDto>(ApiDefaults.CustomerProductReviewsEndpoint, Method.Get, queryParameters: queryParams);
                 var (responseStatusCode, customerProductReviewsModel) = response;
                 return (responseStatusCode, customerProductReviewsModel);
             }
@@ -109,11 +109,11 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, System.Collections.Generic.IList<ProductOverviewModelDto> productOverviewModels)> GetNewProductsAsync(int imageSize)
+        public async Task<(HttpStatusCode, System.Collections.Generic.IList<ProductOverviewModelDto>)> GetNewProductsAsync(int imageSize)
         {
             try
             {
-                var response = await RequestAsync<List<ProductOverviewModelDto>>(string.Format(ApiDefaults.NewProductsEndpoint, imageSize));
+                var response = await RequestAsync<List<ProductOverviewModelDto>>(string.Format(ApiDefaults.NewProductsEndpoint, imageSize), Method.Get);
                 var (responseStatusCode, productOverviewModels) = response;
                 return (responseStatusCode, productOverviewModels);
             }
@@ -122,7 +122,7 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, System.Collections.Generic.IList<ProductOverviewModelDto> products)> GetCorrelatedProductsAsync(int productId, int imageSize = 0)
+        public async Task<(HttpStatusCode, System.Collections.Generic.IList<ProductOverviewModelDto>)> GetCorrelatedProductsAsync(int productId, int imageSize = 0)
         {
             try
             {
@@ -135,11 +135,11 @@ namespace DalvoZo.Core.ApiClient.Services.Product
                 return (ApiDefaults.ClientExceptionStatusCode, null);
             }
         }
-        public async Task<(HttpStatusCode responseStatusCode, StockQuantityMessageModelDto stockQuantityMessageModel)> GetStockQuantityMessageAsync(int productId)
+        public async Task<(HttpStatusCode, StockQuantityMessageModelDto)> GetStockQuantityMessageAsync(int productId)
         {
             try
             {
-                var response = await RequestAsync<StockQuantityMessageModelDto>(string.Format(ApiDefaults.ProductStockEndpoint, productId));
+                var response = await RequestAsync<StockQuantityMessageModelDto>(string.Format(ApiDefaults.ProductStockEndpoint, productId), Method.Get);
                 var (responseStatusCode, stockQuantityMessageModel) = response;
                 return (responseStatusCode, stockQuantityMessageModel);
             }
@@ -149,11 +149,11 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, ReviewNotificationModelDto reviewNotificationModelDtos)> GetReviewNotificationAsync(int imageSize = 0)
+        public async Task<(HttpStatusCode, ReviewNotificationModelDto)> GetReviewNotificationAsync(int imageSize = 0)
         {
             try
             {
-                var response = await RequestAsync<ReviewNotificationModelDto>(string.Format(ApiDefaults.GetReviewNotificationEndpoint, imageSize));
+                var response = await RequestAsync<ReviewNotificationModelDto>(string.Format(ApiDefaults.GetReviewNotificationEndpoint, imageSize), Method.Get);
                 var (responseStatusCode, reviewNotificationModelDtos) = response;
                 return (responseStatusCode, reviewNotificationModelDtos);
             }
@@ -163,7 +163,7 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, ConnectSubscribeResponse connectSubscribeResponse)> ConnectSubscribeAsync(SubscribeModelDto subscribeModel, int? subscriptionId = null)
+        public async Task<(HttpStatusCode, ConnectSubscribeResponse)> ConnectSubscribeAsync(SubscribeModelDto subscribeModel, int? subscriptionId = null)
         {
             try
             {
@@ -183,14 +183,14 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, string subscriptionActionResponse)> CancelResubscribeAsync(int subscriptionId)
+        public async Task<(HttpStatusCode, string)> CancelResubscribeAsync(int subscriptionId)
         {
             try
             {
                 var queryParams = new List<QueryParameter> {
                     new QueryParameter("subscriptionId", subscriptionId.ToString())
                 };
-                var response = await RequestAsync<string>(ApiDefaults.ConnectCancelResubscribeEndpoint, Method.Post, queryParams: queryParams);
+                var response = await RequestAsync<string>(ApiDefaults.ConnectCancelResubscribeEndpoint, Method.Post, queryParameters: queryParams);
                 var (responseStatusCode, subscriptionActionResponse) = response;
                 return (responseStatusCode, subscriptionActionResponse);
             }
@@ -200,14 +200,14 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, SubscriptionActionResponse subscriptionActionResponse)> ContinueResubscribeAsync(int subscriptionId)
+        public async Task<(HttpStatusCode, SubscriptionActionResponse)> ContinueResubscribeAsync(int subscriptionId)
         {
             try
             {
                 var queryParams = new List<QueryParameter> {
                     new QueryParameter("subscriptionId", subscriptionId.ToString())
                 };
-                var response = await RequestAsync<SubscriptionActionResponse>(ApiDefaults.ConnectContinueResubscribeEndpoint, Method.Post, queryParams: queryParams);
+                var response = await RequestAsync<SubscriptionActionResponse>(ApiDefaults.ConnectContinueResubscribeEndpoint, Method.Post, queryParameters: queryParams);
                 var (responseStatusCode, subscriptionActionResponse) = response;
                 return (responseStatusCode, subscriptionActionResponse);
             }
@@ -217,14 +217,14 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             }
         }
 
-        public async Task<(HttpStatusCode responseStatusCode, string subscriptionActionResponse)> RetrySubscriptionPaymentAsync(int subscriptionId)
+        public async Task<(HttpStatusCode, string)> RetrySubscriptionPaymentAsync(int subscriptionId)
         {
             try
             {
                 var queryParams = new List<QueryParameter> {
                     new QueryParameter("subscriptionId", subscriptionId.ToString())
                 };
-                var response = await RequestWithFullResponseAsync(ApiDefaults.ConnectRetrySubscriptionPaymentEndpoint, Method.Post, queryParams: queryParams);
+                var response = await RequestWithFullResponseAsync(ApiDefaults.ConnectRetrySubscriptionPaymentEndpoint, Method.Post, queryParameters: queryParams);
                 return (response.StatusCode, response.Content);
             }
             catch

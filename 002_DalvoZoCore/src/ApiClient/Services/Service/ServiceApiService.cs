@@ -22,7 +22,7 @@ namespace DalvoZo.Core.ApiClient.Services.Service
         {
             try
             {
-                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.GetServiceSheetEndpoint);
+                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.GetServiceSheetEndpoint, Method.Get);
 
                 var result = response;
                 (HttpStatusCode statusCode, ServiceSheetModelDto serviceSheetModel) = response;
@@ -38,7 +38,7 @@ namespace DalvoZo.Core.ApiClient.Services.Service
         public async Task<(HttpStatusCode, ServiceSheetModelDto)> CreateServiceSheetAsync(ServiceSheetModelDto serviceSheetModel){
             try
             {
-                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.CreateServiceSheetEndpoint, Method.POST, serviceSheetModel);
+                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.CreateServiceSheetEndpoint, Method.Post, serviceSheetModel);
 
                 var result = response;
                 (HttpStatusCode statusCode, ServiceSheetModelDto newServiceSheetModel) = response;

@@ -32,7 +32,7 @@ namespace DalvoZo.Core.ApiClient.Services.Settings
         {
             try
             {
-                var response = await RequestAsync<IDictionary<string, string>>(ApiDefaults.GetSettingsEndpoint, Method.POST, settingsNames, null, null, null,
+                var response = await RequestAsync<IDictionary<string, string>>(ApiDefaults.GetSettingsEndpoint, Method.Post, settingsNames, null, null, null,
                     true);
 
                 var result = response;
@@ -46,7 +46,7 @@ namespace DalvoZo.Core.ApiClient.Services.Settings
 
                 await accountApiService.GetAdministratorTokenAsync(true);
 
-                response = await RequestAsync<IDictionary<string, string>>(ApiDefaults.GetSettingsEndpoint, Method.POST, settingsNames, null, null, null,
+                response = await RequestAsync<IDictionary<string, string>>(ApiDefaults.GetSettingsEndpoint, Method.Post, settingsNames, null, null, null,
                     true);
 
                 result = (status, keyValuePairs) = response;
@@ -67,7 +67,7 @@ namespace DalvoZo.Core.ApiClient.Services.Settings
                     new QueryParameter("store", ((int) store).ToString(), true)
                 };
 
-                var response = await RequestAsync<BackendSettingsModelDto>(ApiDefaults.GetUpdateSettingsEndpoint, Method.POST, queryParameters: parameters, requestWithAdminToken: true);
+                var response = await RequestAsync<BackendSettingsModelDto>(ApiDefaults.GetUpdateSettingsEndpoint, Method.Post, queryParameters: parameters, isAdministratorRequest: true);
 
                 var result = response;
                 (HttpStatusCode status, BackendSettingsModelDto resultSettingsModel) = response;
@@ -80,7 +80,7 @@ namespace DalvoZo.Core.ApiClient.Services.Settings
 
                 await accountApiService.GetAdministratorTokenAsync(true);
 
-                response = await RequestAsync<BackendSettingsModelDto>(ApiDefaults.GetUpdateSettingsEndpoint, Method.POST, queryParameters: parameters, requestWithAdminToken: true);
+                response = await RequestAsync<BackendSettingsModelDto>(ApiDefaults.GetUpdateSettingsEndpoint, Method.Post, queryParameters: parameters, isAdministratorRequest: true);
 
                 result = (status, resultSettingsModel) = response;
                 return result;

@@ -29,7 +29,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<FilterGroupModelDto>(string.Format(ApiDefaults.GetFilterOptionsEndpoint, widgetZone, categoryId, manufacturerId, vendorId));
+                var response = await RequestAsync<FilterGroupModelDto>(string.Format(ApiDefaults.GetFilterOptionsEndpoint, widgetZone, categoryId, manufacturerId, vendorId), Method.Get);
 
                 var result = response;
                 (HttpStatusCode status, FilterGroupModelDto filterGroupModel) = response;
@@ -45,7 +45,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<ProductsModelDto>(string.Format(ApiDefaults.GetFilteredProductsEndpoint, imageSize), Method.POST, filteredProductsModel);
+                var response = await RequestAsync<ProductsModelDto>(string.Format(ApiDefaults.GetFilteredProductsEndpoint, imageSize), Method.Post, filteredProductsModel);
 
                 var result = response;
                 (HttpStatusCode status, ProductsModelDto filteredProductsDtoModel) = response;
@@ -66,7 +66,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
                     new QueryParameter("imageSize", imageSize.ToString(), true)
                 };
 
-                var response = await RequestAsync<WidgetZonesAnywhereSlidersModelDto>(ApiDefaults.GetAnywhereSlidersByWidgetZonesEndpoint, Method.POST, widgetZones, queryParameters);
+                var response = await RequestAsync<WidgetZonesAnywhereSlidersModelDto>(ApiDefaults.GetAnywhereSlidersByWidgetZonesEndpoint, Method.Post, widgetZones, queryParameters);
 
                 var result = response;
                 (HttpStatusCode status, WidgetZonesAnywhereSlidersModelDto widgetZonesAnywhereSlidersModel) = response;
@@ -82,7 +82,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<HtmlWidgetsPublicFullModelDto>(string.Format(ApiDefaults.GetHtmlByWidgetZoneEndpoint, widgetZone, productId, categoryId, manufacturerId, topicId));
+                var response = await RequestAsync<HtmlWidgetsPublicFullModelDto>(string.Format(ApiDefaults.GetHtmlByWidgetZoneEndpoint, widgetZone, productId, categoryId, manufacturerId, topicId), Method.Get);
 
                 var result = response;
                 (HttpStatusCode status, HtmlWidgetsPublicFullModelDto widgetZoneHtmlSnippetModel) = response;
@@ -100,7 +100,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
             {
                 var endpoint = string.Format(ApiDefaults.GetJCarouselsByWidgetsZonesEndpoint, productId, imageSize);
 
-                var response = await RequestAsync<WidgetZonesJCarouselsModelDto>(endpoint, Method.POST, widgetZones);
+                var response = await RequestAsync<WidgetZonesJCarouselsModelDto>(endpoint, Method.Post, widgetZones);
 
                 var result = response;
                 (HttpStatusCode status, WidgetZonesJCarouselsModelDto widgetZonesJCarouselsModelDto) = response;
@@ -116,7 +116,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<SaleOfTheDayOffersModelDto>(string.Format(ApiDefaults.GetSaleOfTheDayByWidgetZoneEndpoint, widgetZone, imageSize));
+                var response = await RequestAsync<SaleOfTheDayOffersModelDto>(string.Format(ApiDefaults.GetSaleOfTheDayByWidgetZoneEndpoint, widgetZone, imageSize), Method.Get);
 
                 var result = response;
                 (HttpStatusCode status, SaleOfTheDayOffersModelDto saleOfTheDayOffersModelDto) = response;
@@ -132,7 +132,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<AttachmentPublicFullDto>(string.Format(ApiDefaults.GetProductAttachmentsEndpoint, productId), queryParameters: new[]
+                var response = await RequestAsync<AttachmentPublicFullDto>(string.Format(ApiDefaults.GetProductAttachmentsEndpoint, productId), Method.Get, queryParameters: new[]
                 {
                     new QueryParameter("widgetZone", "productdetails_before_collateral", true)
                 });

@@ -15,14 +15,14 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
         {
         }
 
-        public async Task<(HttpStatusCode StatusCode, GiftsModelDto GiftsModelDto)> GetGiftsAsync(int imageSize = 0)
+        public async Task<(HttpStatusCode, GiftsModelDto)> GetGiftsAsync(int imageSize = 0)
         {
             try
             {
                 var (statusCode, giftsModelDto) = await RequestAsync<GiftsModelDto>(
                     ApiDefaults.GetGiftsEndpoint,
                     Method.Get,
-                    queryParams: new List<QueryParameter>
+                    queryParameters: new List<QueryParameter>
                     {
                         new("imageSize", imageSize.ToString())
                     });
@@ -35,14 +35,14 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, RestResponse RestResponse)> SelectGiftAsync(int id)
+        public async Task<(HttpStatusCode, RestResponse)> SelectGiftAsync(int id)
         {
             try
             {
                 var response = await RequestWithFullResponseAsync(
                     ApiDefaults.SelectGiftEndpoint,
                     Method.Post,
-                    queryParams: new List<QueryParameter>
+                    queryParameters: new List<QueryParameter>
                     {
                         new("id", id.ToString())
                     });

@@ -15,7 +15,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
         {
         }
 
-        public async Task<(HttpStatusCode StatusCode, AddProductToCartResponse AddProductToCartResponse)>
+        public async Task<(HttpStatusCode, AddProductToCartResponse)>
             AddProductToCartAsync(int productId, ShoppingCartType shoppingCartType, object body)
         {
             try
@@ -25,7 +25,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
                         string.Format(ApiDefaults.AddProductToCartFromDetailsEndpoint, productId),
                         Method.Post,
                         body: body,
-                        queryParams: new List<QueryParameter>
+                        queryParameters: new List<QueryParameter>
                         {
                             new("shoppingCartType", $"{shoppingCartType}")
                         });
@@ -38,7 +38,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, CheckoutAttributeChangeResponse CheckoutAttributeChangeResponse)>
+        public async Task<(HttpStatusCode, CheckoutAttributeChangeResponse)>
             CheckoutAttributeChangeAsync(Dictionary<string, string> parameters)
         {
             try
@@ -57,7 +57,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, ShoppingCartModelDto ShoppingCartModelDto)> UpdateCartAsync(
+        public async Task<(HttpStatusCode, ShoppingCartModelDto)> UpdateCartAsync(
             object body)
         {
             try
@@ -73,7 +73,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, ShoppingCartModelDto ShoppingCartModelDto)>
+        public async Task<(HttpStatusCode, ShoppingCartModelDto)>
             ApplyDiscountCouponAsync(string discountCouponCode, Dictionary<string, string> body)
         {
             try
@@ -83,7 +83,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
                         ApiDefaults.ApplyDiscountCouponEndpoint,
                         Method.Post,
                         body: body,
-                        queryParams: new List<QueryParameter>
+                        queryParameters: new List<QueryParameter>
                         {
                             new("discountCouponCode", discountCouponCode)
                         });
@@ -96,7 +96,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, ShoppingCartModelDto ShoppingCartModelDto)>
+        public async Task<(HttpStatusCode, ShoppingCartModelDto)>
             RemoveDiscountCoupon(Dictionary<string, string> body)
         {
             try
@@ -115,7 +115,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, ShoppingCartModelDto ShoppingCartModelDto)> GetShoppingCartAsync(
+        public async Task<(HttpStatusCode, ShoppingCartModelDto)> GetShoppingCartAsync(
             int imageSize)
         {
             try
@@ -133,8 +133,7 @@ namespace DalvoZo.Core.ApiClient.Services.ShoppingCart
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, ShoppingCartItemsCountModelDto
-            ShoppingCartItemsCountModelDto)> GetShoppingCartItemsCountAsync()
+        public async Task<(HttpStatusCode, ShoppingCartItemsCountModelDto)> GetShoppingCartItemsCountAsync()
         {
             try
             {

@@ -15,7 +15,7 @@ namespace DalvoZo.Core.ApiClient.Services.Stories
         {
         }
 
-        public async Task<(HttpStatusCode StatusCode, StoriesModelDto StoriesModelDto)> GetAllStoriesAsync(
+        public async Task<(HttpStatusCode, StoriesModelDto)> GetAllStoriesAsync(
             double aspectRatio)
         {
             try
@@ -36,7 +36,7 @@ namespace DalvoZo.Core.ApiClient.Services.Stories
             }
         }
 
-        public async Task<(HttpStatusCode StatusCode, double ApplicationDisplayFrequency)>
+        public async Task<(HttpStatusCode, double)>
             GetStoriesDisplayFrequencyAsync()
         {
             try

@@ -12,7 +12,7 @@ namespace DalvoZo.Core.ApiClient.Services.Tracking
         {
         }
 
-        public async Task<(HttpStatusCode StatusCode, string Content)> SendEventAsync(
+        public async Task<(HttpStatusCode, string)> SendEventAsync(
             ConversionsApiDto conversionsApiDto)
         {
             try

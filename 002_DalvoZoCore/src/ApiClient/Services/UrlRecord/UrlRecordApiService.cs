@@ -6,7 +6,7 @@ namespace DalvoZo.Core.ApiClient.Services.UrlRecord
     using System.Collections.Generic;
     using System.Net;
     using System.Threading.Tasks;
-    using ApiDefaults = DalvoZo.Core.ApiClient.Services.ApiDefaults;
+    using ApiDefaults = DalvoZo.Core.ApiClient.ApiDefaults;
 
     public sealed class UrlRecordApiService : BaseApiService, IUrlRecordApiService
     {
@@ -15,7 +15,7 @@ namespace DalvoZo.Core.ApiClient.Services.UrlRecord
         {
         }
 
-        public async Task<(HttpStatusCode HttpStatusCode, UrlRecordDto Result)> GetUrlRecordBySlugAsync(string slug)
+        public async Task<(HttpStatusCode, UrlRecordDto)> GetUrlRecordBySlugAsync(string slug)
         {
             try
             {

@@ -7,7 +7,7 @@ namespace DalvoZo.Core.ApiClient.Services.Wishlist
     using System.Collections.Generic;
     using System.Net;
     using System.Threading.Tasks;
-    using ApiDefaults = DalvoZo.Core.ApiClient.Services.ApiDefaults;
+    using ApiDefaults = DalvoZo.Core.ApiClient.ApiDefaults;
 
     public sealed class WishlistApiService : BaseApiService, IWishlistApiService
     {
@@ -16,7 +16,7 @@ namespace DalvoZo.Core.ApiClient.Services.Wishlist
         {
         }
 
-        public async Task<(HttpStatusCode HttpStatusCode, WishlistModelDto Result)> GetWishlistAsync(int productImageSize)
+        public async Task<(HttpStatusCode, WishlistModelDto)> GetWishlistAsync(int productImageSize)
         {
             try
             {
@@ -31,7 +31,7 @@ namespace DalvoZo.Core.ApiClient.Services.Wishlist
             }
         }
 
-        public async Task<(HttpStatusCode HttpStatusCode, AddProductToCartResponse Result)> AddItemToCartFromWishlistAsync(int productId)
+        public async Task<(HttpStatusCode, AddProductToCartResponse)> AddItemToCartFromWishlistAsync(int productId)
         {
             try
             {
@@ -43,7 +43,7 @@ namespace DalvoZo.Core.ApiClient.Services.Wishlist
             }
         }
 
-        public async Task<(HttpStatusCode HttpStatusCode, WishlistModelDto Result)> UpdateWishlistAsync(int productId, int quantity = 0)
+        public async Task<(HttpStatusCode, WishlistModelDto)> UpdateWishlistAsync(int productId, int quantity = 0)
         {
             try
             {

@@ -1,0 +1,6 @@
+namespace DalvoZo.Core.ApiClient.Dtos
+{
+    public abstract record BaseDto
+    {
+    }
+}

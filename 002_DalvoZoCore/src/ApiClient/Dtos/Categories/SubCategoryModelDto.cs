@@ -1,0 +1,12 @@
+using DalvoZo.Core.ApiClient.Dtos.Product;
+
+namespace DalvoZo.Core.ApiClient.Dtos.Categories
+{
+    public sealed record SubCategoryModelDto : EntityModelDto
+    {
+        public string Name { get; set; }
+        public string SeName { get; set; }
+        public int NumberOfProducts { get; set; }
+        public PictureModelDto PictureModel { get; set; }
+    }
+}

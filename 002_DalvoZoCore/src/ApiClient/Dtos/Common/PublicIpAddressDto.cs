@@ -1,0 +1,7 @@
+namespace DalvoZo.Core.ApiClient.Dtos.Common
+{
+    public sealed record PublicIpAddressDto : BaseDto
+    {
+        public string Ip { get; set; }
+    }
+}

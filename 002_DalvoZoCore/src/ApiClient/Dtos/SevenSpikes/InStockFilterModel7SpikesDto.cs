@@ -1,0 +1,9 @@
+using DalvoZo.Core.ApiClient.Domain.AjaxFilter;
+
+namespace DalvoZo.Core.ApiClient.Dtos.SevenSpikes
+{
+    public sealed record InStockFilterModel7SpikesDto : ModelDto
+    {
+        public FilterItemState FilterItemState { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using DalvoZo.Core.ApiClient.Domain.AjaxFilter;
+
+namespace DalvoZo.Core.ApiClient.Dtos.SevenSpikes
+{
+    public sealed record SpecificationFilterItemDto : BaseDto
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string ColorSquaresRgb { get; set; }
+        public FilterItemState FilterItemState { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DalvoZo.Core.ApiClient.Dtos.ShoppingCart
+{
+    public sealed record DiscountInfoModelDto : EntityModelDto
+    {
+        public string CouponCode { get; set; }
+    }
+}
