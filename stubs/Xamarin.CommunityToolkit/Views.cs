@@ -1,0 +1,172 @@
+// Stand-in for Xamarin.CommunityToolkit (not served by NuGet): Popup, Expander, AvatarView and the names WarrantiesPage.xaml sets (Safe, Shadow).
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Xamarin.CommunityToolkit.UI.Views
+{
+    /// <summary>A popup: ShowPopupAsync puts it on OpenPopups, which the device shows, and Dismiss(result) takes it off
+    /// and completes Result.</summary>
+    [ContentProperty(nameof(Content))]
+    public class Popup : View
+    {
+        static readonly List<Popup> openPopups = new List<Popup>();
+
+        public static readonly BindableProperty ContentProperty =
+            BindableProperty.Create(nameof(Content), typeof(View), typeof(Popup), propertyChanged: OnContentChanged);
+
+        public static readonly BindableProperty SizeProperty =
+            BindableProperty.Create(nameof(Size), typeof(Size), typeof(Popup), default(Size));
+
+        public static readonly BindableProperty IsLightDismissEnabledProperty =
+            BindableProperty.Create(nameof(IsLightDismissEnabled), typeof(bool), typeof(Popup), true);
+
+        TaskCompletionSource<object> result = new TaskCompletionSource<object>();
+
+        /// <summary>The popups shown, oldest first; the last one is on top.</summary>
+        public static IReadOnlyList<Popup> OpenPopups => openPopups;
+
+        public View Content
+        {
+            get => (View)GetValue(ContentProperty);
+            set => SetValue(ContentProperty, value);
+        }
+
+        public Size Size
+        {
+            get => (Size)GetValue(SizeProperty);
+            set => SetValue(SizeProperty, value);
+        }
+
+        /// <summary>Whether a tap outside (or back) closes it; the device then calls Dismiss(null).</summary>
+        public bool IsLightDismissEnabled
+        {
+            get => (bool)GetValue(IsLightDismissEnabledProperty);
+            set => SetValue(IsLightDismissEnabledProperty, value);
+        }
+
+        public Task<object> Result => result.Task;
+
+        public void Dismiss(object result)
+        {
+            openPopups.Remove(this);
+            this.result.TrySetResult(result);
+        }
+
+        internal Task<object> Show(Element owner)
+        {
+            if (result.Task.IsCompleted)
+                result = new TaskCompletionSource<object>();
+            Parent = owner;
+            openPopups.Remove(this);
+            openPopups.Add(this);
+            return result.Task;
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (Content != null)
+                SetInheritedBindingContext(Content, BindingContext);
+        }
+
+        static void OnContentChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var popup = (Popup)bindable;
+            if (oldValue is View oldContent)
+                oldContent.Parent = null;
+            if (newValue is View content)
+            {
+                content.Parent = popup;
+                SetInheritedBindingContext(content, popup.BindingContext);
+            }
+        }
+    }
+
+    /// <summary>Shows its Content only while IsExpanded.</summary>
+    public class Expander : ContentView
+    {
+        public static readonly BindableProperty IsExpandedProperty =
+            BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((Expander)b).ApplyExpanded());
+
+        public bool IsExpanded
+        {
+            get => (bool)GetValue(IsExpandedProperty);
+            set => SetValue(IsExpandedProperty, value);
+        }
+
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == ContentProperty.PropertyName)
+                ApplyExpanded();
+        }
+
+        void ApplyExpanded()
+        {
+            if (Content != null)
+                Content.IsVisible = IsExpanded;
+        }
+    }
+
+    /// <summary>A round picture: an Image showing ImageSource. Shadow is kept as set.</summary>
+    public class AvatarView : ContentView
+    {
+        public static readonly BindableProperty ImageSourceProperty =
+            BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(AvatarView));
+
+        public static readonly BindableProperty ShadowProperty =
+            BindableProperty.Create(nameof(Shadow), typeof(Core.Shadow), typeof(AvatarView));
+
+        public AvatarView()
+        {
+            var image = new Image { Aspect = Aspect.AspectFill };
+            image.SetBinding(Image.SourceProperty, new Binding(nameof(ImageSource), source: this));
+            Content = image;
+        }
+
+        public ImageSource ImageSource
+        {
+            get => (ImageSource)GetValue(ImageSourceProperty);
+            set => SetValue(ImageSourceProperty, value);
+        }
+
+        public Core.Shadow Shadow
+        {
+            get => (Core.Shadow)GetValue(ShadowProperty);
+            set => SetValue(ShadowProperty, value);
+        }
+    }
+
+    /// <summary>Safe-area padding (attached, as WarrantiesPage.xaml sets it). Only iPhones have insets to pad around, so
+    /// on Android the value is kept and nothing moves.</summary>
+    public static class Safe
+    {
+        public static readonly BindableProperty PaddingProperty =
+            BindableProperty.CreateAttached("Padding", typeof(Thickness), typeof(Safe), default(Thickness));
+
+        public static Thickness GetPadding(BindableObject bindable) => (Thickness)bindable.GetValue(PaddingProperty);
+
+        public static void SetPadding(BindableObject bindable, Thickness value) => bindable.SetValue(PaddingProperty, value);
+    }
+}
+
+namespace Xamarin.CommunityToolkit.UI.Views.Options
+{
+    // Imported by the first commit, nothing from it is used.
+    internal static class NamespacePlaceholder { }
+}
+
+namespace Xamarin.CommunityToolkit.Core
+{
+    /// <summary>The drop shadow that WarrantiesPage.xaml writes as &lt;Shadow&gt; in the Forms XAML namespace, where XF 5 has
+    /// no such type; AssemblyInfo maps this namespace there. A text screen draws no shadow.</summary>
+    public class Shadow
+    {
+        public Brush Brush { get; set; }
+
+        public double Opacity { get; set; } = 1;
+
+        public double Radius { get; set; }
+    }
+}
