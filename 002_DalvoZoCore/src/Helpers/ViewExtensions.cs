@@ -9,12 +9,12 @@ namespace DalvoZo.Core.Helpers
         {
             var taskCompletionSource = new TaskCompletionSource<bool>();
 
-            _ = new Animation(
+            new Animation(
                     callback: x => view.HeightRequest = x,
                     start: view.Height,
                     end: height)
             .Commit(
-                animatable: view,
+                owner: view,
                 name: "HeightAnimation",
                 rate: 10u,
                length: duration,
@@ -28,12 +28,12 @@ namespace DalvoZo.Core.Helpers
         {
             var taskCompletionSource = new TaskCompletionSource<bool>();
 
-            _ = new Animation(
+            new Animation(
                     callback: x => view.WidthRequest = x,
                     start: view.Width,
                     end: width)
             .Commit(
-                animatable: view,
+                owner: view,
                 name: "WidthAnimation",
                 rate: 10u,
                length: duration,

@@ -1,5 +1,6 @@
 using DalvoZo.Core.Models.Products;
 using System;
+using Xamarin.Forms;
 
 namespace DalvoZo.Core.Models.Orders;
 
@@ -14,4 +15,5 @@ public sealed class OrderModel : BaseModelWithId
     public DateTime CreatedOn { get; set; }
     public string OrderTotal { get; set; }
     public PriceModel OrderTotalValue { get; set; }
+    public Color OrderStatusColor { get; set; }
 }

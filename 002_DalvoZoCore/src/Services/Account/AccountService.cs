@@ -256,7 +256,7 @@ namespace DalvoZo.Core.Services.Account
         {
             var customerApiService = DependencyInjection.Resolve<ICustomerApiService>();
 
-            var registerModel = (await customerApiService.GetRegisterModelAsync()).model;
+            var registerModel = (await customerApiService.GetRegisterModelAsync()).response;
 
             if (registerModel == default)
             {
@@ -276,7 +276,7 @@ namespace DalvoZo.Core.Services.Account
             };
 
             var registerStatusCode
-                = (await customerApiService.RegisterAsync(registerRequest)).statusCode;
+                = (await customerApiService.RegisterAsync(registerRequest)).code;
 
             switch (registerStatusCode)
             {
@@ -308,7 +308,7 @@ namespace DalvoZo.Core.Services.Account
             };
 
             var statusCode
-                = (await customerApiService.SendPasswordRecoveryEmailAsync(passwordRecoveryDto)).statusCode;
+                = (await customerApiService.SendPasswordRecoveryEmailAsync(passwordRecoveryDto)).code;
 
             switch (statusCode)
             {
@@ -326,7 +326,7 @@ namespace DalvoZo.Core.Services.Account
             var customerApiService = DependencyInjection.Resolve<ICustomerApiService>();
 
             var validateResetPasswordStatusCode
-                = (await customerApiService.GetPasswordRecoveryConfirmModelAsync(resetPasswordToken, email, customerGuid)).statusCode;
+                = (await customerApiService.GetPasswordRecoveryConfirmModelAsync(resetPasswordToken, email, customerGuid)).code;
 
             switch (validateResetPasswordStatusCode)
             {
@@ -351,7 +351,7 @@ namespace DalvoZo.Core.Services.Account
             var resetPasswordStatusCode
                 = (await customerApiService
                         .PasswordRecoveryConfirmAsync(resetPasswordToken, email, customerGuid, resetPasswordRequest)
-                    ).statusCode;
+                    ).code;
 
             switch (resetPasswordStatusCode)
             {

@@ -12,7 +12,7 @@ using DalvoZo.Core.Models.ShoppingCart;
 using DalvoZo.Core.Services.Products;
 using DalvoZo.Core.Services.Tracking;
 using DalvoZo.Core.ViewModels.Cart;
-using DalvoZo.Core.Views.Common.MainPagesContainerPage;
+using static DalvoZo.Core.Views.Common.MainPagesContainerPage;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using DalvoZo.Core.ApiClient.Domain.Tracking;
 using DalvoZo.Core.ApiClient.Dtos.Tracking;
 using DalvoZo.Core.ApiClient.Services.Tracking;
+using DalvoZo.Core.Services.DependencyServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

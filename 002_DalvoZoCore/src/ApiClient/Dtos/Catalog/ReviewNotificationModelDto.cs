@@ -5,5 +5,6 @@ namespace DalvoZo.Core.ApiClient.Dtos.Catalog
         public bool IsVisible { get; set; }
         public int ProductId { get; set; }
         public string ProductName { get; set; }
+        public string PictureUrl { get; set; }
     }
 }

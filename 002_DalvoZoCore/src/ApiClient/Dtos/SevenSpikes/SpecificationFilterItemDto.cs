@@ -7,6 +7,7 @@ namespace DalvoZo.Core.ApiClient.Dtos.SevenSpikes
         public int Id { get; set; }
         public string Name { get; set; }
         public string ColorSquaresRgb { get; set; }
+        public bool Selected { get; set; }
         public FilterItemState FilterItemState { get; set; }
     }
 }

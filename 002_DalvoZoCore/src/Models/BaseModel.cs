@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace DalvoZo.Core.Models
+{
+    public abstract class BaseModel : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DalvoZo.Core.Models
+{
+    public abstract class BaseModelWithId : BaseModel
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DalvoZo.Core.Models.GuestReturnRequest;
+
+public sealed class ReturnRequestReasonModel : BaseModelWithId
+{
+    public string Name { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace DalvoZo.Core.Models
+{
+    public abstract class SimpleModelWithId : SimpleModel
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using DalvoZo.Core.Domain;
+using Xamarin.Forms;
+
+namespace DalvoZo.Core.Models.Stories;
+
+public sealed class StoryModel : BaseModelWithId
+{
+    public string ImageSource { get; set; }
+    public Action Action { get; set; }
+    public EntityType EntityType { get; set; }
+    public int EntityId { get; set; }
+    public string EntityName { get; set; }
+    public string TargetUrl { get; set; }
+    public Color ButtonColor { get; set; }
+    public Color TextColor { get; set; }
+
+    private double progressValue;
+    public double ProgressValue { get => progressValue; set { progressValue = value; OnPropertyChanged(nameof(ProgressValue)); } }
+}

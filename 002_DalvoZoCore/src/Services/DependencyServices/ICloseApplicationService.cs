@@ -1,0 +1,7 @@
+namespace DalvoZo.Core.Services.DependencyServices
+{
+    public interface ICloseApplicationService
+    {
+        void CloseApplication();
+    }
+}

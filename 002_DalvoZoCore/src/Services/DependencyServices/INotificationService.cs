@@ -1,0 +1,8 @@
+namespace DalvoZo.Core.Services.DependencyServices
+{
+    public interface INotificationService
+    {
+        bool StartNotificationHub();
+        void SetNotificationUserId(string userId);
+    }
+}
