@@ -22,15 +22,12 @@ using DalvoZo.Core.ApiClient.Dtos.Service;
 using DalvoZo.Core.ApiClient.Dtos.Partner;
 using DalvoZo.Core.ApiClient.Dtos.Sundries;
 using DalvoZo.Core.Models.Address;
-using DalvoZo.Core.Models.Billing;
-using DalvoZo.Core.Models.Cart;
 using DalvoZo.Core.Models.Catalog;
 using DalvoZo.Core.Models.Categories;
 using DalvoZo.Core.Models.Checkout;
 using DalvoZo.Core.Models.Common;
 using DalvoZo.Core.Models.Customers;
 using DalvoZo.Core.Models.Gifts;
-using DalvoZo.Core.Models.GiftCard;
 using DalvoZo.Core.Models.GuestReturnRequest;
 using DalvoZo.Core.Models.Manufacturers;
 using DalvoZo.Core.Models.Media;
@@ -43,17 +40,15 @@ using DalvoZo.Core.Models.SevenSpikes;
 using DalvoZo.Core.Models.SpecificationAtributes;
 using DalvoZo.Core.Models.ShoppingCart;
 using DalvoZo.Core.Models.Discount;
-using DalvoZo.Core.Models.Tax;
 using DalvoZo.Core.Models.Topics;
 using DalvoZo.Core.Models.Vendor;
 using DalvoZo.Core.Models.Stories;
-using DalvoZo.Core.Models.Shipping;
 using DalvoZo.Core.Models.Partner;
 using DalvoZo.Core.Models.Service;
 
 namespace DalvoZo.Core.Mapping
 {
-    public sealed class DomainToModelMappingProfile : Profile
+    public sealed partial class DomainToModelMappingProfile : Profile
     {
         public DomainToModelMappingProfile()
         {
@@ -64,7 +59,6 @@ namespace DalvoZo.Core.Mapping
             CreateMap<AnywhereSlidersDto, AnywhereSlidersModel.AnywhereSliderModelContainer>();
             CreateMap<BackendSettingsModelDto, BackendSettingsModel>();
             CreateMap<CategoryDto, CategoryModel>().ForMember(d => d.Subcategories, opt => opt.MapFrom(s => s.SubCategories));
-            CreateMap<ConnectActionModelDto, ConnectActionModel>();
             CreateMap<HtmlWidgetsPublicFullModelDto, HtmlWidgetsPublicFullModel>();
             CreateMap<HtmlWidgetsPublicModelDto, HtmlWidgetsPublicModel>();
             CreateMap<JCarouselsModelDto, JCarouselModel>().ForMember(d => d.CarouselTitle, opt => opt.MapFrom(s => s.Settings.Title))
@@ -151,14 +145,9 @@ namespace DalvoZo.Core.Mapping
 
             CreateMap<ReturnRequestActionModelDto, ReturnRequestActionModel>();
 
-            CreateMap<ShipmentBriefDto, ShipmentBriefModel>();
 
-            CreateMap<CategoryDto, CategorySimpleModel>();
             CreateMap<CoreAddressDto, CoreAddressModel>();
-            CreateMap<AddressDetailsDto, AddressDetailsModel>();
             CreateMap<CustomerInfoModelDto, CustomerInfoModel>();
-            CreateMap<GiftCardModelDto, Models.Checkout.GiftCardModel>();
-            CreateMap<TaxRateModelDto, TaxRateModel>();
             CreateMap<CoreCheckoutBillingAddressModelDto, CoreCheckoutBillingAddressModel>();
             CreateMap<CoreCheckoutConfirmModelDto, CoreCheckoutConfirmModel>();
             CreateMap<CoreCheckoutShippingAddressModelDto, CoreCheckoutShippingAddressModel>();
@@ -187,67 +176,27 @@ namespace DalvoZo.Core.Mapping
             CreateMap<PartnerDetailsModelDto, PartnerDetailsModel>();
             CreateMap<PartnerLandingModelDto, PartnerLandingModel>();
             CreateMap<PartnerModelDto, PartnerModel>();
-            CreateMap<ChooseLockerModelDto, ChooseLockerModel>();
-            CreateMap<ChooseLockerResultModelDto, ChooseLockerResultModel>();
             CreateMap<LockerModelDto, LockerModel>();
             CreateMap<ManufacturerModelDto, ManufacturerModel>();
             CreateMap<VendorModelDto, VendorModel>();
-            CreateMap<SubCategoryModelDto, SubCategoryModel>();
-            CreateMap<SearchTermAutoCompleteResponse, SearchTermAutoCompleteModel>();
             CreateMap<SubCategoryModelDto, SubcategorySimpleModel>().ForMember(d => d.FullSizeImageUrl, opt => opt.MapFrom(e => e.PictureModel.FullSizeImageUrl))
                                                                    .ForMember(d => d.ImageUrl, opt => opt.MapFrom(e => e.PictureModel.ImageUrl));
             CreateMap<DiscountInfoModelDto, DiscountInfoModel>();
             CreateMap<ProductReviewHelpfulnessModelDto, ProductReviewHelpfulnessModel>();
-            CreateMap<ProductReviewReviewTypeMappingModelDto, ProductReviewReviewTypeMappingModel>();
             CreateMap<ProductReviewModelDto, ProductReviewModel>().ForMember(d => d.CustomerNameFirstLetter, opt => opt.MapFrom(s => string.IsNullOrEmpty(s.CustomerName) ? string.Empty : s.CustomerName.Substring(0, 1)))
                                                                   .ForMember(d => d.WrittenOn, opt => opt.MapFrom(s => s.WrittenOn.ToLocalTime()));
             CreateMap<CustomerProductReviewModelDto, CustomerProductReviewModel>().ForMember(d => d.Approved, opt => opt.MapFrom(e => e.ApprovalStatus == "Aprobat" || e.ApprovalStatus == "Approved"));
-            CreateMap<CustomerAddressListModelDto, CustomerAddressListModel>();
-            CreateMap<AddressDto, Models.Address.AddressModel>();
-            CreateMap<AddressAttributeModelDto, AddressAttributeModel>();
-            CreateMap<AddressAttributeValueModelDto, AddressAttributeValueModel>();
-            CreateMap<AddressDto, Models.Orders.AddressModel>();
-            CreateMap<CheckoutBillingAddressModelDto, BillingAddressSimpleModel>();
-            CreateMap<OnePageCheckoutModelDto, OnePageCheckoutSimpleModel>();
-            CreateMap<ShippingMethodModelDto, ShippingMethodSimpleModel>();
-            CreateMap<CheckoutPickupPointModelDto, CheckoutPickupPointSimpleModel>();
-            CreateMap<CheckoutPickupPointsModelDto, CheckoutPickupPointsSimpleModel>();
-            CreateMap<CheckoutShippingMethodModelDto, CheckoutShippingMethodsSimpleModel>();
-            CreateMap<ShippingOptionDto, ShippingOptionSimpleModel>();
-            CreateMap<CheckoutShippingAddressModelDto, CheckoutShippingAddressSimpleModel>();
-            CreateMap<ShippingMethodModelDto, ShippingMethodSimpleModel>();
-            CreateMap<ShippingOptionDto, ShippingOptionSimpleModel>();
-            CreateMap<CheckoutPaymentMethodModelDto, CheckoutPaymentMethodsSimpleModel>();
-            CreateMap<PaymentMethodModelDto, PaymentMethodSimpleModel>();
-            CreateMap<CheckoutPaymentInfoModelDto, CheckoutPaymentInfoSimpleModel>();
-            CreateMap<CheckoutConfirmModelDto, CheckoutConfirmSimpleModel>();
-            CreateMap<ShoppingCartModelDto, ShoppingCartSimpleModel>();
-            CreateMap<ShoppingCartItemModelDto, ShoppingCartItemSimpleModel>();
-            CreateMap<CheckoutAttributeModelDto, CheckoutAttributeSimpleModel>();
-            CreateMap<CheckoutAttributeValueModelDto, CheckoutAttributeValueSimpleModel>();
-            CreateMap<DiscountBoxModelDto, DiscountBoxSimpleModel>();
-            CreateMap<DiscountInfoModelDto, DiscountInfoSimpleModel>();
-            CreateMap<GiftCardBoxModelDto, GiftCardBoxSimpleModel>();
-            CreateMap<OrderReviewDataModelDto, OrderReviewSimpleModel>();
-            CreateMap<GiftCardDto, GiftCardSimpleModel>();
-            CreateMap<TaxRateDto, TaxRateSimpleModel>();
-            CreateMap<OrderTotalsModelDto, OrderTotalsSimpleModel>();
-            CreateMap<MiniShoppingCartModelDto, MiniShoppingCartSimpleModel>();
-            CreateMap<ProductDetailsModelDto.GiftCardModelDto, Models.GiftCard.GiftCardModel>();
             CreateMap<TierPriceModelDto, TierPriceModel>().ForMember(d => d.PriceValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.PriceValue}));
-            CreateMap<VendorBriefInfoModelDto, VendorBriefInfoModel>();
             CreateMap<ManufacturerBriefInfoModelDto, ManufacturerBriefInfoModel>();
             CreateMap<ProductTagModelDto, ProductTagModel>();
             CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>().ForMember(d => d.OldPriceValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.OldPriceValue}))
                                                                 .ForMember(d => d.PriceValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.PriceValue}))
                                                                 .ForMember(d => d.IsConnectRole, opt => opt.MapFrom(s => s.CustomerRole == "Connect"))
                                                                 .ForMember(d => d.CustomerRoleColor, opt => opt.MapFrom(s => ColorExtensions.FromHex(s.CustomerRoleColor)));
-            CreateMap<ProductBreadcrumbModelDto, ProductBreadcrumbModel>();
             CreateMap<ProductSpecificationModelDto, ProductSpecificationModel>();
             CreateMap<ProductAttributeValueModelDto, ProductAttributeValueModel>().ForMember(d => d.PriceAdjustmentValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.PriceAdjustmentValue}))
                                                                                   .ForMember(d => d.ColorSquaresRgb, opt => opt.MapFrom(e => ColorExtensions.FromHex(!string.IsNullOrWhiteSpace(e.ColorSquaresRgb) ? e.ColorSquaresRgb : "#000000")));
             CreateMap<ProductDetailsModelDto.ProductDetailsAttributeModelDto, ProductDetailsAttributeModel>();
-            CreateMap<ProductEstimateShippingModelDto, ProductEstimateShippingModel>();
             CreateMap<ProductSpecificationAttributeModelDto, ProductSpecificationAttributeModel>();
             CreateMap<ProductSpecificationAttributeGroupModelDto, ProductSpecificationAttributeGroupModel>();
             CreateMap<ProductSpecificationAttributeValueModelDto, ProductSpecificationAttributeValueModel>();
@@ -256,7 +205,6 @@ namespace DalvoZo.Core.Mapping
             CreateMap<TopicModelDto, TopicModel>()
                 .ForMember(d => d.ButtonColor, opt => opt.MapFrom(s => ColorConvert.FromString(s.ButtonColor)))
                 .ForMember(d => d.FontColor, opt => opt.MapFrom(s => ColorConvert.FromString(s.FontColor)));
-            CreateMap<TopicActionModelDto, TopicActionModel>();
             CreateMap<CustomerAddressEditModelDto, CustomerAddressEdit>();
             CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
                 .ForMember(d => d.OldPriceValue, opt => opt.MapFrom(e => new PriceModel { PriceValue = e.OldPriceValue }))
@@ -267,28 +215,16 @@ namespace DalvoZo.Core.Mapping
             CreateMap<ServiceSheetModelDto, ServiceSheetModel>();
             CreateMap<CustomerWarrantyModelDto, CustomerWarrantyModel>();
             CreateMap<CustomerWarrantiesModelDto, CustomerWarrantiesModel>();
-            CreateMap<PagerModelDto, PagerModel>();
-            CreateMap<BaseRouteValuesModelDto, BaseRouteValuesModel>();
-            CreateMap<CatalogProductsModelDto, CatalogProductsModel>();
-            CreateMap<ManufacturerFilterModelDto, ManufacturerFilterModel>();
-            CreateMap<PriceRangeFilterModelDto, PriceRangeFilterModel>();
-            CreateMap<PriceRangeModelDto, PriceRangeModel>();
-            CreateMap<SpecificationFilterModelDto, SpecificationFilterModel>();
-            CreateMap<SpecificationAttributeFilterModelDto, SpecificationAttributeFilterModel>();
-            CreateMap<SpecificationAttributeValueFilterModelDto, SpecificationAttributeValueFilterModel>();
             CreateMap<AttributeFilterGroupDto, AttributeFilterGroupModel>();
             CreateMap<AttributeFilterItemDto, AttributeFilterItemModel>();
             CreateMap<AttributeFilterModel7SpikesDto, AttributeFilterModel7SpikesModel>();
-            CreateMap<FilteredProductsModelDto, FilteredProductsModel>();
             CreateMap<FilterGroupModelDto, FilterGroupModel>();
             CreateMap<CategoryDetailsDto, CategoryDetailsModel>().ForMember(d => d.CategoryTemplateName, opt => opt.MapFrom(s => s.CategoryTemplateName.Trim()));
-            CreateMap<GetFilteredProductsModelDto, GetFilteredProductsModel>();
             CreateMap<InStockFilterModel7SpikesDto, InStockFilterModel7SpikesModel>();
             CreateMap<ManufacturerFilterItemDto, ManufacturerFilterItemModel>();
             CreateMap<ManufacturerFilterModel7SpikesDto, ManufacturerFilterModel7SpikesModel>();
             CreateMap<OnSaleFilterModel7SpikesDto, OnSaleFilterModel7SpikesModel>();
             CreateMap<PriceRangeFilterModel7SpikesDto, PriceRangeFilterModel7SpikesModel>();
-            CreateMap<ProductsModelDto, ProductsModel>();
             CreateMap<SpecificationFilterGroupDto, SpecificationFilterGroupModel>();
             CreateMap<SpecificationFilterItemDto, SpecificationFilterItemModel>();
             CreateMap<SpecificationFilterModel7SpikesDto, SpecificationFilterModel7SpikesModel>();

@@ -18,12 +18,9 @@ using Partner = DalvoZo.Core.Models.Partner;
 using Products = DalvoZo.Core.Models.Products;
 using SevenSpikesModels = DalvoZo.Core.Models.SevenSpikes;
 using ShoppingCart = DalvoZo.Core.Models.ShoppingCart;
-using Shipping = DalvoZo.Core.Models.Shipping;
 using Service = DalvoZo.Core.Models.Service;
 using SevenSpikes = DalvoZo.Core.ApiClient.Dtos.SevenSpikes;
-using Billing = DalvoZo.Core.Models.Billing;
 using GuestReturnRequest = DalvoZo.Core.Models.GuestReturnRequest;
-using OrderProcessing = DalvoZo.Core.Models.OrderProcessing;
 using DalvoZo.Core.Models.SpecificationAtributes;
 
 namespace DalvoZo.Core.Mapping
@@ -54,28 +51,18 @@ namespace DalvoZo.Core.Mapping
 
             #region Address
 
-            CreateMap<Address.AddressModel, AddressDto>();
             // CoreAddressModel
             CreateMap<Address.CoreAddressModel, CoreAddressDto>();
             #endregion
 
 
             #region Checkout
-            CreateMap<Checkout.BillingAddressSimpleModel, CheckoutBillingAddressModelDto>();
-            CreateMap<Shipping.CheckoutPickupPointsSimpleModel, CheckoutPickupPointsModelDto>();
-            CreateMap<Shipping.CheckoutPickupPointSimpleModel, CheckoutPickupPointModelDto>();
-            CreateMap<Checkout.CheckoutShippingAddressSimpleModel, CheckoutShippingAddressModelDto>();
-            CreateMap<Billing.PaymentMethodSimpleModel, PaymentMethodModelDto>();
-            CreateMap<Billing.CheckoutPaymentMethodsSimpleModel, CheckoutPaymentMethodModelDto>();
-            CreateMap<Checkout.CheckoutPaymentInfoSimpleModel, CheckoutPaymentInfoModelDto>();
             #endregion
 
 
             #region Common
 
             CreateMap<SelectListItem, SelectListItemDto>();
-            CreateMap<AddressAttributeModelDto, Address.AddressAttributeModel>();
-            CreateMap<AddressAttributeValueModelDto, Address.AddressAttributeValueModel>();
             CreateMap<Customers.CustomerInfoModel, CustomerInfoModelDto>();
             CreateMap<Customers.ChangePasswordModel, ChangePasswordModelDto>()
                 .ForMember(d => d.OldPassword,
@@ -83,16 +70,10 @@ namespace DalvoZo.Core.Mapping
             #endregion
 
             #region Checkout
-            CreateMap<Address.AddressModel, CoreAddressDto>();
-            CreateMap<Address.AddressDetailsModel, AddressDetailsDto>();
             CreateMap<Checkout.CoreOnePageCheckoutModel, CoreOnePageCheckoutModelDto>();
             CreateMap<Checkout.CoreCheckoutConfirmModel, CoreCheckoutConfirmModelDto>();
             CreateMap<ShoppingCart.ShoppingCartItemModel, ShoppingCartItemModelDto>();
-            CreateMap<Checkout.CheckoutAttributeSimpleModel, CheckoutAttributeModelDto>();
-            CreateMap<Checkout.CheckoutAttributeValueSimpleModel, CheckoutAttributeValueModelDto>();
             CreateMap<Checkout.CoreOrderTotalsModel, CoreOrderTotalsModelDto>();
-            CreateMap<Checkout.TaxRateModel, TaxRateModelDto>();
-            CreateMap<Checkout.GiftCardModel, GiftCardModelDto>();
             CreateMap<Address.CoreAddressModel, CoreAddressDto>();
             CreateMap<Media.PictureModel, PictureModelDto>();
             CreateMap<Checkout.CoreCheckoutBillingAddressModel, CoreCheckoutBillingAddressModelDto>();
@@ -110,11 +91,6 @@ namespace DalvoZo.Core.Mapping
             #endregion
 
             #region Catalog
-            CreateMap<Catalog.CatalogProductsModel, CatalogProductsModelDto>();
-            CreateMap<Catalog.ManufacturerFilterModel, ManufacturerFilterModelDto>();
-            CreateMap<Catalog.PriceRangeFilterModel, PriceRangeFilterModelDto>();
-            CreateMap<Catalog.PriceRangeModel, PriceRangeModelDto>();
-            CreateMap<Catalog.SpecificationFilterModel, SpecificationFilterModelDto>();
 
             #endregion
 
@@ -122,7 +98,6 @@ namespace DalvoZo.Core.Mapping
 
             #region Common
 
-            CreateMap<Models.Address.AddressModel, AddressDto>();
 
             #endregion
 
@@ -135,8 +110,6 @@ namespace DalvoZo.Core.Mapping
 
             #region Common
 
-            CreateMap<Common.PagerModel, PagerModelDto>();
-            CreateMap<Common.BaseRouteValuesModel, BaseRouteValuesModelDto>();
 
             #endregion
 
@@ -152,15 +125,12 @@ namespace DalvoZo.Core.Mapping
             CreateMap<SevenSpikesModels.AttributeFilterGroupModel, SevenSpikes.AttributeFilterGroupDto>();
             CreateMap<SevenSpikesModels.AttributeFilterItemModel, SevenSpikes.AttributeFilterItemDto>();
             CreateMap<SevenSpikesModels.AttributeFilterModel7SpikesModel, SevenSpikes.AttributeFilterModel7SpikesDto>();
-            CreateMap<SevenSpikesModels.FilteredProductsModel, SevenSpikes.FilteredProductsModelDto>();
             CreateMap<SevenSpikesModels.FilterGroupModel, SevenSpikes.FilterGroupModelDto>();
-            CreateMap<SevenSpikesModels.GetFilteredProductsModel, SevenSpikes.GetFilteredProductsModelDto>();
             CreateMap<SevenSpikesModels.InStockFilterModel7SpikesModel, SevenSpikes.InStockFilterModel7SpikesDto>();
             CreateMap<SevenSpikesModels.ManufacturerFilterItemModel, SevenSpikes.ManufacturerFilterItemDto>();
             CreateMap<SevenSpikesModels.ManufacturerFilterModel7SpikesModel, SevenSpikes.ManufacturerFilterModel7SpikesDto>();
             CreateMap<SevenSpikesModels.OnSaleFilterModel7SpikesModel, SevenSpikes.OnSaleFilterModel7SpikesDto>();
             CreateMap<SevenSpikesModels.PriceRangeFilterModel7SpikesModel, SevenSpikes.PriceRangeFilterModel7SpikesDto>();
-            CreateMap<SevenSpikesModels.ProductsModel, SevenSpikes.ProductsModelDto>();
             CreateMap<SevenSpikesModels.SpecificationFilterGroupModel, SevenSpikes.SpecificationFilterGroupDto>();
             CreateMap<SevenSpikesModels.SpecificationFilterItemModel, SevenSpikes.SpecificationFilterItemDto>();
             CreateMap<SevenSpikesModels.SpecificationFilterModel7SpikesModel, SevenSpikes.SpecificationFilterModel7SpikesDto>();

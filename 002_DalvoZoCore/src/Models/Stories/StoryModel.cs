@@ -7,7 +7,9 @@ public sealed class StoryModel : BaseModelWithId
 {
     public string ImageSource { get; set; }
     public Action Action { get; set; }
+    public int ActionId { get => (int)Action; set => Action = (Action)value; }
     public EntityType EntityType { get; set; }
+    public int EntityTypeId { get => (int)EntityType; set => EntityType = (EntityType)value; }
     public int EntityId { get; set; }
     public string EntityName { get; set; }
     public string TargetUrl { get; set; }

@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using DalvoZo.Core.ApiClient.Dtos;
 using DalvoZo.Core.ApiClient.Dtos.Categories;
 using DalvoZo.Core.ApiClient.Dtos.Catalog;
+using DalvoZo.Core.ApiClient.Dtos.SevenSpikes;
 using DalvoZo.Core.ApiClient.Services.Account;
+using DalvoZo.Core.Models.SevenSpikes;
 using RestSharp;
 
 namespace DalvoZo.Core.ApiClient.Services.Catalog
@@ -107,6 +109,41 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
                 var (statusCode, result) = await RequestAsync<CatalogProductsModelDto>(ApiDefaults.SearchProductsEndpoint, 
                     Method.Post,
                     request);
+                return (statusCode, result);
+            }
+            catch
+            {
+                return (ApiDefaults.ClientExceptionStatusCode, null);
+            }
+        }
+
+        public async Task<(HttpStatusCode code, CatalogProductsModelDto response)> GetProductsByFiltersAsync(CatalogProductsCommandDto command,
+            int imageSize, int categoryId, int manufacturerId, FilterGroupModel filterGroup)
+        {
+            try
+            {
+                // The same filtered-products request that the filters page sends, with the page
+                // and sort order of the listing.
+                var (statusCode, result) = await RequestAsync<CatalogProductsModelDto>(string.Format(ApiDefaults.GetFilteredProductsEndpoint, imageSize),
+                    Method.Post,
+                    new FilteredProductsModelDto
+                    {
+                        CategoryId = categoryId,
+                        ManufacturerId = manufacturerId,
+                        SearchCategoryId = categoryId,
+                        SearchManufacturerId = manufacturerId,
+                        Orderby = command.OrderBy,
+                        Pagesize = command.PageSize,
+                        PageNumber = command.PageNumber,
+                        QueryString = string.Empty,
+                        PriceRangeFilterModel7Spikes = App.Mapper.Map<PriceRangeFilterModel7SpikesDto>(filterGroup?.PriceRangeFilter),
+                        AttributeFiltersModel7Spikes = App.Mapper.Map<AttributeFilterModel7SpikesDto>(filterGroup?.AttributeFilter),
+                        InStockFilterModel = App.Mapper.Map<InStockFilterModel7SpikesDto>(filterGroup?.InStockFilter),
+                        ManufacturerFiltersModel7Spikes = App.Mapper.Map<ManufacturerFilterModel7SpikesDto>(filterGroup?.ManufacturerFilter),
+                        OnSaleFilterModel = App.Mapper.Map<OnSaleFilterModel7SpikesDto>(filterGroup?.OnSaleFilter),
+                        SpecificationFiltersModel7Spikes = App.Mapper.Map<SpecificationFilterModel7SpikesDto>(filterGroup?.SpecificationFilter),
+                        VendorFiltersModel7Spikes = App.Mapper.Map<VendorFilterModel7SpikesDto>(filterGroup?.VendorFilter)
+                    });
                 return (statusCode, result);
             }
             catch

@@ -1,5 +1,6 @@
 using DalvoZo.Core.ApiClient.Dtos.Categories;
 using DalvoZo.Core.ApiClient.Dtos.Catalog;
+using DalvoZo.Core.Models.SevenSpikes;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
@@ -22,5 +23,8 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
             string term, int imageSize = 0);
 
         Task<(HttpStatusCode code, CatalogProductsModelDto response)> SearchProductsAsync(SearchRequest request);
+
+        Task<(HttpStatusCode code, CatalogProductsModelDto response)> GetProductsByFiltersAsync(CatalogProductsCommandDto command,
+            int imageSize, int categoryId, int manufacturerId, FilterGroupModel filterGroup);
     }
 }
