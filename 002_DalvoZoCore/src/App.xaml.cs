@@ -40,7 +40,6 @@ using StatusBarHiddenMode = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Stat
 
 namespace DalvoZo.Core
 {
-    [XamlFilePath("App.xaml")]
     public sealed partial class App : Application
     {
         #region Properties
@@ -85,6 +84,7 @@ namespace DalvoZo.Core
         public static decimal ContestSignUpValue { get; private set; }
         public static DateTime ContestStartDate { get; private set; }
         public static DateTime ContestEndDate { get; private set; }
+        public static Color ContestColor { get; private set; }
 
         public static App Instance { get; private set; }
 
@@ -212,8 +212,8 @@ namespace DalvoZo.Core
                     var store = Device.RuntimePlatform == Device.iOS
                         ? Store.AppStore
                         : IsGooglePlayServicesAvailable
-                            ? Store.PlayStore
-                            : Store.Other;
+                            ? Store.GooglePlay
+                            : Store.AppGallery;
 
                     // Check for updates
                     var updateSettingsModel = await commonService.GetUpdateSettingsAsync(store);

@@ -222,6 +222,9 @@ namespace DalvoZo.Core
         public static TimeSpan SameDayPackageHandOverTimeOfDayThreshold =>
             new TimeSpan(15, 30, 0);
 
+        public static double SubcategoriesCollectionLeftMargin =>
+            16;
+
         public static IEnumerable<Type> VisibleNavigationBarPages =>
             new List<Type>
             {

@@ -1,4 +1,5 @@
 // Stand-in for Xamarin.CommunityToolkit (not served by NuGet): Popup, Expander, AvatarView and the names WarrantiesPage.xaml sets (Safe, Shadow).
+using System.Windows.Input;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -168,5 +169,23 @@ namespace Xamarin.CommunityToolkit.Core
         public double Opacity { get; set; } = 1;
 
         public double Radius { get; set; }
+    }
+}
+
+namespace Xamarin.CommunityToolkit.UI.Views
+{
+    // A price range picked with two thumbs; the device sets LowerValue/UpperValue and runs DragCompletedCommand.
+    public class RangeSlider : View
+    {
+        public static readonly BindableProperty MinimumValueProperty = BindableProperty.Create(nameof(MinimumValue), typeof(double), typeof(RangeSlider), 0d);
+        public static readonly BindableProperty MaximumValueProperty = BindableProperty.Create(nameof(MaximumValue), typeof(double), typeof(RangeSlider), 1d);
+        public static readonly BindableProperty LowerValueProperty = BindableProperty.Create(nameof(LowerValue), typeof(double), typeof(RangeSlider), 0d, BindingMode.TwoWay);
+        public static readonly BindableProperty UpperValueProperty = BindableProperty.Create(nameof(UpperValue), typeof(double), typeof(RangeSlider), 1d, BindingMode.TwoWay);
+        public static readonly BindableProperty DragCompletedCommandProperty = BindableProperty.Create(nameof(DragCompletedCommand), typeof(ICommand), typeof(RangeSlider));
+        public double MinimumValue { get => (double)GetValue(MinimumValueProperty); set => SetValue(MinimumValueProperty, value); }
+        public double MaximumValue { get => (double)GetValue(MaximumValueProperty); set => SetValue(MaximumValueProperty, value); }
+        public double LowerValue { get => (double)GetValue(LowerValueProperty); set => SetValue(LowerValueProperty, value); }
+        public double UpperValue { get => (double)GetValue(UpperValueProperty); set => SetValue(UpperValueProperty, value); }
+        public ICommand DragCompletedCommand { get => (ICommand)GetValue(DragCompletedCommandProperty); set => SetValue(DragCompletedCommandProperty, value); }
     }
 }

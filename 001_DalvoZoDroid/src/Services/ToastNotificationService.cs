@@ -1,4 +1,5 @@
 namespace DalvoZo.Droid.Services;
+using Application = Xamarin.Forms.Application;
 
 public sealed class ToastNotificationService : IToastNotificationService
 {
@@ -19,7 +20,7 @@ public sealed class ToastNotificationService : IToastNotificationService
             .RunOnUiThread(() =>
             {
                 Toast
-                    .MakeText(Application.Context, message, ToastLength.Short)
+                    .MakeText(Android.App.Application.Context, message, ToastLength.Short)
                     ?.Show();
             });
     }
@@ -39,7 +40,7 @@ public sealed class ToastNotificationService : IToastNotificationService
             .RunOnUiThread(() =>
             {
                 Toast
-                    .MakeText(Application.Context, message, ToastLength.Long)
+                    .MakeText(Android.App.Application.Context, message, ToastLength.Long)
                     ?.Show();
             });
     }

@@ -41,14 +41,14 @@ namespace DalvoZo.Core.Controls
         static readonly BindableProperty IsLoadedProperty =
         BindableProperty.Create(nameof(IsLoaded),
             typeof(bool),
-            typeof(CustomWebView),
+            typeof(ConnectWebView),
             false,
             BindingMode.TwoWay);
 
         static readonly BindableProperty AuthenticationTokenProperty =
         BindableProperty.Create(nameof(AuthenticationToken),
             typeof(string),
-            typeof(CustomWebView),
+            typeof(ConnectWebView),
             null,
             BindingMode.TwoWay);
 

@@ -9,12 +9,12 @@ namespace DalvoZo.Core.Controls
 {
     public sealed class CustomMap : Map
     {
-        public Pin SelectedPin { get; set; }
+        public Pin SelectedPin { get => (Pin)GetValue(SelectedPinProperty); set => SetValue(SelectedPinProperty, value); }
 
-        public Position MapPosition { get; set; }
+        public Position MapPosition { get => (Position)GetValue(MapPositionProperty); set => SetValue(MapPositionProperty, value); }
 
         public static readonly BindableProperty SelectedPinProperty =
-            BindableProperty.Create(nameof(MapPosition),
+            BindableProperty.Create(nameof(SelectedPin),
             typeof(Pin), typeof(CustomMap),
             new Pin(),
             BindingMode.TwoWay, null, (b, _, n) =>

@@ -21,7 +21,7 @@ namespace DalvoZo.Core.Controls
 
         static CustomViewCell()
         {
-            SelectedItemBackgroundColorProperty = BindableProperty.Create(nameof(SelectedItemBackgroundColor), typeof(Color), typeof(CustomViewCell), null, BindingMode.TwoWay);
+            SelectedItemBackgroundColorProperty = BindableProperty.Create(nameof(SelectedItemBackgroundColor), typeof(Color), typeof(CustomViewCell), Color.Default, BindingMode.TwoWay);
         }
     }
 }

@@ -22,9 +22,9 @@ namespace DalvoZo.Core.ViewModels
         /// <summary>
         /// The shimmer shows by default unless false is passed here.
         /// </summary>
-        protected BaseViewModel(bool isVisibleShimmer = true)
+        protected BaseViewModel(bool shimmerByDefault = true, bool hasNoInternetContent = false, bool reactToConnectivityChanges = false, bool enableContentRating = false)
         {
-            IsVisibleShimmer = isVisibleShimmer;
+            IsVisibleShimmer = shimmerByDefault;
             ToastNotificationService = DependencyService.Get<IToastNotificationService>();
         }
         protected IToastNotificationService ToastNotificationService { get; }

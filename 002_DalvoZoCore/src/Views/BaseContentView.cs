@@ -1,4 +1,3 @@
-using DalvoZo.Core.Services.Navigation;
 using DalvoZo.Core.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

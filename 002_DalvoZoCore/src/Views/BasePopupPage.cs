@@ -1,4 +1,3 @@
-using DalvoZo.Core.Models.Navigation;
 using DalvoZo.Core.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;

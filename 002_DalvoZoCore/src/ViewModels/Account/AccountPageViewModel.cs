@@ -20,6 +20,7 @@ namespace DalvoZo.Core.ViewModels.Account
         string customerRole;
         string greeting;
         bool isConnectCustomerRole;
+        Color customerRoleColor;
 
         public AccountPageViewModel(IAccountService accountService)
             : base(true)

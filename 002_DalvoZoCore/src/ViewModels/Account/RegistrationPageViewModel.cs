@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using DalvoZo.Core.Helpers;
 using DalvoZo.Core.Models.Account;
-using DalvoZo.Core.Resources;
 using DalvoZo.Core.Services.Account;
 using DalvoZo.Core.Views.Account;
 using DalvoZo.Core.Views.Common;

@@ -12,6 +12,7 @@ using DalvoZo.Core.Models.Gifts;
 using DalvoZo.Core.Models.Products;
 using DalvoZo.Core.Models.SevenSpikes;
 using DalvoZo.Core.Models.ShoppingCart;
+using DalvoZo.Core.Models.SpecificationAtributes;
 using DalvoZo.Core.Services.Products;
 using DalvoZo.Core.Services.SevenSpikes;
 using DalvoZo.Core.Services.ShoppingCart;
@@ -76,6 +77,7 @@ namespace DalvoZo.Core.ViewModels.Cart
         private decimal contestSignUpRemainValue;
         private double contestSubtotalProgressFrameWidth;
         private double eupTranslationX;
+        private Color contestColor;
 
         /// <summary>
         /// All sizes are worked out from the screen once, at construction.
@@ -1196,6 +1198,68 @@ namespace DalvoZo.Core.ViewModels.Cart
 
             await MainPagesContainerPage.PushAsync(new LoginPage());
             ToastNotificationService.ShortAlert("Pentru a lansa o comandă trebuie să fiți autentificat");
+        }
+
+        /// <summary>
+        /// Loads the cart: its items, checkout attributes and applied coupons, then reprices it.
+        /// </summary>
+        public async Task FetchShoppingCartItemsAsync()
+        {
+            try
+            {
+                var (_, shoppingCart) = await shoppingCartApiService.GetShoppingCartAsync(ProductImageSize);
+                if (shoppingCart == null)
+                {
+                    return;
+                }
+
+                var items = App.Mapper.Map<List<ShoppingCartItemModel>>(shoppingCart.Items);
+                foreach (var item in items)
+                {
+                    item.Attributes = new ObservableRangeCollection<SelectListItem>((item.AttributeInfo ?? string.Empty).Split(new[] { "<br />" }, StringSplitOptions.RemoveEmptyEntries).Select(a => new SelectListItem { Text = a }));
+                    item.HasAttributes = item.Attributes.Count > 0;
+                    item.AttributesCollectionHeight = 16 * item.Attributes.Count;
+                    item.WarningList = new ObservableRangeCollection<SelectListItem>(item.Warnings.Select(w => new SelectListItem { Text = w }));
+                    item.HasWarnings = item.WarningList.Count > 0;
+                    item.WarningsCollectionHeight = 16 * item.WarningList.Count;
+                    item.HasDiscount = !string.IsNullOrWhiteSpace(item.Discount);
+                    item.IsGiftProduct = item.SubTotal is "0.00 lei" or "0,00 lei" && !item.VisibleIndividually;
+                }
+
+                ShoppingCartItems = new ObservableRangeCollection<ShoppingCartItemModel>(items);
+                ShoppingCartAttributes = new ObservableRangeCollection<ProductDetailsAttributeModel>(shoppingCart.CheckoutAttributes.Select(a => new ProductDetailsAttributeModel
+                {
+                    Id = a.Id,
+                    Name = a.Name,
+                    IsRequired = a.IsRequired,
+                    IsDonateForMelrador = a.Id == Defaults.DonateForMelradorAttributeId,
+                    ValuesCollectionHeight = a.Values.Count * 40,
+                    Values = new ObservableRangeCollection<ProductAttributeValueModel>(a.Values.Select(v => new ProductAttributeValueModel
+                    {
+                        Id = v.Id,
+                        Name = v.Name,
+                        PriceAdjustment = v.PriceAdjustment,
+                        CustomerEntersQty = v.IsPreSelected,
+                        IsParcelInsurance = v.Id == Defaults.ParcelInsuranceAttributeId,
+                        IsParcelOpening = v.Id == Defaults.ParcelOpeningAttributeId
+                    }))
+                }));
+                DiscountInfoList = new ObservableRangeCollection<DiscountInfoModel>(App.Mapper.Map<List<DiscountInfoModel>>(shoppingCart.DiscountBox?.AppliedDiscountsWithCodes));
+                ShoppingCartAttributesCollectionHeight = ShoppingCartAttributes.Sum(a => 32 + a.ValuesCollectionHeight);
+                AppliedCouponCodesCollectionHeight = 32 * DiscountInfoList.Count;
+
+                await UpdatePriceAsync();
+            }
+            catch (Exception e)
+            {
+                if (e is CustomException customException)
+                {
+                    ToastNotificationService.LongAlert(customException.Message);
+                    return;
+                }
+
+                ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
+            }
         }
 
         public async Task FetchAvailableGiftsAsync()

@@ -10,7 +10,6 @@ using DalvoZo.Core.ApiClient.Services.Customer;
 using DalvoZo.Core.ApiClient.Services.Oney;
 using DalvoZo.Core.ApiClient.Services.Product;
 using DalvoZo.Core.Domain;
-using DalvoZo.Core.Exceptions;
 using DalvoZo.Core.Models.Address;
 using DalvoZo.Core.Models.Checkout;
 using DalvoZo.Core.Models.Common;

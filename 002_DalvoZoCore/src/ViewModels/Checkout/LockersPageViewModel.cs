@@ -1,6 +1,5 @@
 using DalvoZo.Core.ApiClient.Services.Checkout;
 using DalvoZo.Core.ApiClient.Services.Country;
-using DalvoZo.Core.Middleware;
 using DalvoZo.Core.Models.Checkout;
 using DalvoZo.Core.Models.SpecificationAtributes;
 using DalvoZo.Core.Services.DependencyServices;

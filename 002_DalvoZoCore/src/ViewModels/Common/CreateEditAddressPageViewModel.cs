@@ -613,7 +613,7 @@ namespace DalvoZo.Core.ViewModels.Common
         private async Task SearchCompanyPressedAsync()
         {
             var companyDetailsResult = await countryApiService.GetCompanyDetails(Address.VatNumber);
-            var companyDetails = companyDetailsResult.Result;
+            var companyDetails = companyDetailsResult.response;
 
             // A null result or a blank company name leaves every field as it was.
             if (companyDetails == null || string.IsNullOrEmpty(companyDetails.Name))
@@ -1237,14 +1237,14 @@ namespace DalvoZo.Core.ViewModels.Common
 
         private async Task<List<SelectListItem>> GetStatesByCountryIdAsync(int countryId)
         {
-            var result = await countryApiService.GetStateProvincesByCountryId(countryId);
-            if (result.Code != HttpStatusCode.OK)
+            var result = await countryApiService.GetStateProvincesByCountryId(countryId, true);
+            if (result.code != HttpStatusCode.OK)
             {
                 return new List<SelectListItem>();
             }
 
             var stateList = new List<SelectListItem>();
-            result.Result.ForEach(c => stateList.Add(new SelectListItem { Text = c.Name, Value = c.Id.ToString() }));
+            result.response.ForEach(c => stateList.Add(new SelectListItem { Text = c.Name, Value = c.Id.ToString() }));
 
             // This runs only after an OK response. On failure an empty list is returned and
             // AvailableStates keeps its previous items.
@@ -1263,8 +1263,8 @@ namespace DalvoZo.Core.ViewModels.Common
 
         private async Task<List<SelectListItem>> GetCitiesByStateIdAsync(string stateId)
         {
-            var result = await countryApiService.GetCitiesByStateProvinceIdAsync(stateId);
-            if (result.Code != HttpStatusCode.OK)
+            var result = await countryApiService.GetCitiesByStateProvinceIdAsync(stateId, true, true);
+            if (result.code != HttpStatusCode.OK)
             {
                 // On a non-OK code this returns null, while the state and street loaders return an
                 // empty list.
@@ -1272,7 +1272,7 @@ namespace DalvoZo.Core.ViewModels.Common
             }
 
             var cityList = new List<SelectListItem>();
-            result.Result.ForEach(c => cityList.Add(new SelectListItem { Text = c.Name, Value = c.Id.ToString() }));
+            result.response.ForEach(c => cityList.Add(new SelectListItem { Text = c.Name, Value = c.Id.ToString() }));
 
             Address.AvailableCities = new ObservableRangeCollection<SelectListItem>(cityList);
 
@@ -1286,14 +1286,14 @@ namespace DalvoZo.Core.ViewModels.Common
 
         private async Task<List<SelectListItem>> GetStreetsByCityIdAsync(string cityId)
         {
-            var result = await countryApiService.GetStreetsByCityIdAsync(cityId);
-            if (result.Code != HttpStatusCode.OK)
+            var result = await countryApiService.GetStreetsByCityIdAsync(cityId, true, true);
+            if (result.code != HttpStatusCode.OK)
             {
                 return new List<SelectListItem>();
             }
 
             var availableStreets = new List<SelectListItem>();
-            result.Result.ForEach(s => availableStreets.Add(new SelectListItem { Text = s.Name, Value = s.Id.ToString() }));
+            result.response.ForEach(s => availableStreets.Add(new SelectListItem { Text = s.Name, Value = s.Id.ToString() }));
 
             Address.AvailableStreets = new ObservableRangeCollection<SelectListItem>(availableStreets);
 
@@ -1328,7 +1328,7 @@ namespace DalvoZo.Core.ViewModels.Common
             var result = await countryApiService.GetZipPostalCodesByStreetAsync(streetId, streetNumber);
             // The first returned code is used. When the service returns none, the result is null
             // and the postal code field is cleared.
-            var zipPostalCode = result.Result.FirstOrDefault();
+            var zipPostalCode = result.response.FirstOrDefault();
             return zipPostalCode?.Number;
         }
     }

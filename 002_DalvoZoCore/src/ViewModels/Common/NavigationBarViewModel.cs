@@ -1,9 +1,7 @@
 using DalvoZo.Core.Domain;
-using DalvoZo.Core.Extensions;
 using DalvoZo.Core.Helpers;
 using DalvoZo.Core.Models.Account;
 using DalvoZo.Core.Models.SevenSpikes;
-using DalvoZo.Core.Services.Settings;
 using DalvoZo.Core.ViewModels.Account;
 using DalvoZo.Core.ViewModels.Cart;
 using DalvoZo.Core.Views.Account;

@@ -1,5 +1,4 @@
 using DalvoZo.Core.Domain;
-using DalvoZo.Core.Extensions;
 using DalvoZo.Core.Views.Common;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.ObjectModel;

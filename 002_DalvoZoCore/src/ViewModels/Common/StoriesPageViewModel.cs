@@ -92,6 +92,8 @@ namespace DalvoZo.Core.ViewModels.Common
             }
         }
 
+        private Color buttonColor, textColor;
+
         /// <summary>
         /// Button color.
         /// </summary>

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using DalvoZo.Core.ApiClient.Domain.Common;
 using DalvoZo.Core.Domain;
-using DalvoZo.Core.Enums;
 using DalvoZo.Core.Helpers;
 using DalvoZo.Core.Models;
 using DalvoZo.Core.Models.Categories;

@@ -19,6 +19,7 @@ namespace DalvoZo.Core.ViewModels.Orders
         private bool isVisibleContestContent;
         private bool isContestSignedUpOrder;
         private bool isVisibleMero;
+        private Color contestColor;
 
         public OrderPlacedPageViewModel(
             Services.Common.ICommonService commonService,

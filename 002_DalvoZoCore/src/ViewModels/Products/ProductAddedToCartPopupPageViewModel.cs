@@ -35,6 +35,7 @@ namespace DalvoZo.Core.ViewModels.Products
         private string currency;
         private CurrencyPosition currencyPosition;
         private JCarouselModel relatedProductsJCarouselModel;
+        private Color mainColor, secondColor, fontColor;
 
         public ProductAddedToCartPopupPageViewModel(IProductService productService, ISevenSpikesService sevenSpikesService, IShoppingCartService shoppingCartService) : base(true)
         {

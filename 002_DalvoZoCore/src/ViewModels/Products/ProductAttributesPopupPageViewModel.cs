@@ -30,6 +30,7 @@ namespace DalvoZo.Core.ViewModels.Products
         private ObservableRangeCollection<ProductDetailsAttributeModel> productAttributes;
         private string currency;
         private CurrencyPosition currencyPosition;
+        private Color mainColor, secondColor, fontColor;
 
         public IList<ProductDetailsAttributeModel> ProductAttributesTemp { get; set; } = new List<ProductDetailsAttributeModel>();
 
@@ -145,7 +146,7 @@ namespace DalvoZo.Core.ViewModels.Products
                         Name = attributeValue.Name,
                         PriceAdjustment = attributeValue.PriceAdjustment,
                         CustomerEntersQty = attributeValue.CustomerEntersQty,
-                        HasCheckBox = attribute.AttributeControlType == (int)Domain.Enums.ProductAttributeControlType.Checkboxes,
+                        HasCheckBox = attribute.AttributeControlType == (int)Domain.AttributeControlType.Checkboxes,
                         PriceAdjustmentValue = attributeValue.PriceAdjustmentValue,
                         ColorSquaresRgb = attributeValue.ColorSquaresRgb,
                         BorderColor = attributeValue.ColorSquaresRgb != (System.Drawing.Color)Color.White ? attributeValue.ColorSquaresRgb : (System.Drawing.Color?)(System.Drawing.Color)(Color)Application.Current.Resources["Gray14"],

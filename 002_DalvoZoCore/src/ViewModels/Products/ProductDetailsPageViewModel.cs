@@ -11,7 +11,6 @@ using DalvoZo.Core.ApiClient.Services.Oney;
 using DalvoZo.Core.ApiClient.Services.Product;
 using DalvoZo.Core.ApiClient.Services.ShoppingCart;
 using DalvoZo.Core.Domain;
-using DalvoZo.Core.Handlers;
 using DalvoZo.Core.Helpers;
 using DalvoZo.Core.Models.Catalog;
 using DalvoZo.Core.Models.Manufacturers;

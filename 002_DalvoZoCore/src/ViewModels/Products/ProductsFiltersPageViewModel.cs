@@ -256,11 +256,11 @@ namespace DalvoZo.Core.ViewModels.Products
                                         // Enabled or Selected items get SecondColor. Any other
                                         // state uses the "Gray14" resource, which must exist in
                                         // the application resources.
-                                        filter.Color = filter.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                        filter.Color = filter.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
                                     }
                                     else
                                     {
-                                        filterItem.Color = filterItem.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                        filterItem.Color = filterItem.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
 
                                         filterGroup.FilterItems.Add(filterItem);
                                     }
@@ -269,7 +269,7 @@ namespace DalvoZo.Core.ViewModels.Products
                             else
                             {
                                 foreach (var filterItem in attributeFilterGroupModel.FilterItems)
-                                    filterItem.Color = filterItem.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                    filterItem.Color = filterItem.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
 
                                 FilterGroupModel.AttributeFilter.AttributeFilterGroups.Add(attributeFilterGroupModel);
                             }
@@ -287,7 +287,7 @@ namespace DalvoZo.Core.ViewModels.Products
                     FilterGroupModel.InStockFilter.FilterItemState = inStockFilterModel7SpikesModel?.FilterItemState ?? FilterItemState.Disabled;
 
                     if (FilterGroupModel.InStockFilter != null)
-                        FilterGroupModel.InStockFilter.Color = FilterGroupModel.InStockFilter.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                        FilterGroupModel.InStockFilter.Color = FilterGroupModel.InStockFilter.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
                 }
                 if (!string.IsNullOrEmpty(productsModelDto.ManufacturerFilterModel7SpikesJson))
                 {
@@ -305,11 +305,11 @@ namespace DalvoZo.Core.ViewModels.Products
                             {
                                 manufacturer.Selected = manufacturerFilterItem.Selected;
                                 manufacturer.FilterItemState = manufacturerFilterItem.FilterItemState;
-                                manufacturer.Color = manufacturer.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                manufacturer.Color = manufacturer.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
                             }
                             else
                             {
-                                manufacturerFilterItem.Color = manufacturerFilterItem.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                manufacturerFilterItem.Color = manufacturerFilterItem.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
 
                                 FilterGroupModel.ManufacturerFilter.ManufacturerFilterItems.Add(manufacturerFilterItem);
                             }
@@ -326,7 +326,7 @@ namespace DalvoZo.Core.ViewModels.Products
                     FilterGroupModel.OnSaleFilter.FilterItemState = onSaleFilterModel7SpikesModel?.FilterItemState ?? FilterItemState.Disabled;
 
                     if (FilterGroupModel.OnSaleFilter != null)
-                        FilterGroupModel.OnSaleFilter.Color = FilterGroupModel.OnSaleFilter.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                        FilterGroupModel.OnSaleFilter.Color = FilterGroupModel.OnSaleFilter.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
                 }
                 if (!string.IsNullOrEmpty(productsModelDto.SpecificationFilterModel7SpikesJson))
                 {
@@ -350,11 +350,11 @@ namespace DalvoZo.Core.ViewModels.Products
                                     {
                                         filter.Selected = specificationFilterItem.Selected;
                                         filter.FilterItemState = specificationFilterItem.FilterItemState;
-                                        filter.Color = filter.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                        filter.Color = filter.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
                                     }
                                     else
                                     {
-                                        specificationFilterItem.Color = specificationFilterItem.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                        specificationFilterItem.Color = specificationFilterItem.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
 
                                         group.FilterItems.Add(specificationFilterItem);
                                     }
@@ -363,7 +363,7 @@ namespace DalvoZo.Core.ViewModels.Products
                             else
                             {
                                 foreach (var specificationFilterItem in specificationFilterGroup.FilterItems)
-                                    specificationFilterItem.Color = specificationFilterItem.FilterItemState is FilterItemState.Enabled or FilterItemState.Selected ? SecondColor : (Color)Application.Current.Resources["Gray14"];
+                                    specificationFilterItem.Color = specificationFilterItem.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
 
                                 FilterGroupModel.SpecificationFilter.SpecificationFilterGroups.Add(specificationFilterGroup);
                             }

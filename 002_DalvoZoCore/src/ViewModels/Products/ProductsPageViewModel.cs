@@ -66,6 +66,7 @@ namespace DalvoZo.Core.ViewModels.Products
         private Thickness subcategoriesCollectionMargin;
         private string currency;
         private CurrencyPosition currencyPosition;
+        private Color? mainColor, secondColor, fontColor, borderColor, secondFontColor;
 
         public ProductsPageViewModel(
             ICatalogApiService catalogApiService,
@@ -792,7 +793,7 @@ namespace DalvoZo.Core.ViewModels.Products
         {
             try
             {
-                var searchResult = await catalogApiService.GetProductsByKeywordsAsync(catalogProductsCommandDto, SearchKeyword, ProductImageSize);
+                var searchResult = await catalogApiService.SearchProductsAsync(new DalvoZo.Core.ApiClient.Dtos.Categories.SearchRequest { Keyword = SearchKeyword, PageNumber = catalogProductsCommandDto.PageNumber, PageSize = catalogProductsCommandDto.PageSize, OrderBy = catalogProductsCommandDto.OrderBy, ImageSize = ProductImageSize });
                 var prods = App.Mapper.Map<List<DalvoZo.Core.Models.Products.ProductSimpleModel>>(searchResult.Item2?.Products);
 
                 if (reloadProductList)

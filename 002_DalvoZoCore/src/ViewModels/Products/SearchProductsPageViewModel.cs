@@ -212,7 +212,7 @@ namespace DalvoZo.Core.ViewModels.Products
             IsVisibleShimmer = true;
             try
             {
-                var (_, result) = await catalogApiService.GetAllCategoriesAsync(includedImageResolution: CategoryImageSize);
+                var (_, result) = await catalogApiService.GetAllCategoriesAsync(categoryImageSize: CategoryImageSize);
                 if(result == null)
                     return;
                 Categories.AddRange(result.Where(category => category.ShowOnHomePage).

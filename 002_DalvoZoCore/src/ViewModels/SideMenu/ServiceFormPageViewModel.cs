@@ -72,10 +72,10 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         public bool WarrantyBasedPaymentSelected
         {
-            get => ServiceSheet?.Payment == Payment.WarrantyBased;
+            get => ServiceSheet?.Payment == ApiClient.Domain.Service.Payment.WarrantyBased;
             set
             {
-                ServiceSheet.Payment = value ? Payment.WarrantyBased : Payment.Individual;
+                ServiceSheet.Payment = value ? ApiClient.Domain.Service.Payment.WarrantyBased : ApiClient.Domain.Service.Payment.CostBased;
                 OnPropertyChanged(nameof(WarrantyBasedPaymentSelected));
             }
         }
@@ -95,7 +95,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
             get => ServiceSheet?.ProductDelivery == ProductDelivery.Courier;
             set
             {
-                ServiceSheet.ProductDelivery = value ? ProductDelivery.Courier : ProductDelivery.Others;
+                ServiceSheet.ProductDelivery = value ? ProductDelivery.Courier : ProductDelivery.Store;
                 OnPropertyChanged(nameof(CourierShippingSelected));
             }
         }
@@ -642,7 +642,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 IsBusy = false;
             });
 
-            await MainPagesContainerPage.PopAsync(addAnomator: true);
+            await MainPagesContainerPage.PopAsync(animated: true);
         }
 
         async Task FetchServiceModelAsync()
@@ -697,7 +697,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         async Task GetCitiesByStateIdAsync(string stateId)
         {
-            var (status, cities) = await countryApiService.GetCitiesByStateProvinceIdAsync(stateId, showHidden: false);
+            var (status, cities) = await countryApiService.GetCitiesByStateProvinceIdAsync(stateId, true, true);
 
             if (status != HttpStatusCode.OK)
             {

@@ -16,7 +16,6 @@ using DalvoZo.Core.Views.Account;
 using DalvoZo.Core.Views.Common;
 using DalvoZo.Core.Views.Products;
 using DalvoZo.Core.Views.SideMenu;
-using DalvoZo.Core.Views.Topic;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
@@ -146,8 +145,8 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
             await Task.WhenAll(new List<Task>
             {
-                commonService.SetLanguageAsync(Constants.Defaults.RomanianLanguageId),
-                SecureStorage.SetAsync(Constants.Defaults.CurrentLanguageCultureNameKey, "ro-RO")
+                commonService.SetLanguageAsync(Defaults.RomanianLanguageId),
+                SecureStorage.SetAsync(Defaults.CurrentLanguageCultureNameKey, "ro-RO")
             });
 
             LocalizationResourceManager.Current.CurrentCulture = new CultureInfo("ro-RO");
@@ -160,8 +159,8 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
             await Task.WhenAll(new List<Task>
             {
-                commonService.SetLanguageAsync(Constants.Defaults.EnglishLanguageId),
-                SecureStorage.SetAsync(Constants.Defaults.CurrentLanguageCultureNameKey, "en-US")
+                commonService.SetLanguageAsync(Defaults.EnglishLanguageId),
+                SecureStorage.SetAsync(Defaults.CurrentLanguageCultureNameKey, "en-US")
             });
 
             LocalizationResourceManager.Current.CurrentCulture = new CultureInfo("en-US");
@@ -191,7 +190,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
         private static async Task AllProductsPressedAsync()
         {
             MainPagesContainerPage.CurrentNavigationBarPage = NavigationBarPage.SearchProducts;
-            await MainPagesContainerPage.PushAsync(new ProductsPage(Constants.Defaults.AllProductsCategoryId));
+            await MainPagesContainerPage.PushAsync(new ProductsPage(Defaults.AllProductsCategoryId));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
@@ -207,15 +206,15 @@ namespace DalvoZo.Core.ViewModels.SideMenu
         private static async Task PriceDiscountsPressedAsync()
         {
             MainPagesContainerPage.CurrentNavigationBarPage = NavigationBarPage.SearchProducts;
-            await MainPagesContainerPage.PushAsync(new ProductsPage(Constants.Defaults.PriceDiscountsCategoryId));
+            await MainPagesContainerPage.PushAsync(new ProductsPage(Defaults.PriceDiscountsCategoryId));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
 
         private static async Task ChristmasSalePressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.ChristmasSaleCategoryId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ChristmasSaleCategoryId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
@@ -235,8 +234,8 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         private static async Task ContestPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.ContestTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ContestTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
@@ -250,24 +249,24 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         private static async Task OurStoryPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.OurStoryTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.OurStoryTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
 
         private static async Task ServicePressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.ServiceTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ServiceTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
 
         private static async Task EuropeanFundsPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.EuropeanFundsTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.EuropeanFundsTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
@@ -281,7 +280,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         private static async Task ConnectPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
             await MainPagesContainerPage.PushAsync(new ConnectPage(accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
@@ -289,32 +288,32 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         private static async Task PrivacyPolicyPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.PrivacyTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.PrivacyTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
 
         private static async Task ServicePolicyPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.ServicePolicyTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ServicePolicyTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
 
         private static async Task ReturnPolicyPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.ReturnPolicyTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ReturnPolicyTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
 
         private static async Task TermsAndConditionsPressedAsync()
         {
-            var accessToken = await SecureStorage.GetAsync(Constants.Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Constants.Defaults.TermsAndConditionsTopicId, accessToken));
+            var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.TermsAndConditionsTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
@@ -348,7 +347,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
             catch (Exception exception)
             {
                 if (exception is CustomException customException) ToastNotificationService.ShortAlert(customException.Message);
-                else ToastNotificationService.ShortAlert(Constants.Defaults.GenericErrorMessage);
+                else ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
             }
             finally
             {

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DalvoZo.Core.Views.Account
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class AccountPage : BaseContentPage<AccountPageViewModel>
     {
         public AccountPage()

@@ -1,7 +1,6 @@
 using DalvoZo.Core.ViewModels.Account;
 using Rg.Plugins.Popup.Services;
 using DalvoZo.Core.Helpers;
-using DalvoZo.Core.Models.Pages.Account;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -13,7 +12,6 @@ namespace DalvoZo.Core.Views.Account
         public CustomerAddressesPage()
         {
             InitializeComponent();
-            Context.OnFilled();
         }
     }
 }

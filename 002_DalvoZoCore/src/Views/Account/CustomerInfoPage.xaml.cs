@@ -3,8 +3,6 @@ using Xamarin.Forms.Xaml;
 using DalvoZo.Core.Controls; //To use Custom controls
 using DalvoZo.Core.ViewModels.Account;
 using DalvoZo.Core.Services;
-using DalvoZo.Core.Services.ToastService;
-using DalvoZo.Core.ViewModels.Helpers;
 
 namespace DalvoZo.Core.Views.Account
 {

@@ -10,7 +10,7 @@ namespace DalvoZo.Core.Views.Account
         public RegistrationPage()
         {
             InitializeComponent();
-            ApplyBindings();
+            ResolveStatusBarHeight();
         }
 
         private void ApplyBindings()

@@ -1,4 +1,3 @@
-using DalvoZo.Core.Interfaces.Checkout;
 using DalvoZo.Core.ViewModels.Checkout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,7 +8,6 @@ namespace DalvoZo.Core.Views.Checkout
     /// Класс страницы CheckoutPage  
     /// Реализует методы событий страницы  
     /// </summary> 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class CheckoutPage : BaseContentPage<CheckoutPageViewModel>   
     {      
         #region Constructor

@@ -9,7 +9,7 @@ namespace DalvoZo.Core.Views.Common
   {
     public ConnectBillingAddressPage(int? subscriptionId = null)
     {
-      BindingContext.SubscriptionId = subscriptionId;
+      ((ConnectBillingAddressPageViewModel)BindingContext).SubscriptionId = subscriptionId;
       InitializeComponent();
       ResolveStatusBarHeight();
     }

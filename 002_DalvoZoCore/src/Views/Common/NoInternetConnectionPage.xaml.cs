@@ -1,4 +1,3 @@
-using DalvoZo.Core.Extensions;
 using DalvoZo.Core.Services.DependencyServices;
 using DalvoZo.Core.ViewModels.Common;
 using System;

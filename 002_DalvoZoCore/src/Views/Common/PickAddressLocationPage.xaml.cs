@@ -18,7 +18,7 @@ namespace DalvoZo.Core.Views.Common
                                        string placeholder,
                                        IEnumerable<SelectListItem> locations,
                                        EventHandler eventHandler,
-                                       bool allowOpenText)
+                                       bool allowOpenText = false)
         {
             var context = (PickAddressLocationPageViewModel)BindingContext;
             context.CurrentStep = currentStep;

@@ -1,8 +1,8 @@
-using DalvoZo.Core.Providers;
 using DalvoZo.Core.Services.DependencyServices;
 using DalvoZo.Core.ViewModels;
 using DalvoZo.Core.ViewModels.Common;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 

@@ -15,6 +15,7 @@ using DalvoZo.Core.Infrastructure;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Action = DalvoZo.Core.Domain.Action;
 
 namespace DalvoZo.Core.Views.Common
@@ -32,7 +33,7 @@ namespace DalvoZo.Core.Views.Common
 
         #region Constructors
 
-        public TopicPage(int topicId, string authenticationToken)
+        public TopicPage(int topicId, string customerAccessToken)
         {
             TopicPageViewModel viewModel = (TopicPageViewModel)BindingContext;
             viewModel.TopicId = topicId;
@@ -49,7 +50,7 @@ namespace DalvoZo.Core.Views.Common
             if (viewModel.IsFullscreen)
                 PageGrid.Margin = new Thickness(-16, -App.StatusBarHeight - 43, -16, -16);
 
-            WebView.AuthenticationToken = authenticationToken;
+            WebView.AuthenticationToken = customerAccessToken;
 
             if (Device.RuntimePlatform != Device.iOS)
                 return;
@@ -132,7 +133,7 @@ namespace DalvoZo.Core.Views.Common
                                 Uri.EscapeUriString(action.TargetUrl),
                                 StringComparison.OrdinalIgnoreCase))));
 
-            if (topicAction != null && topicAction.Action != Action.None)
+            if (topicAction != null && topicAction.Action != Action.DoNothing)
             {
                 await ProcessTopicActionAsync(topicAction);
                 return;

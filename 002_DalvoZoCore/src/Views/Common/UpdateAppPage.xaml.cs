@@ -50,7 +50,7 @@ namespace DalvoZo.Core.Views.Common
                 return;
             }
 
-            Thickness safeAreaInsets = PlatformConfiguration.iOSSpecific.Page.SafeAreaInsets(this);
+            Thickness safeAreaInsets = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.GetSafeAreaInsets(this);
 
             App.BottomBarHeight = safeAreaInsets.Bottom;
 

@@ -1,12 +1,7 @@
 using System;
-using DalvoZo.Core.Animations.Home;
-using DalvoZo.Core.Models.Enums;
-using DalvoZo.Core.Resources;
 using DalvoZo.Core.ViewModels;
 using DalvoZo.Core.ViewModels.Home;
-using DalvoZo.Core.Views.ListManufacturers.Cards;
 using Xamarin.Forms;
-using ScrollEventArgs = DalvoZo.Core.CustomControls.ScrollEventArgs;
 
 namespace DalvoZo.Core.Views.Home
 {

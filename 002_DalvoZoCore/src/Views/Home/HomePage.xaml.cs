@@ -3,8 +3,6 @@ using System.Linq;
 
 using DalvoZo.Core.Controls;
 using DalvoZo.Core.Domain;
-using DalvoZo.Core.Infrastructure.Constants;
-using DalvoZo.Core.Infrastructure.Extensions;
 using DalvoZo.Core.Models.SevenSpikes;
 using DalvoZo.Core.Services.DependencyServices;
 using DalvoZo.Core.ViewModels.Home;
@@ -42,7 +40,7 @@ namespace DalvoZo.Core.Views.Home
         {
             AbsoluteLayout.SetLayoutBounds(NavigationBar, new Rectangle(0D, 0D, 1D, 46D + App.StatusBarHeight));
 
-            if (Device.RuntimePlatform == Platforms.iOS)
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 // The top pictures on iOS overflow the screen so avoid the overflow by changing the margins of the top pictures frame
                 HomePageTopSlidersFrame.Margin = new Thickness(0D, -App.StatusBarHeight, 0D, 18D);
@@ -101,7 +99,7 @@ namespace DalvoZo.Core.Views.Home
         {
             var previousStatusBarBackgroundColorAlpha = StatusBarBackgound.BackgroundColor.A;
 
-            var scrollIntensity = (Device.RuntimePlatform == Platforms.Droid ? e.ScrollY : e.ScrollY + App.StatusBarHeight) / App.StatusBarHeight;
+            var scrollIntensity = (Device.RuntimePlatform == Device.Android ? e.ScrollY : e.ScrollY + App.StatusBarHeight) / App.StatusBarHeight;
             scrollIntensity = scrollIntensity > 1D ? 1D : scrollIntensity < 0D ? 0D : scrollIntensity;
             StatusBarBackgound.BackgroundColor = new Color(255D, 255D, 255D, scrollIntensity);
 

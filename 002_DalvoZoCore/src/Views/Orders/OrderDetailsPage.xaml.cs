@@ -8,7 +8,7 @@ namespace DalvoZo.Core.Views.Orders
     {
         public OrderDetailsPage(int orderId)
         {
-            ViewModel.OrderId = orderId;
+            ((OrderDetailsPageViewModel)BindingContext).OrderId = orderId;
             
             InitializeComponent();
 

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DalvoZo.Core.Views.Payment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class OneyInstallmentDetailsPage : BaseContentPage<OneyInstallmentDetailsPageViewModel>
     {
         public OneyInstallmentDetailsPage()

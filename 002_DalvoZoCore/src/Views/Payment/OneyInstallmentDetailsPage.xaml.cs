@@ -1,4 +1,3 @@
-using DalvoZo.Core.CommonUtils;
 using DalvoZo.Core.ViewModels.Payment;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
@@ -16,23 +15,6 @@ namespace DalvoZo.Core.Views.Payment
 
             InitializeComponent();
             ResolveStatusBarHeight();
-        }
-
-        protected override async void OnAppearing()
-        {
-            base.IsVisible = true;
-            await TaskExtensions.DoAfterThen(10,
-                () =>
-                {
-                    base.InputTransparent = false;
-                },
-                () =>
-                {
-                    this.NavigationBar.HeightRequest = DeviceDisplay.MainDisplayInfo.Height > CommonUtils.Constants.Various.MaximumHeightForDisplaySmallButtons
-                        ? 80 + CommonUtils.Constants.Various.StatusBarHeight
-                        : 60 + CommonUtils.Constants.Various.StatusBarHeight;
-                });
-            base.OnAppearing();
         }
 
         protected override void OnDisappearing()

@@ -19,6 +19,13 @@ namespace DalvoZo.Core.Views.Payment
     {
         private readonly IToastNotificationService toastNotificationService;
 
+        /// <summary>
+        /// Retry of an order's payment: the server's payment form HTML, shown as a retry.
+        /// </summary>
+        public RedirectForPaymentPage(string content) : this(content, 0, 0, false, true)
+        {
+        }
+
         public RedirectForPaymentPage(string content, int orderId, decimal orderSubtotal,
             bool goToShoppingCart = true, bool isRetrying = false)
         {

@@ -1,10 +1,6 @@
 using DalvoZo.Core.ApiClient.Domain.Common;
 using DalvoZo.Core.Models.Products;
-using DalvoZo.Core.Resx;
 using DalvoZo.Core.Services.DependencyServices;
-using DalvoZo.Core.Views.Locations;
-using DalvoZo.Core.ViewWrappers.Locations;
-using DalvoZo.Core.ViewWrappers.Products;
 using System.Collections.Generic;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
@@ -18,7 +14,7 @@ namespace DalvoZo.Core.Views.Products
     {
         private readonly IToastNotificationService toastNotificationService;
 
-        public ProductAttributesPopupPage(ProductDetailsModel productDetails, IList<ProductDetailsAttributeModel> productAttributes, ShoppingCartType shoppingCartType,
+        public ProductAttributesPopupPage(ProductDetailsModel productDetails, IList<ProductDetailsAttributeModel> productAttributes, ShoppingCartType shoppingCartType = ShoppingCartType.ShoppingCart,
             bool isPopupFromPopup = false, Xamarin.Forms.Color? mainColor = null, Xamarin.Forms.Color? secondColor = null, Xamarin.Forms.Color? fontColor = null)
         {
             ((ViewModels.Products.ProductAttributesPopupPageViewModel)BindingContext).ProductBasePrice = productDetails.ProductPrice.PriceValue.DecimalValue;

@@ -11,6 +11,8 @@ namespace DalvoZo.Core.Views.Products
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class ProductsFiltersPage : BaseContentPage<ProductsFiltersPageViewModel>
     {
+        private new ProductsFiltersPageViewModel BindingContext => (ProductsFiltersPageViewModel)base.BindingContext;
+
         public ProductsFiltersPage(int categoryId, int manufacturerId, string searchWord, FilterGroupModel filterGroupModel, 
             EventHandler productsFilterChangedEvent, Color? mainColor = null, Color? secondColor = null, Color? fontColor = null)
         {

@@ -18,10 +18,13 @@ namespace DalvoZo.Core.Views.Products
 
         StatusBarStyle oldStatusBarStyle;
 
-        public ProductsPage(int categoryId, int manufacturerId, string searchWord, string title = null, bool isNewProductsCategory = false)
+        public ProductsPage(int categoryId = 0, int manufacturerId = 0, string searchWord = null, string title = null, bool newProducts = false,
+            bool isVisibleShimmer = true, string category = null, string manufacturerName = null)
         {
             var viewModel = (ProductsPageViewModel)BindingContext;
-            viewModel.IsNewProductsCategory = isNewProductsCategory;
+            viewModel.IsNewProductsCategory = newProducts;
+            viewModel.IsVisibleShimmer = isVisibleShimmer;
+            title ??= category ?? manufacturerName;
             viewModel.CurrentCategoryId = categoryId;
             viewModel.CurrentManufacturerId = manufacturerId;
             viewModel.SearchKeyword = searchWord;

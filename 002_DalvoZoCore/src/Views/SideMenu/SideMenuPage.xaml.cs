@@ -1,4 +1,3 @@
-using DalvoZo.Core.ViewModelBase.Popup;
 using DalvoZo.Core.ViewModels.SideMenu;
 using Xamarin.Essentials;
 using Xamarin.Forms;
