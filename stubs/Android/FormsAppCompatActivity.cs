@@ -132,7 +132,8 @@ namespace Xamarin.Forms.Platform.Android
                     page = flyoutPage.Detail;
                 }
                 else
-                    page = (page as IPageContainer<Page>)?.CurrentPage;
+                    page = (page as IPageContainer<Page>)?.CurrentPage
+                        ?? ((IElementController)page).LogicalChildren.OfType<Page>().FirstOrDefault(); // a page a page renderer hosts
             }
 
             if (!pages.SequenceEqual(shown))

@@ -142,8 +142,8 @@ namespace DalvoZo.Core.ViewModels.Orders
 
         public override async Task InitializeAsync()
         {
-            SelectedReturnReason = ReturnRequestModel.AvailableReturnReasons.FirstOrDefault()?.Id ?? 0;
-            SelectedReturnAction = ReturnRequestModel.AvailableReturnActions.FirstOrDefault()?.Id ?? 0;
+            SelectedReturnReason = 0;
+            SelectedReturnAction = 0;
             var selectedBankIndex = ReturnRequestModel.AvailableBanks.IndexOf(ReturnRequestModel.AvailableBanks.FirstOrDefault(bank => bank.Text == ReturnRequestModel.Bank));
             SelectedBank = selectedBankIndex > -1 ? selectedBankIndex : 0;
 
