@@ -18,10 +18,10 @@ namespace Android.Runtime
         private static readonly object gate = new();
         public static Action<string> Print { get; set; } = Console.WriteLine;
 
-        /// <summary>The device's data folder: DALVOZO_DATA_DIR, else dalvozo under the temp folder.</summary>
+        /// <summary>The device's data folder: DALVOZO_DATA_DIR, else dalvozo-device under the temp folder.</summary>
         public static string DataDir { get; } = System.Environment.GetEnvironmentVariable("DALVOZO_DATA_DIR") is { Length: > 0 } dir
             ? dir
-            : Path.Combine(Path.GetTempPath(), "dalvozo");
+            : Path.Combine(Path.GetTempPath(), "dalvozo-device");
 
         /// <summary>The foreground activity (the top of the task), or null when none is left.</summary>
         public static Activity? CurrentActivity => ActivityThread.Top;
