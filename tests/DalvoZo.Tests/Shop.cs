@@ -42,7 +42,10 @@ public sealed class Shop : IDisposable
     {
         Xamarin.Forms.Device.BeginInvokeOnMainThread(() => Android.Runtime.PhoneOS.CurrentActivity?.Finish());
         Phone.Run("wait 0.2");
-        return Phone.Launch();
+        var screen = Phone.Launch();
+        for (var i = 0; i < 40 && screen.StartsWith("LoadingPage"); i++)
+            screen = Phone.Run("wait 0.5"); // as a user waits out the loading page
+        return screen;
     }
 
     /// <summary>Restarts the app and closes the stories it opens with, so the home page shows.</summary>

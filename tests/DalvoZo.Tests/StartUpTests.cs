@@ -20,7 +20,7 @@ public class StartUpTests
 
         var screen = shop.RestartToHome();
 
-        Assert.Contains("HomePage", screen);
+        Assert.True(screen.Contains("HomePage"), string.Join("\n", shop.Phone.Lines.Where(l => l.StartsWith("["))));
         foreach (var category in shop.Store.Categories.Where(c => c.ShowOnHomePage && c.ParentId == 0).Take(3))
             Assert.Contains(category.Name, screen);
         Assert.Contains("Adaugă în coș", screen); // a carousel's product tiles
