@@ -188,13 +188,14 @@ public static class RoutesCatalog
             ? Results.File(Encoding.UTF8.GetBytes($"{name}\n{product.Name}\n"), "text/plain", name + ".txt") : Results.NotFound());
 
         app.MapGet(F + "Oney/PriceValueThresholds", (HttpContext c) => Customer(c, _ => J(new OneyThresholdModelDto { MinValue = store.OneyMin, MaxValue = store.OneyMax })));
+        app.MapGet(F + "Oney/LegalMentions", (HttpContext c) => Customer(c, _ => Results.Content(Oney.LegalMentions, "text/html")));
         app.MapGet(F + "Oney/ProductInstallments", (HttpContext c) => Customer(c, _ =>
         {
             if (!decimal.TryParse(Q(c, "productPrice"), NumberStyles.Number, CultureInfo.InvariantCulture, out var price) || price < store.OneyMin || price > store.OneyMax) return Status(400);
             return J(new ProductDetailsInstallmentModelDto
             {
                 CurrencyCode = "RON", ThreeInstallmentsModel = Oney.Plan(price, 3), FourInstallmentsModel = Oney.Plan(price, 4),
-                LegalMentions = "Plată în rate prin Oney, cu un cost de 1,5% (3 rate) sau 2,2% (4 rate) din valoarea comenzii."
+                LegalMentions = Oney.LegalMentions
             });
         }));
         app.MapPost(F + "Product/Subscribe", (HttpContext c) => Registered(c, customer =>
@@ -498,6 +499,8 @@ public static class Carousels
 
 public static class Oney
 {
+    public const string LegalMentions = "Plată în rate prin Oney, cu un cost de 1,5% (3 rate) sau 2,2% (4 rate) din valoarea comenzii.";
+
     public static ProductDetailsInstallmentDataModelDto Plan(decimal price, int count)
     {
         var total = Math.Round(price * (count == 3 ? 1.015m : 1.022m), 2);

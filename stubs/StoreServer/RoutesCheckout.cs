@@ -113,6 +113,14 @@ public static class RoutesCheckout
             store.Orders.Where(o => o.CustomerId == customer.Id).OrderByDescending(o => o.CreatedOn).FirstOrDefault() is { Paid: false } order && Redirects(store, order)
                 ? PaymentForm(store, order) : Status(400)));
 
+        app.MapGet(F + "Oney/CheckoutInstallments", (HttpContext c) => Registered(c, customer => Installments(store, customer) is { } model ? J(model) : Status(400)));
+        app.MapPost(F + "Oney/SelectInstallment", (HttpContext c) => Registered(c, customer =>
+        {
+            if (Installments(store, customer) is not { } model || model.Installments.All(i => i.Id != Q(c, "installmentId"))) return Status(400);
+            customer.Checkout.InstallmentId = Q(c, "installmentId");
+            return J(model with { SelectedInstallmentId = customer.Checkout.InstallmentId });
+        }));
+
         app.MapGet(F + "Checkout/GetCitiesByStateProvinceIdForLockers", (HttpContext c) => Customer(c, _ =>
         {
             var cities = store.Countries.SelectMany(x => x.States).FirstOrDefault(s => s.Id.ToString() == Q(c, "stateProvinceId"))?.Cities.Where(x => x.Lockers.Count > 0).ToList() ?? new();
@@ -223,6 +231,22 @@ public static class RoutesCheckout
             });
             return Results.Ok();
         }));
+    }
+
+    /// <summary>The Oney plans (3 or 4 instalments) for the cart's total, when it lies within Oney's thresholds.</summary>
+    private static PublicPaymentModelDto Installments(Store store, Customer customer)
+    {
+        var total = store.ComputeTotals(customer).Total;
+        if (customer.Cart.Count == 0 || total < store.OneyMin || total > store.OneyMax) return null;
+        var plans = new[] { 3, 4 }.Select(n => (Id: $"{n}x", Plan: Oney.Plan(total, n))).ToList();
+        return new PublicPaymentModelDto
+        {
+            SelectedInstallmentId = plans.Any(p => p.Id == customer.Checkout.InstallmentId) ? customer.Checkout.InstallmentId : plans[0].Id,
+            Installments = plans.Select(p => new InstalmentModelDto
+            {
+                Id = p.Id, TotalCost = p.Plan.TotalCost, InstallmentValues = p.Plan.RemainingInstallmentPayments.Prepend(p.Plan.DownPayment).Select(v => v.ToString("0.00", Store.Ro)).ToList()
+            }).ToList()
+        };
     }
 
     private static List<StateProvinceModelDto> Select(bool addSelect, string prompt, IEnumerable<(int Id, string Name)> items) =>
