@@ -177,7 +177,7 @@ public static class RoutesCart
     public static ShoppingCartModelDto CartDto(Store store, Customer customer, int imageSize) => new()
     {
         Items = CartItems(store, customer, imageSize), Warnings = new(),
-        CheckoutAttributes = store.CheckoutAttributes.Select(a => new CheckoutAttributeModelDto
+        CheckoutAttributes = store.CheckoutAttributes.Where(_ => customer.Cart.Count > 0).Select(a => new CheckoutAttributeModelDto // an empty cart offers none
         {
             Id = a.Id, Name = a.Name, TextPrompt = a.TextPrompt ?? a.Name, IsRequired = a.Required, DefaultValue = "", AttributeControlType = ControlType.Checkboxes,
             Values = a.Values.Select(v => new CheckoutAttributeValueModelDto

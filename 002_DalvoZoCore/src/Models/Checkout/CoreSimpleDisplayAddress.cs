@@ -4,8 +4,12 @@ public sealed class CoreSimpleDisplayAddress : SimpleModel
 {
     public string Value { get; set; }
     public string Text { get; set; }
-    public string Name { get; set; }
-    public string Address { get; set; }
+
+    private string name;
+    public string Name { get => name; set { name = value; OnPropertyChanged(nameof(Name)); } }
+
+    private string address;
+    public string Address { get => address; set { address = value; OnPropertyChanged(nameof(Address)); } }
 
     private bool isSelected;
     public bool IsSelected { get => isSelected; set { isSelected = value; OnPropertyChanged(nameof(IsSelected)); } }

@@ -1224,6 +1224,7 @@ namespace DalvoZo.Core.ViewModels.Cart
                     item.WarningsCollectionHeight = 16 * item.WarningList.Count;
                     item.HasDiscount = !string.IsNullOrWhiteSpace(item.Discount);
                     item.IsGiftProduct = item.SubTotal is "0.00 lei" or "0,00 lei" && !item.VisibleIndividually;
+                    item.OldPriceValue = item.OldPriceValue?.DecimalValue > 0 ? item.OldPriceValue : null;
                 }
 
                 ShoppingCartItems = new ObservableRangeCollection<ShoppingCartItemModel>(items);

@@ -1,0 +1,179 @@
+extern alias server;
+using DalvoZo.Core;
+using DalvoZo.Core.Models.Products;
+using Xamarin.Essentials;
+using Xunit;
+using CartItem = server::StoreServer.CartItem;
+using Customer = server::StoreServer.Customer;
+
+namespace DalvoZo.Tests;
+
+[Collection("shop")]
+public class CartJobTests
+{
+    private readonly Shop shop;
+
+    public CartJobTests(Shop shop) => this.shop = shop;
+
+    [Fact]
+    public async Task CartQuantityAttributeCouponAndRemoveKeepTheTotalsRight()
+    {
+        var customer = await LoggedInWithCartAsync(1);
+        try
+        {
+            shop.Do("tap Label: Coș");
+            Assert.Contains("Aftershave Aurora Fresh 150 ml", shop.Phone.Screen());
+            Assert.DoesNotContain("Label: ,00", shop.Phone.Screen()); // no struck-out "0,00 lei" old price
+
+            shop.Do("tap Button: +");
+            Assert.Equal(2, customer.Cart.Single().Quantity);
+            shop.Do("toggle " + (shop.Phone.Find("Asigurare colet") - 1));
+            shop.Do("type " + shop.Phone.Find("Cod cupon") + " dalvozo10");
+            var screen = shop.Do("tap Aplică");
+
+            Assert.Contains("[toast] Cantitatea a fost modificată", shop.Phone.Lines);
+            Assert.Contains("[toast] Cuponul a fost aplicat", shop.Phone.Lines);
+            // 2 × 59,99 + 9,99 insurance = 129,97; 10 % off = 13,00; shipping 19,99 under the free-shipping threshold.
+            Assert.Contains("Label: 129,97 lei", screen);
+            Assert.Contains("Label: -13,00 lei", screen);
+            Assert.Contains("Label: 19,99 lei", screen);
+            Assert.Contains("Label: 136,96 lei", screen);
+            Assert.Contains("Label: 13 puncte", screen);
+            Assert.Equal(new List<int> { 2 }, customer.CheckoutAttributes[1]);
+
+            shop.Do("tap Label: \\uF00D"); // the coupon's remove icon
+            screen = shop.Do("tap Button: Șterge");
+
+            Assert.Contains("[toast] Cuponul a fost eliminat", shop.Phone.Lines);
+            Assert.Contains("[toast] Produsul a fost eliminat din coșul de cumpărături", shop.Phone.Lines);
+            Assert.Contains("Coșul dumneavoastră de cumpărături este gol", screen);
+            Assert.Empty(customer.Cart);
+            Assert.Empty(customer.Discounts);
+        }
+        finally
+        {
+            Reset(customer);
+        }
+    }
+
+    [Fact]
+    public async Task GiftChosenAboveItsThresholdIsAFreeLineOfTheCart()
+    {
+        var customer = await LoggedInWithCartAsync(9); // 9 × 59,99 = 539,91, above the 500 lei gift
+        try
+        {
+            var screen = shop.Do("tap Label: Coș");
+            Assert.Contains("Alege cadoul", screen);
+            Assert.Contains("Label: Gratuit", screen); // free shipping over 500 lei
+
+            TapAbove("Perie de gât");
+
+            Assert.Contains("[toast] Cadoul a fost selectat", shop.Phone.Lines);
+            Assert.Equal(shop.Store.Gifts.Single(g => g.MinSubtotal == 500).ProductId, customer.GiftId);
+        }
+        finally
+        {
+            Reset(customer);
+        }
+    }
+
+    [Fact]
+    public async Task WishlistItemMovesToTheCart()
+    {
+        var customer = await LoggedInWithCartAsync(0);
+        customer.Wishlist.Add(new CartItem { Id = shop.Store.NewId(), ProductId = Aftershave.Id, Quantity = 1 });
+        try
+        {
+            var screen = shop.Do("tap Label: Favorite");
+            Assert.Contains("Aftershave Aurora Fresh 150 ml", screen);
+
+            screen = shop.Do("tap Mută în coș");
+
+            Assert.Contains("[toast] Produsul a fost mutat în coșul de cumpărături", shop.Phone.Lines);
+            Assert.Contains("Lista dumneavoastră de dorințe este goală", screen);
+            Assert.Empty(customer.Wishlist);
+            Assert.Equal(Aftershave.Id, customer.Cart.Single().ProductId);
+        }
+        finally
+        {
+            Reset(customer);
+        }
+    }
+
+    [Fact]
+    public async Task CheckoutWithCardPlacesTheOrderThatStaysUnpaid()
+    {
+        var customer = await LoggedInWithCartAsync(2);
+        var orders = shop.Store.Orders.Count;
+        try
+        {
+            shop.Do("tap Label: Coș");
+            var screen = TapAbove("Finalizează comanda");
+            Assert.Contains("CheckoutPage", screen);
+            Assert.Contains(customer.Addresses[0].Address1, screen); // the address cards show their text
+
+            TapAbove("Card online");
+            TapAbove("Sunt de acord", "toggle");
+            screen = TapAbove("Plasează comanda");
+            for (var i = 0; i < 10 && !screen.Contains("RedirectForPaymentPage"); i++)
+                screen = shop.Phone.Run("wait 0.3");
+
+            Assert.Contains("RedirectForPaymentPage", screen);
+            var order = shop.Store.Orders.Last();
+            Assert.Equal(orders + 1, shop.Store.Orders.Count);
+            Assert.Equal(customer.Id, order.CustomerId);
+            Assert.False(order.Paid);
+            Assert.Equal(shop.Store.PaymentMethods.Single(p => p.Name == "Card online").SystemName, order.PaymentMethod);
+            Assert.Empty(customer.Cart);
+        }
+        finally
+        {
+            shop.Store.Orders.RemoveAll(o => o.CustomerId == customer.Id && shop.Store.Orders.IndexOf(o) >= orders);
+            Reset(customer);
+        }
+    }
+
+    [Fact]
+    public void PriceModelSplitsAmountsAsTheCartShowsThem()
+    {
+        foreach (var (value, integer, cents) in new[] { (59.99m, "59", "99"), (1008.5m, "1008", "50"), (0m, "0", "00"), (-12.3m, "-12", "30"), (-0.5m, "-0", "50"), (10.125m, "10", "12") })
+        {
+            var price = new PriceModel { PriceValue = value };
+            Assert.Equal((value, integer, cents), (price.DecimalValue, price.IntegerPart, price.DecimalPart));
+        }
+    }
+
+    /// <summary>Taps the numbered element (a frame, a tile) that holds the first line with this text.</summary>
+    private string TapAbove(string text, string verb = "tap")
+    {
+        var lines = shop.Phone.Screen().Split('\n');
+        var at = Array.FindIndex(lines, l => l.Contains(text));
+        Assert.True(at >= 0, $"no \"{text}\" on:\n{string.Join('\n', lines)}");
+        var number = lines.Take(at + 1).Select(l => System.Text.RegularExpressions.Regex.Match(l, @"^\s*\[(\d+)\]")).Last(m => m.Success);
+        return shop.Do(verb + " " + number.Groups[1].Value);
+    }
+
+    private server::StoreServer.Product Aftershave => shop.Store.Products.First(p => p.Name.StartsWith("Aftershave"));
+
+    private async Task<Customer> LoggedInWithCartAsync(int quantity)
+    {
+        await SecureStorage.SetAsync(Defaults.EmailKey, "customer@dalvozo.test");
+        await SecureStorage.SetAsync(Defaults.SecretKey, "Passw0rd!");
+        await SecureStorage.SetAsync(Defaults.TokenKey, "");
+        var customer = shop.Store.Customers.First(c => c.Email == "customer@dalvozo.test");
+        Reset(customer);
+        if (quantity > 0)
+            customer.Cart.Add(new CartItem { Id = shop.Store.NewId(), ProductId = Aftershave.Id, Quantity = quantity });
+        shop.RestartToHome();
+        return customer;
+    }
+
+    private static void Reset(Customer customer)
+    {
+        customer.Cart.Clear();
+        customer.Wishlist.Clear();
+        customer.Discounts.Clear();
+        customer.CheckoutAttributes.Clear();
+        customer.GiftId = 0;
+    }
+}
