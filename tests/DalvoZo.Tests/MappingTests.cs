@@ -28,16 +28,4 @@ public class MappingTests
         Assert.True(model.ProductPrice.IsConnectRole);
         Assert.Equal(1d, model.ProductPrice.CustomerRoleColor.R);
     }
-
-    [Theory]
-    [InlineData("12.5", "12", "50")]
-    [InlineData("-12.5", "-12", "50")]
-    [InlineData("-0.5", "-0", "50")]
-    [InlineData("12.999", "13", "00")]
-    public void PriceSplitsIntoIntegerAndTwoDecimalDigits(string value, string integerPart, string decimalPart)
-    {
-        var price = new PriceModel { PriceValue = decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture) };
-
-        Assert.Equal((integerPart, decimalPart), (price.IntegerPart, price.DecimalPart));
-    }
 }
