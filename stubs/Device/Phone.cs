@@ -114,7 +114,8 @@ namespace DalvoZo.Device
                 "offline" => () => Connectivity.SetNetworkAccess(NetworkAccess.None),
                 "online" => () => Connectivity.SetNetworkAccess(NetworkAccess.Internet),
                 "tap" => () => OnUi(() => Tap(Get(args))),
-                "type" => () => OnUi(() => Type(Get(args), rest)),
+                "type" => () => OnUi(() => Type(Get(args), rest, true)),
+                "write" => () => OnUi(() => Type(Get(args), rest, false)),
                 "pick" => () => OnUi(() => Pick(Get(args), rest)),
                 "toggle" => () => OnUi(() => Toggle(Get(args).Element)),
                 "scroll" => () => OnUi(() => Scroll(Get(args).Element)),
@@ -233,11 +234,27 @@ namespace DalvoZo.Device
                 tap.SendTapped((View)(target.Owner ?? element));
         }
 
-        /// <summary>Types the text and presses the keyboard's action key (Completed; a search bar searches).</summary>
-        private static void Type(Target target, string text)
+        private static readonly BindablePropertyKey FocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+
+        /// <summary>A range slider takes "low-high". A field: focuses it and types the text; enter: then presses the keyboard's action key (focus leaves; Completed; a search bar searches).</summary>
+        private static void Type(Target target, string text, bool enter)
         {
+            if (target.Element is RangeSlider slider)
+            {
+                // "low-high": both thumbs dragged there, then let go.
+                double[] range = text.Split('-').Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                slider.LowerValue = Math.Max(slider.MinimumValue, range[0]);
+                slider.UpperValue = Math.Min(slider.MaximumValue, range[1]);
+                slider.DragCompletedCommand?.Execute(null);
+                return;
+            }
+
             var input = target.Element as InputView ?? throw new Refused("not a text field");
+            input.SetValueFromRenderer(FocusedKey, true);
             input.Text = text;
+            if (!enter)
+                return;
+            input.SetValueFromRenderer(FocusedKey, false);
             (input as Entry)?.SendCompleted();
             (input as Editor)?.SendCompleted();
             (input as SearchBar)?.OnSearchButtonPressed();

@@ -123,6 +123,7 @@ namespace DalvoZo.Device
             ItemsView iv => $"{iv.GetType().Name}: {Items(iv.ItemsSource, iv is GroupableItemsView g && g.IsGrouped).Count} items",
             ListView lv => $"{lv.GetType().Name}: {lv.TemplatedItems.Count} items",
             Map m => $"Map: {m.Pins.Count} pins",
+            RangeSlider r => System.FormattableString.Invariant($"RangeSlider: {r.LowerValue:0.##}-{r.UpperValue:0.##} (of {r.MinimumValue:0.##}-{r.MaximumValue:0.##})"),
             Popup _ => "Popup",
             _ => null
         };
@@ -139,7 +140,7 @@ namespace DalvoZo.Device
         private static bool TakesInput(Element element) =>
             element is Button || element is ImageButton || element is InputView || element is Picker || element is Switch
             || element is CheckBox || element is RadioButton || element is WebView || element is ItemsView || element is ListView
-            || element is ScrollView
+            || element is ScrollView || element is RangeSlider
             || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
             || TouchEffect.GetCommand(element) != null;
 

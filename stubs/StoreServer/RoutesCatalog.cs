@@ -16,7 +16,7 @@ public static class RoutesCatalog
         app.MapGet(F + "Catalog/GetAdvancedCatalogRoot", (HttpContext c) => Customer(c, _ =>
             J(store.Children(0).Select(x => Catalog.CategoryDto(store, x, QInt(c, "imageSize"), Q(c, "includeSubcategories") == "True")).ToList())));
         app.MapPost(F + "Catalog/GetAdvancedCategory/{categoryId:int}/{imageSize:int}", (HttpContext c, int categoryId, int imageSize) => Customer(c, _ =>
-            store.CategoryById(categoryId) is not { } category ? Status(404) : J(new CategoryResponseDto
+            categoryId == 0 ? J(new CategoryResponseDto { SubCategories = new() }) : store.CategoryById(categoryId) is not { } category ? Status(404) : J(new CategoryResponseDto
             {
                 CategoryModelDto = Catalog.CategoryDto(store, category, imageSize, false),
                 SubCategories = store.Children(category.Id).Select(x => new SubCategoryModelDto
@@ -382,9 +382,9 @@ public static class Filters
 
     public static FilterGroupModelDto Options(Store store, List<Product> products, int categoryId) => new()
     {
-        PriceRangeFilter = new PriceRangeFilterModel7SpikesDto { MinPrice = products.Count > 0 ? Math.Floor(products.Min(p => p.Price)) : 0, MaxPrice = products.Count > 0 ? Math.Ceiling(products.Max(p => p.Price)) : 0 },
-        InStockFilter = new InStockFilterModel7SpikesDto { FilterItemState = FilterItemState.Unchecked },
-        OnSaleFilter = new OnSaleFilterModel7SpikesDto { FilterItemState = products.Any(p => p.OldPrice > p.Price) ? FilterItemState.Unchecked : FilterItemState.Disabled },
+        PriceRangeFilter = new PriceRangeFilterModel7SpikesDto { MinPrice = products.Count > 0 ? Math.Floor(products.Min(p => p.Price)) : 0, MaxPrice = products.Count > 0 ? Math.Ceiling(products.Max(p => p.Price)) : 0, SelectedPriceRange = new() },
+        InStockFilter = new InStockFilterModel7SpikesDto { Name = "În stoc", FilterItemState = FilterItemState.Unchecked },
+        OnSaleFilter = new OnSaleFilterModel7SpikesDto { Name = "În promoție", FilterItemState = products.Any(p => p.OldPrice > p.Price) ? FilterItemState.Unchecked : FilterItemState.Disabled },
         ManufacturerFilter = new ManufacturerFilterModel7SpikesDto
         {
             CategoryId = categoryId,
@@ -413,7 +413,8 @@ public static class Filters
 
     public static IEnumerable<Product> Apply(Store store, IEnumerable<Product> products, FilteredProductsModelDto request)
     {
-        if (request.PriceRangeFilterModel7Spikes is { MaxPrice: > 0 } range) products = products.Where(p => p.Price >= range.MinPrice && p.Price <= range.MaxPrice);
+        if (request.PriceRangeFilterModel7Spikes is { MaxPrice: > 0 } range)
+            products = products.Where(p => p.Price >= (range.SelectedPriceRange?.From ?? range.MinPrice) && p.Price <= (range.SelectedPriceRange?.To ?? range.MaxPrice));
         if (request.InStockFilterModel is { } inStock && On(inStock.Selected, inStock.FilterItemState)) products = products.Where(p => p.Stock > 0);
         if (request.OnSaleFilterModel is { } onSale && On(onSale.Selected, onSale.FilterItemState)) products = products.Where(p => p.OldPrice > p.Price);
         var brands = request.ManufacturerFiltersModel7Spikes?.ManufacturerFilterItems?.Where(m => On(false, m.FilterItemState)).Select(m => m.Id).ToList();

@@ -225,6 +225,7 @@ namespace DalvoZo.Core.Mapping
             CreateMap<ManufacturerFilterModel7SpikesDto, ManufacturerFilterModel7SpikesModel>();
             CreateMap<OnSaleFilterModel7SpikesDto, OnSaleFilterModel7SpikesModel>();
             CreateMap<PriceRangeFilterModel7SpikesDto, PriceRangeFilterModel7SpikesModel>();
+            CreateMap<PriceRangeDto, PriceRangeModel>();
             CreateMap<SpecificationFilterGroupDto, SpecificationFilterGroupModel>();
             CreateMap<SpecificationFilterItemDto, SpecificationFilterItemModel>();
             CreateMap<SpecificationFilterModel7SpikesDto, SpecificationFilterModel7SpikesModel>();

@@ -131,6 +131,7 @@ namespace DalvoZo.Core.Mapping
             CreateMap<SevenSpikesModels.ManufacturerFilterModel7SpikesModel, SevenSpikes.ManufacturerFilterModel7SpikesDto>();
             CreateMap<SevenSpikesModels.OnSaleFilterModel7SpikesModel, SevenSpikes.OnSaleFilterModel7SpikesDto>();
             CreateMap<SevenSpikesModels.PriceRangeFilterModel7SpikesModel, SevenSpikes.PriceRangeFilterModel7SpikesDto>();
+            CreateMap<Catalog.PriceRangeModel, SevenSpikes.PriceRangeDto>();
             CreateMap<SevenSpikesModels.SpecificationFilterGroupModel, SevenSpikes.SpecificationFilterGroupDto>();
             CreateMap<SevenSpikesModels.SpecificationFilterItemModel, SevenSpikes.SpecificationFilterItemDto>();
             CreateMap<SevenSpikesModels.SpecificationFilterModel7SpikesModel, SevenSpikes.SpecificationFilterModel7SpikesDto>();

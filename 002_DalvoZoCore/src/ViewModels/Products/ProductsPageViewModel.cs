@@ -610,7 +610,7 @@ namespace DalvoZo.Core.ViewModels.Products
 
         private async Task FetchSubcategoriesAsync(int subcategoryId)
         {
-            var subcategoriesResult = await catalogApiService.GetCategoryAsync(new CatalogProductsCommandDto(), subcategoryId, 0);
+            var subcategoriesResult = await catalogApiService.GetCategoryAsync(new CatalogProductsCommandDto(), subcategoryId, subcategoryImageSize);
             var subcategories = (from s in subcategoriesResult.Item2?.SubCategories where s.NumberOfProducts > 0 select s).ToList();
 
             SubcategoryFrameWidth = Device.Idiom == TargetIdiom.Tablet ? (Device.Info.ScaledScreenSize.Width - Defaults.SubcategoriesCollectionLeftMargin - 20 * 6) / 6.5 : (Device.Info.ScaledScreenSize.Width - Defaults.SubcategoriesCollectionLeftMargin - 16 * 6) / 32;
@@ -753,7 +753,7 @@ namespace DalvoZo.Core.ViewModels.Products
         {
             try
             {
-                var searchResult = await catalogApiService.GetProductsByFiltersAsync(catalogProductsCommandDto, ProductImageSize, subcategoryId, manufacturerId, !IsFiltersChanged ? filterGroupModel : null);
+                var searchResult = await catalogApiService.GetProductsByFiltersAsync(catalogProductsCommandDto, ProductImageSize, subcategoryId, manufacturerId, filterGroupModel);
                 var prods = App.Mapper.Map<List<DalvoZo.Core.Models.Products.ProductSimpleModel>>(searchResult.Item2?.Products);
 
                 if (reloadProductList || Products == null)

@@ -4,6 +4,7 @@ namespace DalvoZo.Core.ApiClient.Dtos.SevenSpikes
 {
     public sealed record OnSaleFilterModel7SpikesDto : ModelDto
     {
+        public string Name { get; set; }
         public bool Selected { get; set; }
         public FilterItemState FilterItemState { get; set; }
     }

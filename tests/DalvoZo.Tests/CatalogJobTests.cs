@@ -1,0 +1,273 @@
+extern alias server;
+using System.Text.RegularExpressions;
+using DalvoZo.Core;
+using Xamarin.Essentials;
+using Xunit;
+using Customer = server::StoreServer.Customer;
+
+namespace DalvoZo.Tests;
+
+/// <summary>Home, search, listings, filters, brands and the product page, driven as a user does.</summary>
+[Collection("shop")]
+public class CatalogJobTests
+{
+    private const string Email = "customer@dalvozo.test";
+    private readonly Shop shop;
+
+    public CatalogJobTests(Shop shop) => this.shop = shop;
+
+    private Customer Ana => shop.Store.ByEmail(Email);
+
+    /// <summary>Starts the app at home, logged in as the seeded customer (or as a guest) with an empty cart and wishlist.</summary>
+    private string Home(bool loggedIn = true)
+    {
+        SecureStorage.SetAsync(Defaults.EmailKey, loggedIn ? Email : "").Wait();
+        SecureStorage.SetAsync(Defaults.SecretKey, loggedIn ? "Passw0rd!" : "").Wait();
+        SecureStorage.SetAsync(Defaults.TokenKey, "").Wait();
+        Ana.Cart.Clear();
+        Ana.Wishlist.Clear();
+        var screen = shop.RestartToHome();
+        for (int i = 0; i < 3 && !screen.StartsWith("BottomTabbedContentPage"); i++)
+            screen = shop.Do("back"); // a popup left open
+        return screen;
+    }
+
+    /// <summary>Taps the numbered element that holds the first line containing text (after the line containing after, if given).</summary>
+    private string Tap(string text, string after = null)
+    {
+        var lines = shop.Phone.Screen().Split('\n');
+        int from = after == null ? 0 : Array.FindIndex(lines, l => l.Contains(after));
+        int i = from < 0 ? -1 : Array.FindIndex(lines, from, l => l.Contains(text));
+        Assert.True(i >= 0, $"no \"{text}\" on:\n{string.Join("\n", lines)}");
+        int indent = lines[i].Length - lines[i].TrimStart().Length;
+        for (int j = i; j >= 0; j--)
+        {
+            var number = Regex.Match(lines[j], @"^\s*\[(\d+)\]");
+            if (number.Success && (j == i || lines[j].Length - lines[j].TrimStart().Length < indent))
+                return shop.Phone.Run("tap " + number.Groups[1].Value);
+        }
+
+        throw new Xunit.Sdk.XunitException($"\"{text}\" is not in a tappable element");
+    }
+
+    private string Field(string placeholder) => shop.Phone.Find(placeholder).ToString();
+
+    [Fact]
+    public void HomeShowsTheShopsSectionsAndItsShortcutsOpenThem()
+    {
+        var screen = Home(false);
+
+        foreach (var text in new[] { "slide-masini-de-tuns-mobile", "Recomandate", "Noutăți", "Oferta zilei", "Ce spun clienții noștri", "Branduri", "Mașini de tuns", "Vela Pro" })
+            Assert.Contains(text, screen);
+
+        screen = Tap("Label: Mașini de tuns");
+        Assert.Contains("ProductsPage", screen);
+        Assert.Contains("Mașini de tuns fără fir", screen); // its subcategories with products
+        Assert.Contains("Mașină de tuns Nordic Blade Classic cu fir", screen);
+
+        shop.RestartToHome();
+        screen = Tap("Reduceri de preț", "Oferta zilei");
+        Assert.Contains("Label: Reduceri de preț", screen);
+        Assert.Contains("Pelerină Brio Barber impermeabilă", screen);
+        Assert.DoesNotContain("Trimmer Vela Pro T-Edge", screen);
+    }
+
+    [Fact]
+    public void NewsletterRefusesABadAddressAndSubscribesTheCustomer()
+    {
+        Home(false);
+        Ana.Newsletter = false;
+
+        var screen = shop.Do($"type {Field("Entry \"E-mail\"")} nu-e-email");
+        screen = Tap("Abonează-te", "Entry \"E-mail\"");
+        Assert.Contains("[toast] Unele câmpuri sunt necompletate sau nu conțin date valide", screen);
+        Assert.False(Ana.Newsletter);
+
+        shop.Do($"type {Field("Entry \"E-mail\"")} {Email}");
+        screen = Tap("Abonează-te", "Entry \"E-mail\"");
+
+        Assert.Contains("[toast] Vă mulțumim pentru înregistrare!", screen);
+        Assert.Contains("Entry \"E-mail\": \n", screen + "\n");
+        Assert.True(Ana.Newsletter);
+        Ana.Newsletter = false;
+    }
+
+    [Fact]
+    public void SearchSuggestsAsYouTypeAndSubmitListsTheMatches()
+    {
+        Home(false);
+        Tap("\\uF002");
+
+        var screen = shop.Do($"write {Field("Caută în magazin")} vel");
+        for (int i = 0; i < 6 && !screen.Contains("Trimmer Vela Pro T-Edge"); i++)
+            screen = shop.Do("wait 0.5"); // the suggestions come once typing stops
+        Assert.Contains("Label: Vela Pro", screen);
+        screen = Tap("Trimmer Vela Pro T-Edge");
+        Assert.Contains("ProductDetailsPage", screen);
+        Assert.Contains("549,00 lei", screen);
+
+        shop.RestartToHome();
+        Tap("\\uF002");
+        screen = shop.Do($"type {Field("Caută în magazin")} vela");
+        Assert.Contains("Căutare „vela”", screen);
+        Assert.Contains("Mașină de tuns Vela Pro X1 fără fir", screen);
+        Assert.Contains("Trimmer Vela Pro T-Edge", screen);
+        Assert.DoesNotContain("Nordic Blade Classic", screen);
+    }
+
+    [Fact]
+    public void ListingSortsByPriceAndFiltersByThePriceRange()
+    {
+        Home(false);
+        Tap("Label: Accesorii");
+        shop.Do($"pick {Field("Sortează după")} Preț: crescător");
+        var screen = shop.Do("tap Button: Sortează");
+        var names = new[] { "Perie de gât", "Set piepteni", "Pelerină", "Geantă organizator", "Foarfece Nordic" };
+        var positions = names.Select(n => screen.IndexOf("Label: " + n, StringComparison.Ordinal)).ToList();
+        Assert.True(positions.All(p => p > 0) && positions.SequenceEqual(positions.OrderBy(p => p)), screen);
+
+        shop.RestartToHome();
+        Tap("Label: Mașini de tuns");
+        screen = shop.Do("tap Filtre");
+        Assert.Contains("RangeSlider: 449-899", screen);
+        Assert.Contains("Label: În stoc", screen);
+        shop.Do($"type {shop.Phone.Find("RangeSlider")} 800-900");
+        screen = shop.Do("tap Aplică filtrele");
+
+        Assert.Contains("ProductsPage", screen);
+        Assert.Contains("Mașină de tuns Vela Pro X1", screen);
+        Assert.DoesNotContain("Nordic Blade Classic", screen);
+    }
+
+    [Fact]
+    public void BrandsAreGroupedByLetterAndABrandListsItsProducts()
+    {
+        Home(false);
+        var screen = Tap("Vezi toate", "Branduri");
+
+        Assert.Contains("BrandsPage", screen);
+        Assert.True(screen.IndexOf("Aurora Cosmetics") < screen.IndexOf("Brio Barber") && screen.IndexOf("Nordic Blade") < screen.IndexOf("Vela Pro"), screen);
+        screen = Tap("Label: Vela Pro");
+        Assert.Contains("ProductsPage", screen);
+        Assert.Contains("Trimmer Vela Pro T-Edge", screen);
+        Assert.DoesNotContain("Ceară de păr", screen);
+    }
+
+    [Fact]
+    public void QuickAddPutsTheProductInTheCartAndAttributesAreAskedFirst()
+    {
+        Home();
+
+        var screen = Tap("Adaugă în coș", "Aftershave Aurora Fresh");
+        Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
+        Assert.Contains("ProductAddedToCartPopupPage", screen);
+        Assert.Contains(Ana.Cart, i => i.ProductId == 5 && i.Quantity == 1);
+
+        screen = Tap("Adaugă în coș", "Produse similare"); // the wax has a required attribute
+        Assert.Contains("ProductAttributesPopupPage", screen);
+        Assert.Contains("[toast] Fixare este obligatoriu", shop.Do("tap Adaugă în coș"));
+        Tap("RadioButton", "Puternică");
+        screen = shop.Do("tap Adaugă în coș");
+        Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
+        Assert.Contains(Ana.Cart, i => i.ProductId == 4 && i.Attributes.Values.Any(v => v.Contains(412)));
+
+        screen = shop.Do("tap Vezi coșul");
+        Assert.Contains("ShoppingCartPage", screen);
+        Ana.Cart.Clear();
+    }
+
+    [Fact]
+    public void ProductPageShowsDetailsAndAddsTheConfiguredProductToCartAndWishlist()
+    {
+        Home();
+        var screen = Tap("Mașină de tuns Vela Pro X1 fără fir");
+
+        foreach (var text in new[] { "ProductDetailsPage", "4.5 / 5", "2 recenzii", "În stoc", "Curier Cargus", "Produse similare", "Manual de utilizare" })
+            Assert.Contains(text, screen);
+        Assert.Contains("[toast] Culoare este obligatoriu", shop.Do("tap Adaugă în coș"));
+
+        screen = Tap("RadioButton", "Auriu");
+        Assert.Contains("949", screen);
+        shop.Do("tap Button: +");
+        screen = shop.Do("tap Adaugă în coș");
+        Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
+        Assert.Contains(Ana.Cart, i => i.ProductId == 1 && i.Quantity == 2);
+
+        shop.Do("back");
+        screen = shop.Do("tap Adaugă în dorințe");
+        Assert.Contains("[toast] Produsul a fost adăugat în lista de dorințe", screen);
+        Assert.Contains(Ana.Wishlist, i => i.ProductId == 1);
+        Ana.Cart.Clear();
+        Ana.Wishlist.Clear();
+    }
+
+    [Fact]
+    public void ComparedProductsAreListedSideBySide()
+    {
+        Home(false);
+        Tap("Mașină de tuns Vela Pro X1 fără fir");
+        Assert.DoesNotContain("Spune-ne părerea ta", shop.Phone.Screen()); // the review reminder is for customers only
+        var screen = Tap("Compară", "Adaugă în dorințe");
+        Assert.Contains("[toast] Produsul a fost adăugat în lista de comparare", screen);
+        Assert.Contains("[toast] Produsul există deja în lista de comparare", Tap("Compară", "Adaugă în dorințe"));
+
+        Tap("Trimmer Vela Pro T-Edge", "Produse similare");
+        Tap("Compară", "Adaugă în dorințe");
+        screen = shop.Do("tap Button: Compară");
+        Assert.Contains("CompareProductsPage", screen);
+        Assert.True(screen.IndexOf("90 min") > screen.IndexOf("120 min"), screen); // the two side by side
+
+        screen = shop.Do("tap Elimină");
+        Assert.Contains("ProductDetailsPage", screen); // one product left: nothing to compare
+        Assert.Contains("1 produs", screen);
+        shop.Do("tap Button: Compară");
+        screen = shop.Do("tap Golire listă");
+        Assert.Contains("ProductDetailsPage", screen);
+        Assert.DoesNotContain("1 produs", screen);
+    }
+
+    [Fact]
+    public void OutOfStockProductOffersTheBackInStockAlertAndOneyPlans()
+    {
+        Home();
+        Tap("\\uF002");
+        shop.Do($"type {Field("Caută în magazin")} classic");
+        var screen = Tap("Nordic Blade Classic");
+        Assert.Contains("Stoc epuizat", screen);
+
+        bool subscribed = Ana.BackInStock.Remove(3);
+        Tap("Anunță-mă când revine în stoc");
+        screen = Tap("Anunță-mă");
+        Assert.True(Ana.BackInStock.Contains(3), screen);
+        if (!subscribed)
+            Ana.BackInStock.Remove(3);
+
+        screen = shop.Do("tap Plătește în rate cu Oney");
+        Assert.Contains("OneyInstallmentDetailsPage", screen);
+        Assert.Contains("Rata 4", screen);
+    }
+
+    [Fact]
+    public void ReviewIsCheckedAndSentForApproval()
+    {
+        Home();
+        var product = shop.Store.ProductById(2);
+        int before = product.Reviews.Count;
+        Tap("Trimmer Vela Pro T-Edge");
+        var screen = Tap("Scrie o recenzie", "Label: Recenzii");
+        Assert.Contains("AddProductReviewPage", screen);
+        Assert.Contains("Label: Trimmer Vela Pro T-Edge", screen);
+        Assert.Contains("[toast] Unele câmpuri sunt necompletate", shop.Do("tap Trimite recenzia"));
+
+        shop.Do("tap 4★");
+        shop.Do($"type {Field("Titlul recenziei")} Bun");
+        shop.Do($"type {Field("Scrie părerea ta")} Taie bine, bateria ține mult.");
+        screen = shop.Do("tap Trimite recenzia");
+
+        Assert.Contains("[toast] Recenzia a fost trimisă și este în curs de aprobare", screen);
+        Assert.Contains("ProductDetailsPage", screen);
+        var review = Assert.Single(product.Reviews.Skip(before));
+        Assert.Equal((4, "Bun", "Taie bine, bateria ține mult.", Ana.Id), (review.Rating, review.Title, review.Text, review.CustomerId));
+        product.Reviews.Remove(review);
+    }
+}
