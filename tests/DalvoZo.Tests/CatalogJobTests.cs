@@ -140,6 +140,42 @@ public class CatalogJobTests
     }
 
     [Fact]
+    public void LandingCategoryFromALinkShowsItsCountdownAndFilters()
+    {
+        Home(false);
+
+        try
+        {
+            var screen = shop.Do("link https://shop.example/oferte-de-sezon");
+
+            Assert.Contains("ProductsPage", screen);
+            Assert.Contains("logo-oferte-de-sezon.png", screen);
+            Assert.Matches(@"Label: \d+ zile \d\d:\d\d:\d\d", screen); // counting down to the date in its meta keywords
+            Assert.Contains("Foarfece Nordic Blade 6", screen);
+            Assert.Contains("RangeSlider: 329-899", shop.Do("tap Filtre"));
+        }
+        finally
+        {
+            typeof(App).GetProperty(nameof(App.UrlRecord)).SetValue(null, null); // the link lives as long as the process does
+        }
+    }
+
+    [Fact]
+    public async Task FilterRequestCarriesTheChosenPriceRange()
+    {
+        var mapper = await DalvoZo.Core.Mapping.MapperConfiguration.CreateMapperAsync();
+        var filter = new DalvoZo.Core.Models.SevenSpikes.PriceRangeFilterModel7SpikesModel { MinPrice = 10, MaxPrice = 90 };
+        filter.SelectedPriceRange.From = 20;
+        filter.SelectedPriceRange.To = 50;
+
+        var dto = mapper.Map<DalvoZo.Core.ApiClient.Dtos.SevenSpikes.PriceRangeFilterModel7SpikesDto>(filter);
+        var back = mapper.Map<DalvoZo.Core.Models.SevenSpikes.PriceRangeFilterModel7SpikesModel>(dto with { SelectedPriceRange = new() });
+
+        Assert.Equal((10m, 90m, 20m, 50m), (dto.MinPrice, dto.MaxPrice, dto.SelectedPriceRange.From.Value, dto.SelectedPriceRange.To.Value));
+        Assert.Null(back.SelectedPriceRange.From); // the server's answer before a choice: the whole range
+    }
+
+    [Fact]
     public void BrandsAreGroupedByLetterAndABrandListsItsProducts()
     {
         Home(false);
@@ -166,6 +202,8 @@ public class CatalogJobTests
         screen = Tap("Adaugă în coș", "Produse similare"); // the wax has a required attribute
         Assert.Contains("ProductAttributesPopupPage", screen);
         Assert.Contains("[toast] Fixare este obligatoriu", shop.Do("tap Adaugă în coș"));
+        Assert.Contains("[toast] Produsul nu a fost adăugat în coșul de cumpărături", shop.Do("back"));
+        Tap("Adaugă în coș", "Produse similare");
         Tap("RadioButton", "Puternică");
         screen = shop.Do("tap Adaugă în coș");
         Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
