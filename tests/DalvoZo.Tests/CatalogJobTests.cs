@@ -237,6 +237,13 @@ public class CatalogJobTests
         Assert.Contains(Ana.Wishlist, i => i.ProductId == 1);
         Ana.Cart.Clear();
         Ana.Wishlist.Clear();
+
+        Assert.Contains("ProductDetailsPage", shop.Do("tap Continuă cumpărăturile"));
+        screen = Tap("Util (0)");
+        var voted = shop.Store.ProductById(1).Reviews.Single(r => r.Votes.ContainsKey(Ana.Id));
+        voted.Votes.Remove(Ana.Id);
+        Assert.Contains("[toast] Vă mulțumim pentru vot", screen);
+        Assert.Contains("Util (1)", screen);
     }
 
     [Fact]
