@@ -16,7 +16,8 @@ public static class RoutesCatalog
         app.MapGet(F + "Catalog/GetAdvancedCatalogRoot", (HttpContext c) => Customer(c, _ =>
             J(store.Children(0).Select(x => Catalog.CategoryDto(store, x, QInt(c, "imageSize"), Q(c, "includeSubcategories") == "True")).ToList())));
         app.MapPost(F + "Catalog/GetAdvancedCategory/{categoryId:int}/{imageSize:int}", (HttpContext c, int categoryId, int imageSize) => Customer(c, _ =>
-            store.CategoryById(categoryId) is not { } category ? Status(404) : J(new CategoryResponseDto
+            categoryId == 0 ? J(new CategoryResponseDto { SubCategories = new() }) // a brand's listing: no category, no subcategories
+            : store.CategoryById(categoryId) is not { } category ? Status(404) : J(new CategoryResponseDto
             {
                 CategoryModelDto = Catalog.CategoryDto(store, category, imageSize, false),
                 SubCategories = store.Children(category.Id).Select(x => new SubCategoryModelDto

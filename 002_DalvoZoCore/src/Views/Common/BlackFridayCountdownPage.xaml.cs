@@ -40,6 +40,7 @@ namespace DalvoZo.Core.Views.Common
             ResolveStatusBarHeight();
 
             closeApplicationService = DependencyService.Resolve<ICloseApplicationService>();
+            statusBarService = DependencyService.Resolve<IStatusBarService>();
             toastNotificationService = DependencyService.Resolve<IToastNotificationService>();
         }
 

@@ -1,0 +1,212 @@
+using System.Net;
+using System.Net.Sockets;
+using DalvoZo.Core;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace DalvoZo.Tests;
+
+[Collection("shop")]
+public class ShellJobTests
+{
+    private readonly Shop shop;
+
+    public ShellJobTests(Shop shop) => this.shop = shop;
+
+    /// <summary>Taps the numbered element that shows text: its own line or the nearest numbered line above it at a lower indent.</summary>
+    private string TapOn(string text)
+    {
+        var lines = shop.Phone.Screen().Split('\n');
+        var at = Array.FindIndex(lines, l => l.Contains(text));
+        Assert.True(at >= 0, $"no \"{text}\" on:\n{string.Join("\n", lines)}");
+        var indent = lines[at].Length - lines[at].TrimStart().Length + 1;
+        for (var i = at; i >= 0; i--)
+        {
+            var line = lines[i].TrimStart();
+            if (lines[i].Length - line.Length < indent && line.StartsWith('['))
+                return shop.Phone.Run("tap " + line.Substring(1, line.IndexOf(']') - 1));
+            indent = Math.Min(indent, lines[i].Length - line.Length);
+        }
+
+        throw new InvalidOperationException($"nothing to tap for \"{text}\"");
+    }
+
+    private string Toasts(int from) => string.Join("\n", shop.Phone.Lines.Skip(from).Where(l => l.StartsWith("[toast]")));
+
+    /// <summary>Closes the app (its last activity finishes), as a user swiping it away.</summary>
+    private void Close()
+    {
+        Xamarin.Forms.Device.BeginInvokeOnMainThread(() => Android.Runtime.PhoneOS.CurrentActivity?.Finish());
+        shop.Phone.Run("wait 0.2");
+    }
+
+    private string WaitOutLoading(string screen)
+    {
+        for (var i = 0; i < 40 && screen.Contains("LoadingPage"); i++)
+            screen = shop.Phone.Run("wait 0.5");
+        return screen;
+    }
+
+    [Fact]
+    public void PasswordResetLinkOpensTheResetPageAndSetsTheNewPassword()
+    {
+        shop.RestartToHome();
+        var customer = shop.Store.ByEmail("customer@dalvozo.test");
+        var (password, old) = (customer.Password, customer.OldPasswords.ToList());
+        customer.RecoveryToken = "t0k3n";
+        customer.RecoveryExpires = DateTime.UtcNow.AddHours(1);
+        customer.RecoveryUsed = false;
+        try
+        {
+            var link = $"link https://shop.example/customer/PasswordRecovery?Token=t0k3n&Guid={customer.Guid}";
+            Assert.Contains("PasswordRecoveryResetPasswordPage", shop.Do(link));
+            shop.Do($"type {shop.Phone.Find("Parolă nouă")} NewPass1!");
+            shop.Do($"type {shop.Phone.Find("Confirmare parolă nouă")} NewPass1!");
+            var lines = shop.Phone.Lines.Count;
+
+            Assert.Contains("HomePage", TapOn("Resetează parola"));
+            Assert.Contains("[toast] Parola a fost resetată cu succes", Toasts(lines));
+            Assert.Equal("NewPass1!", customer.Password);
+
+            lines = shop.Phone.Lines.Count;
+            Assert.DoesNotContain("PasswordRecoveryResetPasswordPage", shop.Do(link)); // a used link
+            Assert.Contains("[toast] Parola a fost deja resetată", Toasts(lines));
+        }
+        finally
+        {
+            (customer.Password, customer.OldPasswords) = (password, old);
+        }
+    }
+
+    [Fact]
+    public void ShopLinksOpenTheProductTheBrandAndConnect()
+    {
+        shop.RestartToHome();
+        var product = shop.Store.Products.First(p => p.Id == 1);
+        var brand = shop.Store.Manufacturers.First();
+
+        var screen = shop.Do($"link https://shop.example/{product.SeName}");
+        Assert.Contains("ProductDetailsPage", screen);
+        Assert.Contains(product.Name, screen);
+
+        shop.Do("back");
+        screen = shop.Do($"link https://shop.example/{brand.SeName}");
+        Assert.Contains("ProductsPage", screen);
+        Assert.Contains(brand.Name, screen);
+        Assert.Contains(shop.Store.Products.First(p => p.ManufacturerId == brand.Id).Name, screen);
+        Assert.Contains("SearchProductsPage", shop.Do("back")); // the Search tab holds it
+
+        screen = shop.Do("link https://shop.example/telderio-connect");
+        Assert.Contains("ConnectPage", screen);
+        Assert.Contains("telderio-connect?onlyContent", screen);
+    }
+
+    [Fact]
+    public void LinkThatStartsTheAppOpensItsCategoryOnceLoaded()
+    {
+        shop.RestartToHome();
+        var category = shop.Store.Categories.First(c => c.ParentId == 0 && shop.Store.InCategory(c.Id).Any());
+        Close();
+
+        var screen = WaitOutLoading(shop.Do($"link https://shop.example/{category.SeName}"));
+
+        Assert.Contains("ProductsPage", screen);
+        Assert.Contains(category.Name, screen);
+        Assert.DoesNotContain("StoriesPage", screen);
+        Assert.Contains("SearchProductsPage", shop.Do("back"));
+    }
+
+    [Fact]
+    public void TappingAPushNotificationOpensItsProduct()
+    {
+        shop.RestartToHome();
+        var product = shop.Store.Products.First(p => p.Id == 2);
+        Close();
+
+        shop.Do($"push title=Ofertă body=Preț nou action=GoToEntity entity_type=Product entity_id={product.Id} entity_name=x");
+        Assert.Contains(shop.Phone.Lines, l => l == "[notification] Ofertă | Preț nou");
+        var screen = WaitOutLoading(shop.Do("notification"));
+
+        Assert.Contains("ProductDetailsPage", screen);
+        Assert.Contains(product.Name, screen);
+    }
+
+    [Fact]
+    public void ClosedStoreShowsMaintenanceUntilItOpensAgain()
+    {
+        shop.RestartToHome();
+        shop.Store.StoreClosed = true;
+        string screen;
+        try
+        {
+            screen = shop.Do("tap Produse");
+            Assert.Contains("ServerMaintenancePage", screen);
+            Assert.Contains("Magazin în mentenanță", screen);
+        }
+        finally
+        {
+            shop.Store.StoreClosed = false;
+        }
+
+        screen = WaitOutLoading(TapOn("Reîncearcă"));
+        Assert.Contains("BottomTabbedContentPage", screen);
+    }
+
+    [Fact]
+    public void BlackFridayCountsDownThenTheAppStartsAgain()
+    {
+        shop.Store.StoreClosed = true;
+        shop.Store.BlackFridayCounterExpireDate = DateTime.UtcNow.AddSeconds(4);
+        try
+        {
+            var screen = shop.Restart();
+            Assert.Contains("BlackFridayCountdownPage", screen);
+            Assert.Contains("Au mai rămas", screen);
+            shop.Store.StoreClosed = false;
+            screen = WaitOutLoading(shop.Do("wait 5"));
+            Assert.Contains("BottomTabbedContentPage", screen);
+        }
+        finally
+        {
+            shop.Store.StoreClosed = false;
+            shop.Store.BlackFridayCounterExpireDate = null;
+        }
+    }
+
+    [Fact]
+    public void ServerFaultShowsTheErrorPageAndTryAgainStartsOver()
+    {
+        shop.RestartToHome();
+        var socket = new TcpListener(IPAddress.Loopback, 0);
+        socket.Start();
+        var url = $"http://127.0.0.1:{((IPEndPoint)socket.LocalEndpoint).Port}/";
+        socket.Stop();
+        using var failing = new HttpListener(); // a server whose every answer is 503
+        failing.Prefixes.Add(url);
+        failing.Start();
+        _ = Task.Run(async () =>
+        {
+            while (failing.IsListening)
+            {
+                var context = await failing.GetContextAsync();
+                context.Response.StatusCode = 503;
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("DALVOZO_API_URL", url);
+        string screen;
+        try
+        {
+            screen = shop.Do("tap Produse");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("DALVOZO_API_URL", shop.Url);
+        }
+
+        Assert.Contains("ServerErrorPage", screen);
+        Assert.Contains("Eroare server", screen);
+        screen = WaitOutLoading(TapOn("Reîncearcă"));
+        Assert.Contains("BottomTabbedContentPage", screen);
+    }
+}
