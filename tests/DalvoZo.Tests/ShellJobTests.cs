@@ -1,3 +1,4 @@
+extern alias server;
 using System.Net;
 using System.Net.Sockets;
 using DalvoZo.Core;
@@ -139,7 +140,7 @@ public class ShellJobTests
         string screen;
         try
         {
-            screen = shop.Do("tap Produse");
+            screen = shop.Do("tap Label: Produse");
             Assert.Contains("ServerMaintenancePage", screen);
             Assert.Contains("Magazin în mentenanță", screen);
         }
@@ -197,7 +198,7 @@ public class ShellJobTests
         string screen;
         try
         {
-            screen = shop.Do("tap Produse");
+            screen = shop.Do("tap Label: Produse");
         }
         finally
         {
@@ -208,5 +209,89 @@ public class ShellJobTests
         Assert.Contains("Eroare server", screen);
         screen = WaitOutLoading(TapOn("Reîncearcă"));
         Assert.Contains("BottomTabbedContentPage", screen);
+    }
+
+    [Fact]
+    public async Task ExpiredSessionLogsTheCustomerOutToAGuest()
+    {
+        await SecureStorage.SetAsync(Defaults.EmailKey, "customer@dalvozo.test");
+        await SecureStorage.SetAsync(Defaults.SecretKey, "Passw0rd!");
+        shop.RestartToHome();
+        var token = await SecureStorage.GetAsync(Defaults.TokenKey);
+        Assert.Equal("customer@dalvozo.test", shop.Store.CustomerByToken(token)?.Email);
+        shop.Do("tap Cont");
+        shop.Store.Tokens.Remove(token); // the server ends the session
+        var lines = shop.Phone.Lines.Count;
+
+        Assert.Contains("OrdersPage", TapOn("Comenzi"));
+
+        Assert.Equal("", await SecureStorage.GetAsync(Defaults.EmailKey));
+        Assert.True(shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey))?.IsGuest);
+        Assert.Equal("", Toasts(lines));
+        Assert.Contains("Bun venit!", shop.Do("back"));
+        Assert.Contains("LoginPage", shop.Do("tap Cont"));
+    }
+
+    [Fact]
+    public async Task TabsShowBadgesAndBackWalksHome()
+    {
+        await SecureStorage.SetAsync(Defaults.EmailKey, "");
+        shop.RestartToHome();
+        var customer = shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey));
+        var product = shop.Store.Products.First(p => p.Attributes.Count == 0 && p.Stock > 120);
+        customer.Cart.Add(new server::StoreServer.CartItem { Id = shop.Store.NewId(), ProductId = product.Id, Quantity = 120 });
+        customer.Wishlist.Add(new server::StoreServer.CartItem { Id = shop.Store.NewId(), ProductId = product.Id, Quantity = 2 });
+        try
+        {
+            var screen = shop.RestartToHome();
+            Assert.Contains("[61] Label: Coș\n    Label: 99+\n    [62] Label: Favorite\n    Label: 2", screen);
+
+            screen = shop.Do("tap Label: Coș");
+            Assert.Contains("ShoppingCartPage", screen);
+            Assert.Contains(product.Name, screen);
+            shop.Do("tap Label: Produse");
+            var category = shop.Store.Categories.First(c => c.ParentId == 0 && shop.Store.InCategory(c.Id).Any());
+            Assert.Contains("ProductsPage", TapOn(category.Name));
+            Assert.Contains("SearchProductsPage", shop.Do("tap Label: Produse")); // the same tab again: back to its root
+            Assert.Contains("HomePage", shop.Do("back"));
+            var lines = shop.Phone.Lines.Count;
+            Assert.Contains("HomePage", shop.Do("back"));
+            Assert.Contains("[toast] Apăsați încă o dată pentru a închide", Toasts(lines));
+        }
+        finally
+        {
+            customer.Cart.Clear();
+            customer.Wishlist.Clear();
+        }
+    }
+
+    [Fact]
+    public async Task SideMenuSwitchesLanguageAndOpensItsPages()
+    {
+        shop.RestartToHome();
+        var customer = shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey));
+
+        shop.Do("tap \\uF0C9");
+        Assert.Contains("BottomTabbedContentPage", TapOn("Label: EN"));
+        Assert.Equal(2, customer.LanguageId);
+        Assert.Equal("en-US", await SecureStorage.GetAsync(Defaults.CurrentLanguageCultureNameKey));
+        shop.Do("tap \\uF0C9");
+        TapOn("Label: RO");
+        Assert.Equal(1, customer.LanguageId);
+        Assert.Equal("ro-RO", await SecureStorage.GetAsync(Defaults.CurrentLanguageCultureNameKey));
+
+        shop.Do("tap \\uF0C9");
+        var category = shop.Store.Categories.First(c => c.ParentId == 0 && shop.Store.InCategory(c.Id).Any());
+        Assert.Contains(category.Name, TapOn("Label: Categorii"));
+        var screen = TapOn(category.Name);
+        Assert.Contains("ProductsPage", screen);
+        Assert.Contains(shop.Store.InCategory(category.Id).First().Name, screen);
+        shop.Do("back");
+
+        shop.Do("tap \\uF0C9");
+        TapOn("Label: Meniu");
+        screen = TapOn("Label: Termeni și condiții");
+        Assert.Contains("TopicPage", screen);
+        Assert.Contains($"{shop.Store.Topics.First(t => t.Id == 3).SeName}?onlyContent", screen);
     }
 }
