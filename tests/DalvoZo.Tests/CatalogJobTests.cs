@@ -50,6 +50,16 @@ public class CatalogJobTests
         throw new Xunit.Sdk.XunitException($"\"{text}\" is not in a tappable element");
     }
 
+    /// <summary>Opens a product's page from the home page's tiles.</summary>
+    private string Open(string product)
+    {
+        var screen = Tap(product);
+        for (int i = 0; i < 4 && !screen.Contains("ProductDetailsPage"); i++)
+            screen = i == 2 ? Tap(product) : shop.Do("wait 0.5"); // the page may come after the home page settles
+        Assert.Contains("ProductDetailsPage", screen);
+        return screen;
+    }
+
     private string Field(string placeholder) => shop.Phone.Find(placeholder).ToString();
 
     [Fact]
@@ -218,7 +228,7 @@ public class CatalogJobTests
     public void ProductPageShowsDetailsAndAddsTheConfiguredProductToCartAndWishlist()
     {
         Home();
-        var screen = Tap("Mașină de tuns Vela Pro X1 fără fir");
+        var screen = Open("Mașină de tuns Vela Pro X1 fără fir");
 
         foreach (var text in new[] { "ProductDetailsPage", "4.5 / 5", "2 recenzii", "În stoc", "Curier Cargus", "Produse similare", "Manual de utilizare" })
             Assert.Contains(text, screen);
@@ -250,7 +260,7 @@ public class CatalogJobTests
     public void ComparedProductsAreListedSideBySide()
     {
         Home(false);
-        Tap("Mașină de tuns Vela Pro X1 fără fir");
+        Open("Mașină de tuns Vela Pro X1 fără fir");
         Assert.DoesNotContain("Spune-ne părerea ta", shop.Phone.Screen()); // the review reminder is for customers only
         var screen = Tap("Compară", "Adaugă în dorințe");
         Assert.Contains("[toast] Produsul a fost adăugat în lista de comparare", screen);
@@ -298,7 +308,7 @@ public class CatalogJobTests
         Home();
         var product = shop.Store.ProductById(2);
         int before = product.Reviews.Count;
-        Tap("Trimmer Vela Pro T-Edge");
+        Open("Trimmer Vela Pro T-Edge");
         var screen = Tap("Scrie o recenzie", "Label: Recenzii");
         Assert.Contains("AddProductReviewPage", screen);
         Assert.Contains("Label: Trimmer Vela Pro T-Edge", screen);
