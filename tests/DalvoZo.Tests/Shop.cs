@@ -37,9 +37,11 @@ public sealed class Shop : IDisposable
 
     public Store Store => server.Services.GetRequiredService<Store>();
 
-    /// <summary>Closes the app (its last activity finishes) and starts it again from the launcher.</summary>
+    /// <summary>Closes the app (its last activity finishes) and starts it again from the launcher, as a new process.</summary>
     public string Restart()
     {
+        // On a phone the restarted app is a new process: an app link it opened before is gone.
+        typeof(DalvoZo.Core.App).GetProperty(nameof(DalvoZo.Core.App.UrlRecord)).SetValue(null, null);
         Xamarin.Forms.Device.BeginInvokeOnMainThread(() => Android.Runtime.PhoneOS.CurrentActivity?.Finish());
         Phone.Run("wait 0.2");
         var screen = Phone.Launch();
