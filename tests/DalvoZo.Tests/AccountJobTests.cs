@@ -22,7 +22,7 @@ public class AccountJobTests
         var screen = shop.RestartToHome();
         for (var i = 0; i < 3 && !screen.Contains("HomePage"); i++)
             screen = shop.Do("back"); // a review prompt the home page may open
-        return screen;
+        return screen + shop.Do("wait 1");
     }
 
     /// <summary>Opens an entry of the account menu.</summary>
@@ -38,7 +38,7 @@ public class AccountJobTests
     {
         if (!command.StartsWith("tap ") || int.TryParse(command[4..], out _))
             return shop.Do(command);
-        var lines = shop.Phone.Screen().Split('\n');
+        var lines = WaitFor(command[4..]).Split('\n');
         for (var i = 0; i < lines.Length; i++)
         {
             if (!lines[i].Contains(command[4..]))
@@ -158,5 +158,310 @@ public class AccountJobTests
             customer.Password = Password;
             customer.OldPasswords = oldPasswords;
         }
+    }
+
+    /// <summary>Waits until the app has written the downloaded file into the device's data folder and returns its text.</summary>
+    private static string Downloaded(string name)
+    {
+        var path = Path.Combine(Environment.GetEnvironmentVariable("DALVOZO_DATA_DIR"), "Download", name);
+        for (var i = 0; i < 20 && !File.Exists(path); i++)
+            Thread.Sleep(100);
+        return File.ReadAllText(path);
+    }
+
+    [Fact]
+    public async Task CustomerInfoChecksItsFieldsAndConsentThenSavesTheFirstName()
+    {
+        await AccountAsync("Informații client");
+        var customer = shop.Store.ByEmail(Email);
+        try
+        {
+            var toasts = Toasts("type 3 ", "tap Salvează", "type 3 Anca", "toggle 7", "tap Salvează", "toggle 7", "tap Salvează");
+
+            Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Nu ați acceptat politica de confidențialitate", "Informațiile au fost actualizate cu succes" }, toasts);
+            Assert.Equal("Anca", customer.FirstName);
+            Assert.Equal("Anca", await SecureStorage.GetAsync(Defaults.FirstNameKey));
+        }
+        finally
+        {
+            customer.FirstName = "Ana";
+        }
+    }
+
+    [Fact]
+    public async Task EditingASavedAddressSavesItOnTheServerAndListsIt()
+    {
+        await AccountAsync("Label: Adrese");
+        var address = shop.Store.ByEmail(Email).Addresses.First(a => a.Address1 == "Calea Victoriei");
+        try
+        {
+            Assert.Contains("Editare adresă", Do("tap Calea Victoriei"));
+            shop.Do($"type {shop.Phone.Find("Entry \"Bloc\"")} B7");
+            var screen = Do("tap Salvează");
+
+            Assert.Contains("CustomerAddressesPage", screen);
+            Assert.Contains("B7,Calea Victoriei", screen);
+            Assert.Equal("B7", shop.Store.ByEmail(Email).Addresses.First(a => a.Id == address.Id).Building);
+        }
+        finally
+        {
+            var addresses = shop.Store.ByEmail(Email).Addresses;
+            addresses[addresses.FindIndex(a => a.Id == address.Id)] = address;
+        }
+    }
+
+    [Fact]
+    public async Task OrderDetailsShowTheOrderItsTrackingLinkAndDownloadTheInvoice()
+    {
+        await AccountAsync("Label: Comenzi");
+        Do("tap COMANDA #500");
+        var screen = WaitFor("AWB500");
+
+        Assert.Contains("Comanda #500", screen);
+        Assert.Contains("2 x Ceară de păr Brio Matte 100 ml", screen);
+        Assert.Contains("Total: 978,98 lei", screen);
+        var seen = shop.Phone.Lines.Count;
+        Do("tap Număr de urmărire: AWB500");
+        Do("tap Descarcă factura");
+        Assert.Contains(shop.Phone.Lines.Skip(seen), l => l.StartsWith("[open] ") && l.EndsWith("/tracking/AWB500"));
+        Assert.Contains("Total: 978,98 lei", Downloaded("Invoice-500.pdf"));
+    }
+
+    [Fact]
+    public async Task CancellingAPendingOrderCancelsItOnTheServer()
+    {
+        await AccountAsync("Label: Comenzi");
+        var order = shop.Store.Orders.First(o => o.Id == 501);
+        var status = order.Status;
+        try
+        {
+            Do("tap COMANDA #501");
+            WaitFor("Anulează comanda");
+            Do("tap Anulează comanda");
+            shop.Do($"type {shop.Phone.Find("Editor")} M-am răzgândit");
+
+            Assert.Equal(new[] { "Comanda a fost anulată" }, Toasts("tap Anulează comanda"));
+            Assert.Contains("Anulată", WaitFor("Anulată"));
+            Assert.Equal("Cancelled", order.Status.ToString());
+            Assert.Equal("M-am răzgândit", order.CancelReason);
+        }
+        finally
+        {
+            if (order.Status.ToString() == "Cancelled")
+                foreach (var line in order.Lines)
+                    shop.Store.ProductById(line.ProductId).Stock -= line.Quantity;
+            order.Status = status;
+            order.CancelReason = null;
+        }
+    }
+
+    [Fact]
+    public async Task ReorderPutsTheOrderedProductsInTheCart()
+    {
+        await AccountAsync("Label: Comenzi");
+        var customer = shop.Store.ByEmail(Email);
+        try
+        {
+            Do("tap COMANDA #501");
+            WaitFor("Comandă din nou");
+            Do("tap Comandă din nou");
+            var screen = WaitFor("Trimmer Vela Pro T-Edge");
+
+            Assert.Contains("ShoppingCartPage", screen);
+            Assert.Contains("Trimmer Vela Pro T-Edge", screen);
+            Assert.Contains(customer.Cart, i => i.ProductId == 2);
+        }
+        finally
+        {
+            customer.Cart.Clear();
+        }
+    }
+
+    [Fact]
+    public async Task ReturnRequestNeedsAQuantityAndBankDetailsForABankRefundThenIsRegistered()
+    {
+        await AccountAsync("Label: Comenzi");
+        try
+        {
+            Do("tap COMANDA #500");
+            WaitFor("Returnează produse");
+            Do("tap Returnează produse");
+            Assert.Contains("ReturnOrderPage", WaitFor("ReturnOrderPage"));
+            var quantity = shop.Phone.Find("Picker \"Cantitate\"");
+            var toasts = Toasts("tap Trimite cererea", $"pick {quantity} 1", "pick " + shop.Phone.Find("Picker \"Motivul") + " Produs defect",
+                "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Rambursare în cont bancar", "tap Trimite cererea",
+                "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Voucher", "tap Trimite cererea");
+
+            Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Unele câmpuri sunt necompletate sau nu conțin date valide", "Cererea ta a fost inregistrată" }, toasts);
+            var request = Assert.Single(shop.Store.ReturnRequests, r => r.OrderId == 500);
+            Assert.Equal(("Produs defect", "Voucher"), (request.Reason, request.Action));
+            Assert.Equal(1, Assert.Single(request.Quantities).Value);
+        }
+        finally
+        {
+            shop.Store.ReturnRequests.RemoveAll(r => r.OrderId == 500);
+        }
+    }
+
+    [Fact]
+    public async Task PasswordChangeMessagesThenTheNewPasswordIsSet()
+    {
+        await AccountAsync("Schimbare parolă");
+        var customer = shop.Store.ByEmail(Email);
+        var oldPasswords = customer.OldPasswords.ToList();
+        try
+        {
+            var toasts = Toasts("tap Schimbă parola", "type 3 gresit", "type 4 Nou12345!", "type 5 Nou54321!", "tap Schimbă parola", "type 5 Nou12345!", "tap Schimbă parola",
+                "type 3 " + Password, "type 4 " + Password, "type 5 " + Password, "tap Schimbă parola", "type 4 Nou12345!", "type 5 Nou12345!", "tap Schimbă parola");
+
+            Assert.Equal(new[] { "Unele câmpuri sunt necompletate", "Parola nouă și confirmarea parolei noi nu coincid", "Parola curentă este greșită",
+                "Parola nouă coincide cu una din parolele vechi ale dumneavoastră", "Parola a fost schimbată cu succes" }, toasts);
+            Assert.Equal("Nou12345!", customer.Password);
+        }
+        finally
+        {
+            customer.Password = Password;
+            customer.OldPasswords = oldPasswords;
+        }
+    }
+
+    [Fact]
+    public async Task MyReviewsListsTheCustomersReviewsAndOpensTheProduct()
+    {
+        var customer = shop.Store.ByEmail(Email);
+        var product = shop.Store.ProductById(2);
+        product.Reviews.Add(new() { Id = 777001, ProductId = 2, CustomerId = customer.Id, CustomerName = "Ana Popescu", Title = "Trimmer precis", Text = "Contur curat.", Rating = 4, WrittenOn = DateTime.UtcNow, Approved = false });
+        try
+        {
+            var screen = await AccountAsync("Recenzii produse");
+
+            Assert.Contains("Trimmer precis", screen);
+            Assert.Contains("Contur curat.", screen);
+            Assert.Contains("În așteptare", screen);
+            Do("tap Trimmer Vela Pro T-Edge");
+            Assert.Contains("ProductDetailsPage", WaitFor("Adaugă în coș")); // the product page, loaded
+        }
+        finally
+        {
+            product.Reviews.RemoveAll(r => r.Id == 777001);
+        }
+    }
+
+    [Fact]
+    public async Task DeletingASavedCardRemovesItOnTheServer()
+    {
+        var customer = shop.Store.ByEmail(Email);
+        var cards = customer.Cards.ToList();
+        try
+        {
+            Assert.Contains("411111******1111", await AccountAsync("Cardurile mele"));
+
+            Assert.Equal(new[] { "Cardul a fost șters cu succes" }, Toasts("tap Ștergere"));
+            Assert.Contains("Fără carduri", shop.Phone.Screen());
+            Assert.Empty(customer.Cards);
+        }
+        finally
+        {
+            customer.Cards = cards;
+        }
+    }
+
+    [Fact]
+    public async Task BackInStockListDeletesTheCheckedSubscription()
+    {
+        var customer = shop.Store.ByEmail(Email);
+        var subscriptions = customer.BackInStock.ToHashSet();
+        try
+        {
+            var screen = await AccountAsync("Reintrat în stoc");
+            Assert.Contains("Mașină de tuns Nordic Blade Classic cu fir", screen);
+
+            shop.Do("toggle " + (shop.Phone.Find("Nordic Blade Classic") - 1));
+            screen = Do("tap Șterge selecția");
+
+            Assert.DoesNotContain("Nordic Blade Classic", screen);
+            Assert.Empty(customer.BackInStock);
+        }
+        finally
+        {
+            customer.BackInStock = subscriptions;
+        }
+    }
+
+    [Fact]
+    public async Task GdprExportDownloadsTheCustomersDataAndDeletionIsRequested()
+    {
+        await AccountAsync("GDPR");
+        var customer = shop.Store.ByEmail(Email);
+        try
+        {
+            Assert.Equal(new[] { "Se descarcă...", "Solicitarea pentru ștergerea contului a fost trimisă cu succes" }, Toasts("tap Descarcă", "tap Solicită ștergerea contului"));
+            Assert.Contains(Email, Downloaded("Shop - GDPR.xlsx"));
+            Assert.True(customer.DeletionRequested);
+        }
+        finally
+        {
+            customer.DeletionRequested = false;
+        }
+    }
+
+    [Fact]
+    public async Task RewardPointsShowTheBalanceItsValueAndHistory()
+    {
+        var screen = await AccountAsync("Puncte de fidelitate");
+
+        Assert.Contains("250 puncte", screen);
+        Assert.Contains("Puncte de bun venit", screen);
+        Assert.Contains("Label: 25\n", screen.Replace("\r", "")); // 250 points at 0,10 lei
+    }
+
+    [Fact]
+    public async Task WarrantiesListTheCompletedOrdersProductsAndDownloadTheCertificate()
+    {
+        var screen = await AccountAsync("Garanții");
+
+        Assert.Contains("Certificat de garanție: GAR 5005001", screen);
+        Assert.Equal(new[] { "Se descarcă..." }, Toasts("tap Descarcă garanția"));
+        Assert.Contains("GAR", Downloaded("Warranty-5001.pdf"));
+        Assert.Contains("Comanda #500", Do("tap Detalii comandă"));
+    }
+
+    [Fact]
+    public async Task ContactFormChecksItsFieldsThenSendsTheMessage()
+    {
+        await StartAsync(false);
+        Do("tap \\uF0C9");
+        Do("tap Contact");
+        var toasts = Toasts("tap Trimite", "type 14 Ion", "type 15 ion@exemplu.ro", "type 16 Aveți stoc?", "tap Trimite");
+
+        Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Mesajul dumneavoastră a fost trimis." }, toasts);
+        Assert.Contains("contact|Ion|ion@exemplu.ro|Aveți stoc?", shop.Store.Messages);
+    }
+
+    [Fact]
+    public async Task EventsListTheEventTopicsAndOpenOne()
+    {
+        await StartAsync(false);
+        Do("tap \\uF0C9");
+        Assert.Contains("Atelier de frizerie", Do("tap Evenimente"));
+
+        var screen = Do("tap Atelier de frizerie");
+
+        Assert.Contains("TopicPage", screen);
+        Assert.Contains("atelier-de-frizerie?onlyContent", screen);
+    }
+
+    [Fact]
+    public async Task StoresShowTheirPinsAndOpenDirections()
+    {
+        await StartAsync(false);
+        Do("tap \\uF0C9");
+        var screen = Do("tap Magazine");
+        Assert.Contains("Pin: Magazin București", screen);
+
+        var seen = shop.Phone.Lines.Count;
+        Do("tap Direcții");
+
+        Assert.Contains(shop.Phone.Lines.Skip(seen), l => l.StartsWith("[open] https://www.google.com/maps/"));
     }
 }

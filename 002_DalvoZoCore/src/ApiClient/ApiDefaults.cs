@@ -17,7 +17,7 @@ public static class ApiDefaults
     /// No trailing slash here and no leading slash on the routes, so whatever joins the two must
     /// supply the "/" between them.
     /// </summary>
-    public static string BaseApiUrl => System.Environment.GetEnvironmentVariable("DALVOZO_API_URL") ?? @"https://shop.example";
+    public static string BaseApiUrl => System.Environment.GetEnvironmentVariable("DALVOZO_API_URL")?.TrimEnd('/') ?? @"https://shop.example";
 
     /// <summary>
     /// A complete URL on another host, not a route under BaseApiUrl. The "format=json" query is
