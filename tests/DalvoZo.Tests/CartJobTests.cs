@@ -105,6 +105,7 @@ public class CartJobTests
     {
         var customer = await LoggedInWithCartAsync(2);
         var orders = shop.Store.Orders.Count;
+        var points = customer.RewardPoints.Count;
         try
         {
             shop.Do("tap Label: Coș");
@@ -129,6 +130,7 @@ public class CartJobTests
         finally
         {
             shop.Store.Orders.RemoveAll(o => o.CustomerId == customer.Id && shop.Store.Orders.IndexOf(o) >= orders);
+            customer.RewardPoints.RemoveRange(points, customer.RewardPoints.Count - points);
             Reset(customer);
         }
     }
