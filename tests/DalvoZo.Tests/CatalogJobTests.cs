@@ -147,6 +147,20 @@ public class CatalogJobTests
         Assert.Contains("ProductsPage", screen);
         Assert.Contains("Mașină de tuns Vela Pro X1", screen);
         Assert.DoesNotContain("Nordic Blade Classic", screen);
+
+        var more = Enumerable.Range(1, 20).Select(i => new server::StoreServer.Product { Id = 900 + i, Name = $"Pieptene {i}", SeName = $"pieptene-{i}", Price = 10, Stock = 5, Categories = { 104 } }).ToList();
+        shop.Store.Products.AddRange(more);
+        try
+        {
+            shop.RestartToHome();
+            shop.Do("tap \\uF0C9");
+            Assert.Contains("CollectionView: 20 items", Tap("Toate produsele"));
+            Assert.Contains("CollectionView: 30 items", shop.Do("scroll CollectionView")); // the second page is appended
+        }
+        finally
+        {
+            shop.Store.Products.RemoveAll(more.Contains);
+        }
     }
 
     [Fact]

@@ -754,6 +754,7 @@ namespace DalvoZo.Core.ViewModels.Products
             try
             {
                 var searchResult = await catalogApiService.GetProductsByFiltersAsync(catalogProductsCommandDto, ProductImageSize, subcategoryId, manufacturerId, filterGroupModel);
+                totalPageNumber = searchResult.Item2?.TotalPages ?? 0;
                 var prods = App.Mapper.Map<List<DalvoZo.Core.Models.Products.ProductSimpleModel>>(searchResult.Item2?.Products);
 
                 if (reloadProductList || Products == null)
@@ -794,6 +795,7 @@ namespace DalvoZo.Core.ViewModels.Products
             try
             {
                 var searchResult = await catalogApiService.SearchProductsAsync(new DalvoZo.Core.ApiClient.Dtos.Categories.SearchRequest { Keyword = SearchKeyword, PageNumber = catalogProductsCommandDto.PageNumber, PageSize = catalogProductsCommandDto.PageSize, OrderBy = catalogProductsCommandDto.OrderBy, ImageSize = ProductImageSize });
+                totalPageNumber = searchResult.Item2?.TotalPages ?? 0;
                 var prods = App.Mapper.Map<List<DalvoZo.Core.Models.Products.ProductSimpleModel>>(searchResult.Item2?.Products);
 
                 if (reloadProductList)
