@@ -379,7 +379,8 @@ public static class Filters
 
     public static int SpecValueId(Store store, string name, string value) => store.Products.SelectMany(p => p.Specs).Select(s => s.Name + "\n" + s.Value).Distinct().ToList().IndexOf(name + "\n" + value) + 1;
 
-    private static bool On(bool selected, FilterItemState state) => selected || state == FilterItemState.Checked;
+    /// <summary>An item that carries Selected is on as the client ticked it; a manufacturer item, which carries only its state, is on when Checked.</summary>
+    private static bool On(bool? selected, FilterItemState state) => selected ?? state == FilterItemState.Checked;
 
     public static FilterGroupModelDto Options(Store store, List<Product> products, int categoryId) => new()
     {
@@ -418,7 +419,7 @@ public static class Filters
             products = products.Where(p => p.Price >= (range.SelectedPriceRange?.From ?? range.MinPrice) && p.Price <= (range.SelectedPriceRange?.To ?? range.MaxPrice));
         if (request.InStockFilterModel is { } inStock && On(inStock.Selected, inStock.FilterItemState)) products = products.Where(p => p.Stock > 0);
         if (request.OnSaleFilterModel is { } onSale && On(onSale.Selected, onSale.FilterItemState)) products = products.Where(p => p.OldPrice > p.Price);
-        var brands = request.ManufacturerFiltersModel7Spikes?.ManufacturerFilterItems?.Where(m => On(false, m.FilterItemState)).Select(m => m.Id).ToList();
+        var brands = request.ManufacturerFiltersModel7Spikes?.ManufacturerFilterItems?.Where(m => On(null, m.FilterItemState)).Select(m => m.Id).ToList();
         if (brands is { Count: > 0 }) products = products.Where(p => brands.Contains(p.ManufacturerId));
         foreach (var group in request.AttributeFiltersModel7Spikes?.AttributeFilterGroups ?? new())
         {
@@ -439,7 +440,7 @@ public static class Filters
         FilterItemState State(bool on, FilterItemState state) => on ? FilterItemState.Checked : state == FilterItemState.Checked ? FilterItemState.Unchecked : state;
         if (request.InStockFilterModel is { } inStock) { inStock.Selected = On(inStock.Selected, inStock.FilterItemState); inStock.FilterItemState = State(inStock.Selected, inStock.FilterItemState); }
         if (request.OnSaleFilterModel is { } onSale) { onSale.Selected = On(onSale.Selected, onSale.FilterItemState); onSale.FilterItemState = State(onSale.Selected, onSale.FilterItemState); }
-        foreach (var item in request.ManufacturerFiltersModel7Spikes?.ManufacturerFilterItems ?? new()) item.FilterItemState = State(On(false, item.FilterItemState), item.FilterItemState);
+        foreach (var item in request.ManufacturerFiltersModel7Spikes?.ManufacturerFilterItems ?? new()) item.FilterItemState = State(On(null, item.FilterItemState), item.FilterItemState);
         foreach (var item in request.AttributeFiltersModel7Spikes?.AttributeFilterGroups?.SelectMany(g => g.FilterItems ?? new()) ?? Enumerable.Empty<AttributeFilterItemDto>())
         { item.Selected = On(item.Selected, item.FilterItemState); item.FilterItemState = State(item.Selected, item.FilterItemState); }
         foreach (var item in request.SpecificationFiltersModel7Spikes?.SpecificationFilterGroups?.SelectMany(g => g.FilterItems ?? new()) ?? Enumerable.Empty<SpecificationFilterItemDto>())

@@ -177,6 +177,11 @@ public class CatalogJobTests
             Assert.Matches(@"Label: \d+ zile \d\d:\d\d:\d\d", screen); // counting down to the date in its meta keywords
             Assert.Contains("Foarfece Nordic Blade 6", screen);
             Assert.Contains("RangeSlider: 329-899", shop.Do("tap Filtre"));
+            foreach (var label in new[] { "În promoție", "În promoție", "Nordic Blade" }) // on sale ticked, unticked once the server answered, then a brand
+                shop.Do("toggle " + Regex.Match(shop.Phone.Screen(), $@"\[(\d+)\] CheckBox: \[.\]\n\s*Label: {label}\n").Groups[1].Value);
+            screen = shop.Do("tap Aplică filtrele");
+            Assert.Contains("Foarfece Nordic Blade 6", screen);
+            Assert.DoesNotContain("Vela Pro", screen);
         }
         finally
         {

@@ -303,7 +303,7 @@ namespace DalvoZo.Core.ViewModels.Products
 
                             if (manufacturer != null)
                             {
-                                manufacturer.Selected = manufacturerFilterItem.Selected;
+                                manufacturer.Selected = manufacturerFilterItem.FilterItemState is FilterItemState.Checked or FilterItemState.CheckedDisabled;
                                 manufacturer.FilterItemState = manufacturerFilterItem.FilterItemState;
                                 manufacturer.Color = manufacturer.FilterItemState is FilterItemState.Unchecked or FilterItemState.Checked ? SecondColor : (Color)Application.Current.Resources["Gray14"];
                             }
@@ -431,6 +431,8 @@ namespace DalvoZo.Core.ViewModels.Products
                     if (f.Selected != isSelected)
                     {
                         f.Selected = isSelected;
+                        // The manufacturer item reaches the server by its state alone.
+                        f.FilterItemState = isSelected ? FilterItemState.Checked : FilterItemState.Unchecked;
 
                         needToFetchProducts = true;
                         IsChangedFilters = true;
