@@ -227,6 +227,8 @@ public class CatalogJobTests
         Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
         Assert.Contains("ProductAddedToCartPopupPage", screen);
         Assert.Contains(Ana.Cart, i => i.ProductId == 5 && i.Quantity == 1);
+        Assert.Contains("Label: Coș\n    Label: 1\n", shop.Do("tap Continuă cumpărăturile")); // the badge counts the quick add
+        Tap("Adaugă în coș", "Aftershave Aurora Fresh");
 
         screen = Tap("Adaugă în coș", "Produse similare"); // the wax has a required attribute
         Assert.Contains("ProductAttributesPopupPage", screen);

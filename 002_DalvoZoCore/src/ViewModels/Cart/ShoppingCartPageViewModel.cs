@@ -16,6 +16,7 @@ using DalvoZo.Core.Models.SpecificationAtributes;
 using DalvoZo.Core.Services.Products;
 using DalvoZo.Core.Services.SevenSpikes;
 using DalvoZo.Core.Services.ShoppingCart;
+using DalvoZo.Core.ViewModels.Common;
 using DalvoZo.Core.Views.Account;
 using DalvoZo.Core.Views.Checkout;
 using DalvoZo.Core.Views.Common;
@@ -1201,12 +1202,17 @@ namespace DalvoZo.Core.ViewModels.Cart
         }
 
         /// <summary>
-        /// Loads the cart: its items, checkout attributes and applied coupons, then reprices it.
+        /// Updates the navigation bar's cart and wishlist counts, then loads the cart: its items,
+        /// checkout attributes and applied coupons, and reprices it.
         /// </summary>
         public async Task FetchShoppingCartItemsAsync()
         {
             try
             {
+                var navigationBarViewModel = (NavigationBarViewModel)MainPagesContainerPage.ContainerPage.NavigationBar.BindingContext;
+                var counts = await shoppingCartService.GetShoppingCartItemsCountAsync();
+                navigationBarViewModel.ShoppingCartItemsCount = counts.ShoppingCartItemsCount > 99 ? "99+" : counts.ShoppingCartItemsCount > 0 ? counts.ShoppingCartItemsCount.ToString() : string.Empty;
+                navigationBarViewModel.WishlistItemsCount = counts.WishlistItemsCount > 99 ? "99+" : counts.WishlistItemsCount > 0 ? counts.WishlistItemsCount.ToString() : string.Empty;
                 var (_, shoppingCart) = await shoppingCartApiService.GetShoppingCartAsync(ProductImageSize);
                 if (shoppingCart == null)
                 {
