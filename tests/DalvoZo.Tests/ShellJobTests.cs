@@ -275,7 +275,8 @@ public class ShellJobTests
         Assert.Contains("BottomTabbedContentPage", TapOn("Label: EN"));
         Assert.Equal(2, customer.LanguageId);
         Assert.Equal("en-US", await SecureStorage.GetAsync(Defaults.CurrentLanguageCultureNameKey));
-        shop.Do("tap \\uF0C9");
+        Assert.Contains("Label: All products", shop.Do("tap \\uF0C9"));
+        Assert.False(((DalvoZo.Core.ViewModels.SideMenu.SideMenuPageViewModel)DalvoZo.Core.Views.Common.MainPagesContainerPage.FlyoutPage.Flyout.BindingContext).IsSelectedRomanianLanguage); // EN is highlighted
         TapOn("Label: RO");
         Assert.Equal(1, customer.LanguageId);
         Assert.Equal("ro-RO", await SecureStorage.GetAsync(Defaults.CurrentLanguageCultureNameKey));

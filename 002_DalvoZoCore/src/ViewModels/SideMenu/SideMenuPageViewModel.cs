@@ -35,7 +35,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
             this.commonService = commonService;
 
             IsSelectedMenuOption = true;
-            IsSelectedRomanianLanguage = true;
+            IsSelectedRomanianLanguage = LocalizationResourceManager.Current.CurrentCulture.TwoLetterISOLanguageName != "en";
             CategoryImageSize = Convert.ToInt32(18 * Device.Info.ScalingFactor);
             Categories = new ObservableRangeCollection<CategoryModel>();
 
