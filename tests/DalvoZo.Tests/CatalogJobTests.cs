@@ -275,6 +275,9 @@ public class CatalogJobTests
         screen = shop.Do("tap Elimină");
         Assert.Contains("ProductDetailsPage", screen); // one product left: nothing to compare
         Assert.Contains("1 produs", screen);
+        foreach (var product in shop.Store.Products.Where(p => p.Id != 2).Take(4))
+        { shop.Do($"link https://shop.example/{product.SeName}"); screen = Tap("Compară", "Adaugă în dorințe"); }
+        Assert.Contains("4 produse", screen); // the fifth takes the place of the oldest
         shop.Do("tap Button: Compară");
         screen = shop.Do("tap Golire listă");
         Assert.Contains("ProductDetailsPage", screen);

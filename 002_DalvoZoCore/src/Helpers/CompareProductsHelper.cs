@@ -34,6 +34,10 @@ namespace DalvoZo.Core.Helpers
                         Value = string.Join(", ", (a.Values ?? new List<ProductSpecificationAttributeValueModel>()).Select(v => v.ValueRaw))
                     }).ToList()
             });
+            if (compareProducts.Products.Count > Defaults.MaxNumberOfProductsToCompare)
+            {
+                compareProducts.Products.RemoveAt(0);
+            }
             AlignSpecifications();
             return true;
         }
