@@ -242,6 +242,9 @@ public class CatalogJobTests
         Assert.Contains(Ana.Cart, i => i.ProductId == 1 && i.Quantity == 2);
 
         shop.Do("back");
+        Ana.Cart.Single(i => i.ProductId == 1).Quantity = 11; // 12 in stock: two more are refused
+        screen = shop.Do("tap Adaugă în coș");
+        Assert.True(screen.Contains("[toast] Produsul nu a fost adăugat în coșul de cumpărături") && !screen.Contains("ProductAddedToCartPopupPage"), screen);
         screen = shop.Do("tap Adaugă în dorințe");
         Assert.Contains("[toast] Produsul a fost adăugat în lista de dorințe", screen);
         Assert.Contains(Ana.Wishlist, i => i.ProductId == 1);

@@ -201,6 +201,10 @@ namespace DalvoZo.Core.ViewModels.Products
 
                 var addToCartResult = await shoppingCartApiService.AddProductToCartAsync(ProductDetails.Id,
                     ShoppingCartType, attributes);
+                if (addToCartResult.Item2 is { Success: false })
+                {
+                    throw new CustomException($"Produsul nu a fost adăugat în {(ShoppingCartType == ShoppingCartType.ShoppingCart ? "coșul de cumpărături" : "lista de dorințe")}");
+                }
 
                 MainPagesContainerPage.TriggerShoppingCartItemsModified();
 

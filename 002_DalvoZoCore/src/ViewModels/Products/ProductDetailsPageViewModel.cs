@@ -1051,7 +1051,11 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
             // The quantity sent is never below minimumAmountOfProducts, even if AmountOfProducts
             // is lower.
             attributesXml.Add($"addtocart_{productDetailsModel.Id}.EnteredQuantity", $"{(AmountOfProducts > minimumAmountOfProducts ? AmountOfProducts : minimumAmountOfProducts)}");
-            await shoppingCartApiService.AddProductToCartAsync(ProductDetailsModel.Id, ShoppingCartType.Wishlist, attributesXml);
+            var (_, response) = await shoppingCartApiService.AddProductToCartAsync(ProductDetailsModel.Id, ShoppingCartType.Wishlist, attributesXml);
+            if(response is { Success: false })
+            {
+                throw new CustomException("Produsul nu a fost adăugat în lista de dorințe");
+            }
 
             MainPagesContainerPage.TriggerShoppingCartItemsModified();
 
@@ -1152,9 +1156,9 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
 
                     attributesXml.Add($"addtocart_{productDetailsModel.Id}.EnteredQuantity", $"{(AmountOfProducts > minimumAmountOfProducts ? AmountOfProducts : minimumAmountOfProducts)}");
                     var (_, response) = await shoppingCartApiService.AddProductToCartAsync(ProductDetailsModel.Id, ShoppingCartType.ShoppingCart, attributesXml);
-                    // A null response means the item was not added. The cart refresh, tracking and
-                    // popup only happen on success.
-                    if(response is not null)
+                    // A null response or Success=false means the item was not added. The cart
+                    // refresh, tracking and popup only happen on success.
+                    if(response is { Success: true })
                     {
                         MainPagesContainerPage.TriggerShoppingCartItemsModified();
 
