@@ -300,6 +300,9 @@ public class CatalogJobTests
         Tap("Anunță-mă când revine în stoc");
         screen = Tap("Anunță-mă");
         Assert.True(Ana.BackInStock.Contains(3), screen);
+        Tap("Anunță-mă când revine în stoc");
+        Assert.Contains("[toast] Sunteți deja abonat pentru acest produs", Tap("Anunță-mă"));
+        Assert.Contains(3, Ana.BackInStock); // told so, nothing is posted: still subscribed
         if (!subscribed)
             Ana.BackInStock.Remove(3);
 

@@ -1256,16 +1256,19 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
         if(!model.IsCurrentCustomerRegistered)
         {
             ToastNotificationService.ShortAlert("Autentificați-vă pentru a putea fi anunțați");
+            return;
         }
 
         if(!model.SubscriptionAllowed)
         {
             ToastNotificationService.ShortAlert("Acțiune nepermisă pentru produsul curent");
+            return;
         }
 
         if(model.AlreadySubscribed)
         {
             ToastNotificationService.ShortAlert("Sunteți deja abonat pentru acest produs");
+            return;
         }
 
         await backInStockSubscriptionApiService.SubscribeAsync(productDetailsModel.Id);
