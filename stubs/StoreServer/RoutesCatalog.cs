@@ -286,15 +286,16 @@ public static class Catalog
 
     public static ProductDetailsModelDto Details(Store store, Product p, Customer customer, int imageSize) => new()
     {
-        Id = p.Id, Name = p.Name, SeName = p.SeName, ShortDescription = p.ShortDescription, FullDescription = p.FullDescription, Sku = p.Sku, InStock = p.Stock > 0, CompareProductsEnabled = true,
+        Id = p.Id, Name = p.Name, SeName = p.SeName, ShortDescription = p.ShortDescription, FullDescription = p.FullDescription, Sku = p.Sku, InStock = p.Stock > 0, CompareProductsEnabled = true, HasMembershipPrice = p.MembershipPrice > 0,
         DefaultPictureModel = Pictures.Of(store, p.SeName + "-1", imageSize), PictureModels = Enumerable.Range(1, Math.Max(1, p.Pictures)).Select(i => Pictures.Of(store, $"{p.SeName}-{i}", imageSize)).ToList(),
-        VideoModels = new(), TierPrices = new(), GiftCard = new ProductDetailsModelDto.GiftCardModelDto(),
+        VideoModels = p.Videos.Select(v => new VideoModelDto { VideoUrl = store.Url($"videos/{v}"), VideoThumbnailUrl = store.Picture(v) }).ToList(),
+        TierPrices = p.TierPrices.Select(t => new TierPriceModelDto { Quantity = t.Key, Price = Store.Money(t.Value), PriceValue = t.Value }).ToList(), GiftCard = new ProductDetailsModelDto.GiftCardModelDto(),
         ProductPrice = new ProductDetailsModelDto.ProductPriceModelDto
         {
             CurrencyCode = "RON", Price = Store.Money(p.Price), PriceValue = p.Price, OldPrice = p.OldPrice > p.Price ? Store.Money(p.OldPrice) : null, OldPriceValue = p.OldPrice > p.Price ? p.OldPrice : 0,
             CustomerRole = customer.Role, CustomerRoleColor = ""
         },
-        AddToCart = new AddToCartModelDto { ProductId = p.Id, EnteredQuantity = 1, AllowedQuantities = new(), DisableBuyButton = p.Stock <= 0 },
+        AddToCart = new AddToCartModelDto { ProductId = p.Id, EnteredQuantity = 1, AllowedQuantities = new(), DisableBuyButton = p.Stock <= 0, AvailableForPreOrder = p.PreOrder > DateTime.UtcNow, PreOrderAvailabilityStartDateTimeUtc = p.PreOrder },
         ProductAttributes = p.Attributes.Select(a => new ProductDetailsModelDto.ProductDetailsAttributeModelDto
         {
             Id = a.Id, ProductId = p.Id, ProductAttributeId = a.AttributeId, Name = a.Name, TextPrompt = a.Name, Description = "", DefaultValue = "", IsRequired = a.Required,
@@ -317,7 +318,10 @@ public static class Catalog
             }).ToList()
         },
         ProductTags = p.Tags.Select((t, i) => new ProductTagModelDto { Id = i + 1, Name = t, SeName = t.ToLowerInvariant().Replace(' ', '-'), ProductCount = store.Products.Count(x => x.Tags.Contains(t)) }).ToList(),
-        SubscriptionBenefits = new SubscriptionBenefitsDto { IsActive = false },
+        SubscriptionBenefits = new SubscriptionBenefitsDto
+        {
+            SubscriptionLevelName = "Connect", OldPrice = Store.Money(p.Price), OldPriceValue = p.Price, AdjustedPrice = Store.Money(p.MembershipPrice), AdjustedPriceValue = p.MembershipPrice, IsActive = false
+        },
         Membership = new SubscribeModelDto
         {
             BillingAddressId = customer.Addresses.FirstOrDefault()?.Id ?? 0, Address = Addresses.Dto(store, new Address { FirstName = customer.FirstName, LastName = customer.LastName, Email = customer.Email }) with { Id = 0 },

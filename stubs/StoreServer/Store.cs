@@ -26,6 +26,7 @@ public sealed class Product
     public List<ProductAttr> Attributes { get; set; } = new(); public List<Spec> Specs { get; set; } = new();
     public List<int> Related { get; set; } = new(); public List<string> Tags { get; set; } = new(); public List<Review> Reviews { get; set; } = new();
     public List<string> Attachments { get; set; } = new(); public bool BackInStockAllowed { get; set; } = true;
+    public Dictionary<int, decimal> TierPrices { get; set; } = new(); public List<string> Videos { get; set; } = new(); public DateTime? PreOrder { get; set; } public decimal MembershipPrice { get; set; }
 }
 public sealed class CheckoutAttr { public int Id { get; set; } public string Name { get; set; } public string TextPrompt { get; set; } public bool Required { get; set; } public List<AttrValue> Values { get; set; } = new(); }
 public sealed class Discount { public int Id { get; set; } public string Code { get; set; } public decimal Percent { get; set; } public decimal Amount { get; set; } }
