@@ -251,7 +251,8 @@ public class CatalogJobTests
         Home();
         var screen = Open("Mașină de tuns Vela Pro X1 fără fir");
 
-        foreach (var text in new[] { "ProductDetailsPage", "4.5 / 5", "2 recenzii", "În stoc", "Curier Cargus", "Produse similare", "Manual de utilizare" })
+        foreach (var text in new[] { "ProductDetailsPage", "4.5 / 5", "2 recenzii", "În stoc", "Curier Cargus", "Produse similare", "Manual de utilizare",
+                                 "videos/vela-pro-x1-prezentare", "Connect: 849,00 lei", "De la 3 buc.: 879,00 lei" })
             Assert.Contains(text, screen);
         Assert.Contains("[toast] Culoare este obligatoriu", shop.Do("tap Adaugă în coș"));
 
@@ -263,6 +264,9 @@ public class CatalogJobTests
         Assert.Contains(Ana.Cart, i => i.ProductId == 1 && i.Quantity == 2);
 
         shop.Do("back");
+        Ana.Cart.Single(i => i.ProductId == 1).Quantity = 11; // 12 in stock: two more are refused
+        screen = shop.Do("tap Adaugă în coș");
+        Assert.True(screen.Contains("[toast] Produsul nu a fost adăugat în coșul de cumpărături") && !screen.Contains("ProductAddedToCartPopupPage"), screen);
         screen = shop.Do("tap Adaugă în dorințe");
         Assert.Contains("[toast] Produsul a fost adăugat în lista de dorințe", screen);
         Assert.Contains(Ana.Wishlist, i => i.ProductId == 1);
@@ -296,6 +300,9 @@ public class CatalogJobTests
         screen = shop.Do("tap Elimină");
         Assert.Contains("ProductDetailsPage", screen); // one product left: nothing to compare
         Assert.Contains("1 produs", screen);
+        foreach (var product in shop.Store.Products.Where(p => p.Id != 2).Take(4))
+        { shop.Do($"link https://shop.example/{product.SeName}"); screen = Tap("Compară", "Adaugă în dorințe"); }
+        Assert.Contains("4 produse", screen); // the fifth takes the place of the oldest
         shop.Do("tap Button: Compară");
         screen = shop.Do("tap Golire listă");
         Assert.Contains("ProductDetailsPage", screen);
@@ -315,6 +322,9 @@ public class CatalogJobTests
         Tap("Anunță-mă când revine în stoc");
         screen = Tap("Anunță-mă");
         Assert.True(Ana.BackInStock.Contains(3), screen);
+        Tap("Anunță-mă când revine în stoc");
+        Assert.Contains("[toast] Sunteți deja abonat pentru acest produs", Tap("Anunță-mă"));
+        Assert.Contains(3, Ana.BackInStock); // told so, nothing is posted: still subscribed
         if (!subscribed)
             Ana.BackInStock.Remove(3);
 
