@@ -49,6 +49,26 @@ public sealed class MainActivity : FormsAppCompatActivity
 
     #endregion OnCreate
 
+    #region OnNewIntent
+
+    /// <summary>A notification tapped while the app is open: its action is routed by a new start, as from a cold start.</summary>
+    protected override void OnNewIntent(Intent? intent)
+    {
+        base.OnNewIntent(intent);
+
+        var notificationAction = GetNotificationAction(intent?.Extras);
+        if (notificationAction is null)
+        {
+            return;
+        }
+
+        CoreApp.NotificationAction = notificationAction;
+        CoreApp.Current.MainPage = new LoadingPage();
+        CoreApp.Instance.SendStart();
+    }
+
+    #endregion OnNewIntent
+
     #region Private Methods
 
     private double GetStatusBarHeight()
