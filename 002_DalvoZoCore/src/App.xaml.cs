@@ -99,8 +99,8 @@ namespace DalvoZo.Core
         public static bool ContinueWithoutUpdate { get; set; }
 
         /// <summary>
-        /// The last resolved link target is not cleared after use, and it keeps influencing stories
-        /// and the status bar style.
+        /// The last resolved link target, kept until it is routed: OnStart routes one that arrived
+        /// during startup and clears it with the notification action once stories are decided.
         /// </summary>
         public static UrlRecordModel UrlRecord { get; private set; }
 
@@ -514,6 +514,10 @@ namespace DalvoZo.Core
 
                     await MainPagesContainerPage.PushAsync(new StoriesPage(), true);
                 }
+
+                // Each link and notification action is routed once.
+                UrlRecord = null;
+                NotificationAction = null;
             }
             catch(Exception ex)
             {
@@ -665,6 +669,9 @@ namespace DalvoZo.Core
                             new ProductsPage(0, UrlRecord.EntityId, null, string.Empty, false), true);
                         break;
                 }
+
+                // Routed here, so no later start routes it again.
+                UrlRecord = null;
             }
             catch(Exception ex)
             {

@@ -115,6 +115,8 @@ public class ShellJobTests
         Assert.Contains(category.Name, screen);
         Assert.DoesNotContain("StoriesPage", screen);
         Assert.Contains("SearchProductsPage", shop.Do("back"));
+        shop.Store.StoreClosed = true; shop.Do("tap Label: Coș"); shop.Store.StoreClosed = false;
+        Assert.Contains("HomePage", WaitOutLoading(TapOn("Reîncearcă"))); // a start over opens the link no more
     }
 
     [Fact]
@@ -130,6 +132,10 @@ public class ShellJobTests
 
         Assert.Contains("ProductDetailsPage", screen);
         Assert.Contains(product.Name, screen);
+        shop.Do("push title=Ofertă body=Preț nou action=GoToEntity entity_type=Product entity_id=1 entity_name=x"); // the app is open
+        Assert.Contains(shop.Store.Products.First(p => p.Id == 1).Name, WaitOutLoading(shop.Do("notification")));
+        shop.Store.StoreClosed = true; shop.Do("tap Label: Coș"); shop.Store.StoreClosed = false;
+        Assert.Contains("HomePage", WaitOutLoading(TapOn("Reîncearcă"))); // a start over opens neither product again
     }
 
     [Fact]
