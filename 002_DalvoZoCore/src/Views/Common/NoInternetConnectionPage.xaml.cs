@@ -26,7 +26,11 @@ namespace DalvoZo.Core.Views.Common
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            App.IsInternetErrorPageDisplayed = false;
+            // A second error page that replaced this one keeps the flag it set.
+            if (!(Application.Current.MainPage is NoInternetConnectionPage))
+            {
+                App.IsInternetErrorPageDisplayed = false;
+            }
         }
 
         private long lastBackButtonPressTime;
