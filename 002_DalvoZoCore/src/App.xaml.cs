@@ -331,6 +331,10 @@ namespace DalvoZo.Core
                         IsVisibleContestContent = true;
                     }
 
+                // A server state page set during startup stays.
+                if(MainPage is ServerErrorPage or ServerMaintenancePage or BlackFridayCountdownPage)
+                    return;
+
                 // Main page
                 MainPage = new MainPagesContainerPage();
 
