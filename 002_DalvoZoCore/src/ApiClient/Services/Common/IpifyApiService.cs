@@ -22,7 +22,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
             {
                 var response = await RequestAsync<PublicIpAddressDto>(string.Empty, Method.Get, queryParameters: new List<QueryParameter>{
                 new QueryParameter("format", "json", encode: true)
-            }, customBaseUrl: ApiDefaults.IpifyApiUrl);
+            }, authenticationToken: string.Empty, customBaseUrl: ApiDefaults.IpifyApiUrl);
 
                 return (
                     response.Item1,
