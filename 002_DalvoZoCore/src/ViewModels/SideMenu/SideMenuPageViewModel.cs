@@ -235,7 +235,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
         private static async Task ContestPressedAsync()
         {
             var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ContestTopicId, accessToken));
+            await MainPagesContainerPage.PushAsync(new TopicPage(App.ContestTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
