@@ -250,6 +250,14 @@ namespace DalvoZo.Core.ViewModels.Common
             await ShowNextStoryAsync();
         }
 
+        /// <summary>
+        /// When the page goes away => stop countdown.
+        /// </summary>
+        public void StopStories()
+        {
+            ProgressAnimationTimer?.Close();
+        }
+
         #endregion
 
         #region Private Command Methods

@@ -62,6 +62,8 @@ namespace DalvoZo.Core.Views.Common
         {
             base.OnDisappearing();
 
+            (BindingContext as StoriesPageViewModel)?.StopStories();
+
             IStatusBarService statusBarService = DependencyService.Get<IStatusBarService>();
 
             Device.BeginInvokeOnMainThread(
