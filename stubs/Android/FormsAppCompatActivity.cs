@@ -65,7 +65,7 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    /// <summary>What the renderers do on a phone: every element of the app gets IsPlatformEnabled, the shown pages
+    /// <summary>What the renderers do on a phone: every element of the app gets IsPlatformEnabled and its registered renderer, the shown pages
     /// (top modal or MainPage, down through flyout, tabs and navigation) get Appearing/Disappearing, the top page is laid
     /// out at the screen's size and ScrollView.ScrollToAsync completes.</summary>
     internal static class ShownPages
@@ -92,6 +92,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (element is VisualElement { IsPlatformEnabled: false } visual)
                 visual.IsPlatformEnabled = true;
+            if (element is VisualElement shown)
+                VisualElementExtensions.CreateRenderer(shown, (Context?)PhoneOS.CurrentActivity ?? global::Android.App.Application.Context);
             if (element is ScrollView scrollView)
             {
                 scrollView.ScrollToRequested -= OnScrollToRequested;

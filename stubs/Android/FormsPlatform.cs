@@ -21,7 +21,8 @@ namespace Xamarin.Forms
         private static bool registered;
         public static bool IsInitialized { get; private set; }
 
-        /// <summary>Sets Device.PlatformServices and Device.Info, the phone idiom and what Application needs from DependencyService.</summary>
+        /// <summary>Sets Device.PlatformServices and Device.Info, the phone idiom and what Application needs from DependencyService;
+        /// registers the renderers that the loaded assemblies export ([assembly: ExportRenderer]).</summary>
         public static void Init(Context activity, Bundle? bundle)
         {
             Device.PlatformServices = new AndroidPlatformServices();
@@ -32,6 +33,7 @@ namespace Xamarin.Forms
             {
                 DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
                 PopupManager.Subscribe();
+                Internals.Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
                 registered = true;
             }
 

@@ -1,12 +1,20 @@
-// Stand-in for Xamarin.Forms.Platform.Android's renderer base classes (plain, for the app's renderers to build on; not used at run time).
+// Stand-in for Xamarin.Forms.Platform.Android's renderer base classes: the platform creates an element's registered renderer ([assembly: ExportRenderer]) and gives it the element.
 #nullable disable
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AColor = Android.Graphics.Color;
 using AView = Android.Views.View;
 using AWebView = Android.Webkit.WebView;
+
+namespace Xamarin.Forms
+{
+    /// <summary>Registers a renderer (target) for an element type (handler); Forms.Init registers those the loaded assemblies carry.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute(System.Type handler, System.Type target) : HandlerAttribute(handler, target);
+}
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -16,11 +24,39 @@ namespace Xamarin.Forms.Platform.Android
         public TElement OldElement { get; } = oldElement;
     }
 
-    public abstract class VisualElementRenderer<TElement>(Context context) : ViewGroup(context) where TElement : VisualElement
+    public interface IVisualElementRenderer : IRegisterable
+    {
+        AView View { get; }
+
+        void SetElement(VisualElement element);
+    }
+
+    public static class VisualElementExtensions
+    {
+        private static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new();
+
+        /// <summary>The renderer the platform made for the element, or null (none registered for it, or not shown yet).</summary>
+        public static IVisualElementRenderer GetRenderer(this VisualElement self) => renderers.TryGetValue(self, out var renderer) ? renderer : null;
+
+        /// <summary>What the platform does for an element it shows: creates the renderer registered for its type, once, and gives it the element.</summary>
+        internal static void CreateRenderer(VisualElement element, Context context)
+        {
+            if (renderers.TryGetValue(element, out _) || Internals.Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context) is not { } renderer)
+                return;
+            renderers.Add(element, renderer);
+            renderer.SetElement(element);
+        }
+    }
+
+    public abstract class VisualElementRenderer<TElement>(Context context) : ViewGroup(context), IVisualElementRenderer where TElement : VisualElement
     {
         public TElement Element { get; private set; }
 
         public ViewGroup ViewGroup => this;
+
+        public AView View => this;
+
+        void IVisualElementRenderer.SetElement(VisualElement element) => SetElement((TElement)element);
 
         public void SetElement(TElement element)
         {
@@ -41,6 +77,15 @@ namespace Xamarin.Forms.Platform.Android
     {
         public TNativeView Control { get; private set; }
 
+        /// <summary>A new element gets its native control (the one CreateNativeControl makes, if any).</summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
+        {
+            if (Control is null && e.NewElement is not null && CreateNativeControl() is { } control)
+                SetNativeControl(control);
+        }
+
+        protected virtual TNativeView CreateNativeControl() => null;
+
         protected void SetNativeControl(TNativeView control)
         {
             Control = control;
@@ -50,11 +95,20 @@ namespace Xamarin.Forms.Platform.Android
 
     public class FormsEditText(Context context) : EditText(context);
 
-    public class EditorRenderer(Context context) : ViewRenderer<Editor, FormsEditText>(context);
+    public class EditorRenderer(Context context) : ViewRenderer<Editor, FormsEditText>(context)
+    {
+        protected override FormsEditText CreateNativeControl() => new(Context);
+    }
 
-    public class EntryRenderer(Context context) : ViewRenderer<Entry, FormsEditText>(context);
+    public class EntryRenderer(Context context) : ViewRenderer<Entry, FormsEditText>(context)
+    {
+        protected override FormsEditText CreateNativeControl() => new(Context);
+    }
 
-    public class WebViewRenderer(Context context) : ViewRenderer<WebView, AWebView>(context);
+    public class WebViewRenderer(Context context) : ViewRenderer<WebView, AWebView>(context)
+    {
+        protected override AWebView CreateNativeControl() => new(Context);
+    }
 
     public class PageRenderer(Context context) : VisualElementRenderer<Page>(context);
 

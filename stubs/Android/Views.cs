@@ -1,8 +1,11 @@
-// Stand-in for Android.Views, Android.Graphics, Android.Widget, Android.Webkit and Android.Telephony: a plain view tree, the window, toasts, colours and bitmaps.
+// Stand-in for Android.Views, Android.Graphics, Android.Widget, Android.Webkit and Android.Telephony: a plain view tree, the window, toasts, colours and bitmaps, a spinner, a web view that loads its pages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -131,17 +134,41 @@ namespace Android.Widget
 
     public class EditText(Context? context) : TextView(context);
 
-    public interface ISpinnerAdapter { }
+    public interface ISpinnerAdapter
+    {
+        int Count { get; }
+    }
 
+    /// <summary>Shows each item as its text (ToString), as Android's ArrayAdapter does.</summary>
     public class ArrayAdapter(Context context, int textViewResourceId, IList objects) : Java.Lang.Object, ISpinnerAdapter
     {
         public IList Items { get; } = objects;
+        public int Count => Items?.Count ?? 0;
     }
 
     public class AdapterView(Context? context) : ViewGroup(context)
     {
+        private int notified = -1;
         public event EventHandler<ItemSelectedEventArgs>? ItemSelected;
-        public void SetSelection(int position) => ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
+        public int SelectedItemPosition { get; private set; } = -1;
+
+        /// <summary>As on Android, the listener hears of a changed selection at the next layout (a message on the UI thread).</summary>
+        public void SetSelection(int position)
+        {
+            SelectedItemPosition = position;
+            Android.OS.Looper.MainLooper.Post(() =>
+            {
+                if (SelectedItemPosition >= 0 && SelectedItemPosition != notified)
+                    ItemSelected?.Invoke(this, new ItemSelectedEventArgs(notified = SelectedItemPosition));
+            });
+        }
+
+        /// <summary>A new adapter selects its first item (none when empty), as AbsSpinner.setAdapter does.</summary>
+        protected void ResetSelection(int count)
+        {
+            notified = -1;
+            SetSelection(count > 0 ? 0 : -1);
+        }
 
         public class ItemSelectedEventArgs(int position) : EventArgs
         {
@@ -151,7 +178,17 @@ namespace Android.Widget
 
     public class Spinner(Context? context) : AdapterView(context)
     {
-        public ISpinnerAdapter? Adapter { get; set; }
+        private ISpinnerAdapter? adapter;
+
+        public ISpinnerAdapter? Adapter
+        {
+            get => adapter;
+            set
+            {
+                adapter = value;
+                ResetSelection(value?.Count ?? 0);
+            }
+        }
     }
 }
 
@@ -178,15 +215,55 @@ namespace Android.Webkit
         public virtual void OnPageFinished(WebView? view, string? url) { }
     }
 
+    /// <summary>Loads its pages from their server and prints what it shows as one line: [web] url | status | text. It runs no
+    /// JavaScript (a javascript: url does nothing), so an added JavaScript interface is called by no page script.</summary>
     public class WebView(Context? context) : ViewGroup(context)
     {
+        private static readonly HttpClient http = new();
         public WebSettings Settings { get; } = new();
         public string? Url { get; private set; }
+        public WebViewClient? WebViewClient { get; private set; }
 
-        public void LoadUrl(string url) => Url = url;
-        public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders) => Url = url;
-        public void SetWebViewClient(WebViewClient client) { }
+        public void LoadUrl(string url) => LoadUrl(url, new Dictionary<string, string>());
+
+        public async void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
+        {
+            if (url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
+                return;
+            Url = url;
+            string shown;
+            try
+            {
+                using var request = new HttpRequestMessage(HttpMethod.Get, url);
+                foreach (var header in additionalHttpHeaders)
+                    request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                using var response = await http.SendAsync(request);
+                string text = Regex.Replace(Regex.Replace(await response.Content.ReadAsStringAsync(), "<[^>]*>", " "), @"\s+", " ").Trim();
+                shown = $"{(int)response.StatusCode} | {(text.Length > 100 ? text[..100] + "…" : text)}";
+            }
+            catch (Exception e) when (e is HttpRequestException or TaskCanceledException or InvalidOperationException or UriFormatException)
+            {
+                shown = e.Message;
+            }
+
+            PhoneOS.Print($"[web] {url} | {shown}");
+            WebViewClient?.OnPageFinished(this, url);
+        }
+
+        public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
         public void AddJavascriptInterface(Java.Lang.Object obj, string name) { }
+
+        /// <summary>The user follows a link in the page: the client may take it (ShouldOverrideUrlLoading), else the view loads it.</summary>
+        public void FollowLink(string url)
+        {
+            if (WebViewClient?.ShouldOverrideUrlLoading(this, new Request(Android.Net.Uri.Parse(url))) != true)
+                LoadUrl(url);
+        }
+
+        private sealed class Request(Android.Net.Uri? url) : Java.Lang.Object, IWebResourceRequest
+        {
+            public Android.Net.Uri? Url { get; } = url;
+        }
     }
 }
 

@@ -263,13 +263,17 @@ namespace DalvoZo.Device
         private static void Pick(Target target, string value)
         {
             var picker = target.Element as Picker ?? throw new Refused("not a picker");
-            var items = picker.Items.ToList();
+            var spinner = DalvoZo.Device.Screen.Native<Android.Widget.Spinner>(picker); // a renderer's native drop-down shows and picks its own items
+            var items = spinner != null ? DalvoZo.Device.Screen.SpinnerItems(spinner) : picker.Items.ToList();
             int index = items.FindIndex(i => i == value);
             if (index < 0)
                 index = items.FindIndex(i => string.Equals(i?.Trim(), value.Trim(), StringComparison.OrdinalIgnoreCase));
             if (index < 0)
                 throw new Refused($"no option \"{value}\"; options: {string.Join(", ", items)}");
-            picker.SelectedIndex = index;
+            if (spinner != null)
+                spinner.SetSelection(index);
+            else
+                picker.SelectedIndex = index;
         }
 
         private static void Toggle(Element element)
@@ -315,15 +319,13 @@ namespace DalvoZo.Device
             }
         }
 
-        /// <summary>The web view follows a link: Navigating, then (unless cancelled) the new source and Navigated, as Forms'
-        /// Android WebViewClient does.</summary>
+        /// <summary>The web view follows a link: a renderer's own WebViewClient takes it; else Navigating, then (unless cancelled)
+        /// the new source and Navigated, as Forms' Android WebViewClient does.</summary>
         private static void Navigate(WebView web, string url)
         {
-            if (web.GetType().Name == "ConnectWebView" && web.Source is UrlWebViewSource
-                && !string.IsNullOrWhiteSpace(web.GetType().GetProperty("AuthenticationToken")?.GetValue(web) as string))
+            if (DalvoZo.Device.Screen.Native<Android.Webkit.WebView>(web) is { WebViewClient: not null } native)
             {
-                // The Droid ConnectWebViewRenderer's own WebViewClient takes a loaded page's links: LoadingStart, no Navigating.
-                web.GetType().GetMethod("InvokeStarted").Invoke(web, new object[] { url });
+                native.FollowLink(url);
                 return;
             }
 

@@ -8,6 +8,7 @@ using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
+using Xamarin.Forms.Platform.Android;
 
 namespace DalvoZo.Device
 {
@@ -113,7 +114,8 @@ namespace DalvoZo.Device
             ImageButton ib => $"ImageButton: {Source(ib.Source)}",
             Entry e => $"Entry \"{e.Placeholder}\": {(e.IsPassword ? new string('•', e.Text?.Length ?? 0) : e.Text)}",
             InputView i => $"{i.GetType().Name} \"{i.Placeholder}\": {i.Text}",
-            Picker p => $"Picker \"{p.Title}\": {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "")}",
+            Picker p => $"Picker \"{p.Title}\": {(Native<Android.Widget.Spinner>(p) is { } s ? SpinnerItems(s).ElementAtOrDefault(s.SelectedItemPosition)
+                : p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "")}",
             Switch s => $"Switch: {(s.IsToggled ? "on" : "off")}",
             CheckBox c => $"CheckBox: [{(c.IsChecked ? "x" : " ")}]",
             RadioButton r => $"RadioButton: ({(r.IsChecked ? "•" : " ")}) {Clean(r.ContentAsString())}",
@@ -127,6 +129,14 @@ namespace DalvoZo.Device
             Popup _ => "Popup",
             _ => null
         };
+
+        /// <summary>The native control of the element's renderer (one that an [assembly: ExportRenderer] registers), else null.</summary>
+        internal static T Native<T>(VisualElement element) where T : Android.Views.View =>
+            (element.GetRenderer()?.View as Android.Views.ViewGroup)?.GetChildAt(0) as T;
+
+        /// <summary>A spinner's items as its ArrayAdapter shows them: each item's text.</summary>
+        internal static List<string> SpinnerItems(Android.Widget.Spinner spinner) =>
+            ((spinner.Adapter as Android.Widget.ArrayAdapter)?.Items?.Cast<object>() ?? Enumerable.Empty<object>()).Select(i => i?.ToString()).ToList();
 
         /// <summary>Moved (translated) wholly out of its laid-out parent, as a bar slid off the screen.</summary>
         private static bool Offscreen(VisualElement view)

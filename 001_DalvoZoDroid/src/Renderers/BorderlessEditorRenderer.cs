@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(BorderlessEditor), typeof(DalvoZo.Droid.Renderers.BorderlessEditorRenderer))]
 namespace DalvoZo.Droid.Renderers;
 
 public sealed class BorderlessEditorRenderer : EditorRenderer

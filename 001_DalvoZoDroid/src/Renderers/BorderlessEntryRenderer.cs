@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(BorderlessEntry), typeof(DalvoZo.Droid.Renderers.BorderlessEntryRenderer))]
 namespace DalvoZo.Droid.Renderers;
 
 public sealed class BorderlessEntryRenderer : EntryRenderer

@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(BottomTabbedContentPage), typeof(DalvoZo.Droid.Renderers.BottomTabbedContentPageRenderer))]
 namespace DalvoZo.Droid.Renderers;
 
 public sealed class BottomTabbedContentPageRenderer : PageRenderer

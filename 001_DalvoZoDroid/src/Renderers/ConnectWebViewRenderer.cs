@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(ConnectWebView), typeof(DalvoZo.Droid.Renderers.ConnectWebViewRenderer))]
 namespace DalvoZo.Droid.Renderers;
 public sealed class ConnectWebViewRenderer : WebViewRenderer
 {

@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(CustomTabbedPage), typeof(DalvoZo.Droid.Renderers.CustomTabbedPageRenderer))]
 namespace DalvoZo.Droid.Renderers;
 
 /// <summary>

@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(CustomViewCell), typeof(DalvoZo.Droid.Renderers.CustomViewCellRenderer))]
 namespace DalvoZo.Droid.Renderers;
 
 public sealed class CustomViewCellRenderer : ViewCellRenderer

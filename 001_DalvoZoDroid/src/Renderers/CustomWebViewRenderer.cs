@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(CustomWebView), typeof(DalvoZo.Droid.Renderers.CustomWebViewRenderer))]
 namespace DalvoZo.Droid.Renderers;
 public sealed class CustomWebViewRenderer : WebViewRenderer
 {

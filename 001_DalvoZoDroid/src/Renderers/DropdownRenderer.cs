@@ -1,3 +1,4 @@
+[assembly: ExportRenderer(typeof(Dropdown), typeof(DalvoZo.Droid.Renderers.DropdownRenderer))]
 namespace DalvoZo.Droid.Renderers;
 
 public sealed class DropdownRenderer : ViewRenderer<Dropdown, Spinner>
@@ -35,7 +36,7 @@ public sealed class DropdownRenderer : ViewRenderer<Dropdown, Spinner>
         }
 
         Dropdown element = e.NewElement;
-        var adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, element.ItemsSource);
+        var adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, new List<string>(element.Items));
         Control!.Adapter = adapter;
 
         if (element.SelectedIndex != -1)
@@ -59,7 +60,7 @@ public sealed class DropdownRenderer : ViewRenderer<Dropdown, Spinner>
 
         if (e.PropertyName == Dropdown.ItemsSourceProperty.PropertyName)
         {
-            var adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, element.ItemsSource);
+            var adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, new List<string>(element.Items));
             Control!.Adapter = adapter;
         }
 
