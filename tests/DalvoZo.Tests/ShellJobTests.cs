@@ -100,6 +100,8 @@ public class ShellJobTests
         screen = shop.Do("link https://shop.example/telderio-connect");
         Assert.Contains("ConnectPage", screen);
         Assert.Contains("telderio-connect?onlyContent", screen);
+        Assert.Matches(@"\[web\] \S+/telderio-connect\?onlyContent \|", screen); // ConnectWebViewRenderer's load
+        Assert.Contains("ConnectBillingAddressPage", shop.Do($"navigate {shop.Phone.Find("WebView")} {shop.Store.BaseUrl}/telderio-connect?subId=5"));
     }
 
     [Fact]
@@ -293,5 +295,6 @@ public class ShellJobTests
         screen = TapOn("Label: Termeni și condiții");
         Assert.Contains("TopicPage", screen);
         Assert.Contains($"{shop.Store.Topics.First(t => t.Id == 3).SeName}?onlyContent", screen);
+        Assert.Contains($"[web] {shop.Store.BaseUrl}/{shop.Store.Topics.First(t => t.Id == 3).SeName}?onlyContent | 200 | ", screen); // CustomWebViewRenderer's load
     }
 }
