@@ -84,7 +84,9 @@ public static class RoutesAccount
             var model = Body<PasswordRecoveryDto>(c);
             if (store.ByEmail(model?.Email) is not { } customer) return Status(404);
             customer.RecoveryToken = Guid.NewGuid().ToString("N"); customer.RecoveryExpires = DateTime.UtcNow.AddHours(24); customer.RecoveryUsed = false;
-            store.Messages.Add($"recovery|{customer.Email}|{store.Url($"customer/PasswordRecovery?Token={customer.RecoveryToken}&Guid={customer.Guid}")}");
+            var link = $"{store.ShopUrl.TrimEnd('/')}/customer/PasswordRecovery?Token={customer.RecoveryToken}&Guid={customer.Guid}";
+            store.Messages.Add($"recovery|{customer.Email}|{link}");
+            store.Out.WriteLine($"[mail] {customer.Email} | Recuperare parolă | {link}");
             return J(model with { Result = "Un e-mail cu instrucțiuni a fost trimis" });
         }));
         app.MapPost(F + "Customer/PasswordRecoveryConfirm", (HttpContext c) => Customer(c, _ => Recovery(store, c, out var customer) is > 0 and var failure ? Status(failure) : J(new { email = customer.Email })));
@@ -251,7 +253,7 @@ public static class Addresses
             Id = a.Id, FirstName = a.FirstName ?? "", LastName = a.LastName ?? "", Email = a.Email ?? "", Company = a.Company ?? "", CompanyEnabled = true, IsCompany = a.IsCompany,
             CountryEnabled = true, CountryId = country?.Id, CountryName = country?.Name ?? "", StateProvinceEnabled = true, StateProvinceId = a.StateId, StateProvinceName = state?.Name ?? "",
             CountyEnabled = false, County = "", CityEnabled = true, CityRequired = true, City = city?.Name ?? a.City ?? "", CityId = a.CityId, UseCityCatalog = true,
-            StreetAddressEnabled = true, StreetAddressRequired = true, Address1 = a.Address1 ?? "", StreetId = a.StreetId, UseStreetCatalog = false, Address2 = "",
+            StreetAddressEnabled = true, StreetAddressRequired = true, Address1 = a.Address1 ?? "", StreetId = a.StreetId, UseStreetCatalog = true, Address2 = "",
             StreetNumberEnabled = true, StreetNumberRequired = true, StreetNumber = a.StreetNumber ?? "", BuildingEnabled = true, Building = a.Building ?? "",
             EntranceEnabled = true, Entrance = a.Entrance ?? "", ApartmentEnabled = true, Apartment = a.Apartment ?? "",
             ZipPostalCodeEnabled = true, ZipPostalCodeRequired = true, ZipPostalCode = a.Zip ?? "", PhoneEnabled = true, PhoneRequired = true, PhoneNumber = a.Phone ?? "", FaxNumber = "",

@@ -149,9 +149,10 @@ public static class RoutesCheckout
             store.Countries.SelectMany(x => x.States).FirstOrDefault(s => s.Id == stateId) is { } state ? J(Select(addSelect == "True", "Selectați localitatea", state.Cities.Select(x => (x.Id, x.Name)))) : Status(404)));
         app.MapGet(F + "Country/GetStreetsByCityId/{cityId:int}/{addSelect}/{resultsOnly}", (HttpContext c, int cityId, string addSelect) => Customer(c, _ =>
             store.CityById(cityId) is { } city ? J(Select(addSelect == "True", "Selectați strada", city.Streets.Select(s => (s.Id, s.Name)))) : Status(404)));
-        app.MapGet(F + "Country/GetZipPostalCodeByStreetId/{streetId:int}/{number}", (HttpContext c, int streetId) => Customer(c, _ =>
+        app.MapGet(F + "Country/GetZipPostalCodeByStreetId/{streetId:int}/{number}", (HttpContext c, int streetId, string number) => Customer(c, _ =>
             store.Countries.SelectMany(x => x.States).SelectMany(s => s.Cities).SelectMany(x => x.Streets).FirstOrDefault(s => s.Id == streetId) is { } street
-                ? J(new List<ZipPostalCodeModelDto> { new() { Number = street.Zip } }) : Status(404)));
+                ? J(new List<ZipPostalCodeModelDto> { new() { Number = street.Numbers.FirstOrDefault(r => int.TryParse(new string(number.TakeWhile(char.IsDigit).ToArray()), out var n) && r.From <= n && n <= r.To)?.Zip ?? street.Zip } })
+                : Status(404)));
 
         app.MapGet(F + "Order/CustomerOrders", (HttpContext c) => Registered(c, customer => J(new CustomerOrdersResponse
         {

@@ -127,7 +127,7 @@ public static class RoutesCommon
 
     public static TopicModelDto TopicDto(Topic topic) => new()
     {
-        Id = topic.Id, SeName = topic.SeName, Title = topic.Title, Body = topic.Body, ButtonColor = topic.ButtonColor ?? "", FontColor = topic.FontColor ?? "", Actions = new()
+        Id = topic.Id, SeName = topic.SeName, Title = topic.Title, Body = topic.Body, ButtonColor = topic.ButtonColor ?? "", FontColor = topic.FontColor ?? "", Actions = topic.Actions
     };
 
     private static PartnerModelDto PartnerDto(Store store, Partner partner) =>

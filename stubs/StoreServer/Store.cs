@@ -33,12 +33,13 @@ public sealed class Gift { public int ProductId { get; set; } public decimal Min
 public sealed class ShippingMethod { public string Name { get; set; } public string SystemName { get; set; } public string Description { get; set; } public decimal Rate { get; set; } public string Picture { get; set; } }
 public sealed class PickupPoint { public string Id { get; set; } public string Name { get; set; } public string Description { get; set; } public string Provider { get; set; } public decimal Fee { get; set; } }
 public sealed class PaymentMethod { public string SystemName { get; set; } public string Name { get; set; } public string Description { get; set; } public decimal Fee { get; set; } public bool Redirect { get; set; } }
-public sealed class Street { public int Id { get; set; } public string Name { get; set; } public string Zip { get; set; } }
+public sealed class Street { public int Id { get; set; } public string Name { get; set; } public string Zip { get; set; } public List<StreetNumbers> Numbers { get; set; } = new(); }
+public sealed class StreetNumbers { public int From { get; set; } public int To { get; set; } public string Zip { get; set; } }
 public sealed class Locker { public int Id { get; set; } public string Name { get; set; } public string Address { get; set; } public decimal Lat { get; set; } public decimal Lng { get; set; } }
 public sealed class City { public int Id { get; set; } public string Name { get; set; } public List<Street> Streets { get; set; } = new(); public List<Locker> Lockers { get; set; } = new(); }
 public sealed class StateProvince { public int Id { get; set; } public string Name { get; set; } public List<City> Cities { get; set; } = new(); }
 public sealed class Country { public int Id { get; set; } public string Name { get; set; } public List<StateProvince> States { get; set; } = new(); }
-public sealed class Topic { public int Id { get; set; } public string SeName { get; set; } public string Title { get; set; } public string Body { get; set; } public string ButtonColor { get; set; } public string FontColor { get; set; } }
+public sealed class Topic { public int Id { get; set; } public string SeName { get; set; } public string Title { get; set; } public string Body { get; set; } public string ButtonColor { get; set; } public string FontColor { get; set; } public List<ActionModelDto> Actions { get; set; } = new(); }
 public sealed class Story { public int Id { get; set; } public string Picture { get; set; } public string EntityType { get; set; } = "None"; public int EntityId { get; set; } public string Action { get; set; } = "DoNothing"; public string TargetUrl { get; set; } = ""; public DateTime Start { get; set; } public DateTime End { get; set; } public string ButtonColor { get; set; } public string TextColor { get; set; } }
 public sealed class Slide { public int Id { get; set; } public string Zone { get; set; } public string Picture { get; set; } public string Action { get; set; } = "DoNothing"; public string EntityType { get; set; } = "None"; public int EntityId { get; set; } public string EntityName { get; set; } = ""; public string TargetUrl { get; set; } = ""; }
 public sealed class Carousel { public int Id { get; set; } public string Zone { get; set; } public string Title { get; set; } public string Source { get; set; } = "products"; public List<int> Ids { get; set; } = new(); }
@@ -90,6 +91,7 @@ public sealed class Store
     public string CurrencyFormatting { get; set; } = "0.00 lei"; public string LanguageCulture { get; set; } = "ro-RO";
     public double StoryPeriodHours { get; set; } = 24; public decimal FreeShippingOver { get; set; } = 500; public decimal PointValue { get; set; } = 0.1m; public decimal PointsPerLeu { get; set; } = 0.1m;
     public bool TermsOfServiceOnConfirm { get; set; } = true; public decimal OneyMin { get; set; } = 150; public decimal OneyMax { get; set; } = 5000; public bool StoreClosed { get; set; } public DateTime? BlackFridayCounterExpireDate { get; set; }
+    public bool ServerError { get; set; } public string ShopUrl { get; set; } = "https://shop.example"; public string PaymentReturnUrl { get; set; } = "";
     public Dictionary<string, string> Settings { get; set; } = new(); public List<UpdateSetting> UpdateSettings { get; set; } = new();
     public List<Customer> Customers { get; set; } = new(); public List<Category> Categories { get; set; } = new(); public List<Manufacturer> Manufacturers { get; set; } = new();
     public List<Product> Products { get; set; } = new(); public List<CheckoutAttr> CheckoutAttributes { get; set; } = new(); public List<Discount> Discounts { get; set; } = new();
@@ -98,11 +100,12 @@ public sealed class Store
     public List<Story> Stories { get; set; } = new(); public List<Slide> Slides { get; set; } = new(); public List<Carousel> Carousels { get; set; } = new();
     public List<int> SaleOfTheDay { get; set; } = new(); public List<HtmlWidget> HtmlWidgets { get; set; } = new(); public List<Partner> Partners { get; set; } = new();
     public List<Order> Orders { get; set; } = new(); public List<ReturnRequest> ReturnRequests { get; set; } = new(); public List<Subscription> Subscriptions { get; set; } = new();
-    public List<Address> Companies { get; set; } = new();
+    public List<Address> Companies { get; set; } = new(); public Dictionary<string, string> Files { get; set; } = new();
 
     // What the server received, for callers (tests) to inspect.
     public List<string> Events { get; } = new(); public List<string> Logs { get; } = new(); public List<string> Messages { get; } = new();
     public Dictionary<string, int> Tokens { get; } = new(); public string BaseUrl { get; set; } = "http://127.0.0.1:5080";
+    public TextWriter Out = TextWriter.Null; // where the e-mails it sends are printed: the console of the command-line server (a field: not seeded)
     private int nextId = 10000;
 
     public static Store Load(string path)

@@ -145,7 +145,7 @@ public class AccountJobTests
             Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Adresa de e-mail nu a fost găsită" }, toasts);
             Assert.Contains("PasswordRecoveryEmailSentPage", shop.Phone.Screen());
             var link = new Uri(shop.Store.Messages.Last(m => m.StartsWith("recovery|" + Email)).Split('|')[2]);
-            shop.Do("link https://shop.example" + link.PathAndQuery); // the e-mail's link is the shop's
+            shop.Do("link " + link); // the e-mail's link is the shop's, which the app's link filter takes
             Assert.Contains("PasswordRecoveryResetPasswordPage", WaitFor("PasswordRecoveryResetPasswordPage"));
             var reset = shop.Phone.Find("Parolă nouă");
             toasts = Toasts($"type {reset} Nou12345!", $"type {reset + 1} Nou54321!", "tap Resetează parola", $"type {reset + 1} Nou12345!", "tap Resetează parola");

@@ -32,6 +32,7 @@ public class CartJobTests
             var screen = shop.Do("tap Aplică");
 
             Assert.Contains("[toast] Cantitatea a fost modificată", shop.Phone.Lines);
+            Assert.Contains("[toast] Servicii suplimentare este obligatoriu.", shop.Phone.Lines); // the seed's required checkout attribute
             Assert.Contains("[toast] Cuponul a fost aplicat", shop.Phone.Lines);
             // 2 × 59,99 + 9,99 insurance = 129,97; 10 % off = 13,00; shipping 19,99 under the free-shipping threshold.
             Assert.Contains("Label: 129,97 lei", screen);

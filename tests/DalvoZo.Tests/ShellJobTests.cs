@@ -1,6 +1,4 @@
 extern alias server;
-using System.Net;
-using System.Net.Sockets;
 using DalvoZo.Core;
 using Xamarin.Essentials;
 using Xunit;
@@ -178,23 +176,7 @@ public class ShellJobTests
     public void ServerFaultShowsTheErrorPageAndTryAgainStartsOver()
     {
         shop.RestartToHome();
-        var socket = new TcpListener(IPAddress.Loopback, 0);
-        socket.Start();
-        var url = $"http://127.0.0.1:{((IPEndPoint)socket.LocalEndpoint).Port}/";
-        socket.Stop();
-        using var failing = new HttpListener(); // a server whose every answer is 503
-        failing.Prefixes.Add(url);
-        failing.Start();
-        _ = Task.Run(async () =>
-        {
-            while (failing.IsListening)
-            {
-                var context = await failing.GetContextAsync();
-                context.Response.StatusCode = 503;
-                context.Response.Close();
-            }
-        });
-        Environment.SetEnvironmentVariable("DALVOZO_API_URL", url);
+        shop.Store.ServerError = true; // the seed's server_error: every API call answers 500
         string screen;
         try
         {
@@ -202,7 +184,7 @@ public class ShellJobTests
         }
         finally
         {
-            Environment.SetEnvironmentVariable("DALVOZO_API_URL", shop.Url);
+            shop.Store.ServerError = false;
         }
 
         Assert.Contains("ServerErrorPage", screen);
