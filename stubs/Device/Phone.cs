@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Tracing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -36,6 +37,9 @@ namespace DalvoZo.Device
         {
             this.output = output ?? Console0;
             Console.SetOut(new LineWriter(Print));
+            // The phone's locale (DALVOZO_LOCALE, default ro-RO): as on Android, the app's process runs in it.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture =
+                new CultureInfo(Environment.GetEnvironmentVariable("DALVOZO_LOCALE") is { Length: > 0 } locale ? locale : "ro-RO");
         }
 
         /// <summary>Every line printed so far: the platform's ([toast], [alert], …), the device's and the screens.</summary>
@@ -114,6 +118,7 @@ namespace DalvoZo.Device
                 "offline" => () => Connectivity.SetNetworkAccess(NetworkAccess.None),
                 "online" => () => Connectivity.SetNetworkAccess(NetworkAccess.Internet),
                 "tap" => () => OnUi(() => Tap(Get(args))),
+                "hold" => () => Hold(Get(args), args.Length > 1 ? double.Parse(args[1], CultureInfo.InvariantCulture) : 1),
                 "type" => () => OnUi(() => Type(Get(args), rest, true)),
                 "write" => () => OnUi(() => Type(Get(args), rest, false)),
                 "pick" => () => OnUi(() => Pick(Get(args), rest)),
@@ -198,9 +203,13 @@ namespace DalvoZo.Device
             switch (element)
             {
                 case Button button:
+                    button.SendPressed();
+                    button.SendReleased();
                     button.SendClicked();
                     break;
                 case ImageButton imageButton:
+                    imageButton.SendPressed();
+                    imageButton.SendReleased();
                     imageButton.SendClicked();
                     break;
                 case Switch _:
@@ -232,6 +241,20 @@ namespace DalvoZo.Device
             var gestures = (element as View)?.GestureRecognizers ?? (element as GestureElement)?.GestureRecognizers;
             foreach (var tap in gestures?.OfType<TapGestureRecognizer>().ToList() ?? new List<TapGestureRecognizer>())
                 tap.SendTapped((View)(target.Owner ?? element));
+        }
+
+        /// <summary>A long press on a button: pressed, held for the given seconds, then let go (released, and clicked as Android
+        /// does when nothing takes the long click).</summary>
+        private static void Hold(Target target, double seconds)
+        {
+            var button = target.Element as IButtonController ?? throw new Refused("not a button");
+            OnUi(button.SendPressed);
+            Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            OnUi(() =>
+            {
+                button.SendReleased();
+                button.SendClicked();
+            });
         }
 
         private static readonly BindablePropertyKey FocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);

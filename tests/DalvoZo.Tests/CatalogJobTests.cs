@@ -230,7 +230,7 @@ public class CatalogJobTests
         Home();
         var screen = Open("Mașină de tuns Vela Pro X1 fără fir");
 
-        foreach (var text in new[] { "ProductDetailsPage", "4.5 / 5", "2 recenzii", "În stoc", "Curier Cargus", "Produse similare", "Manual de utilizare" })
+        foreach (var text in new[] { "ProductDetailsPage", "4,5 / 5", "2 recenzii", "În stoc", "Curier Cargus", "Produse similare", "Manual de utilizare" })
             Assert.Contains(text, screen);
         Assert.Contains("[toast] Culoare este obligatoriu", shop.Do("tap Adaugă în coș"));
 
