@@ -218,8 +218,6 @@ namespace DalvoZo.Core.Services.Account
                 throw new CustomException(Defaults.GenericErrorMessage);
             }
 
-            var customerRole = await GetCustomerRoleAsync();
-
             await Task
                 .WhenAll(
                     new List<Task>
@@ -228,9 +226,11 @@ namespace DalvoZo.Core.Services.Account
                         SecureStorage.SetAsync(Defaults.TokenKey, authenticateResponse.Token),
                         SecureStorage.SetAsync(Defaults.ExternalAccessTokenKey, accessToken),
                         SecureStorage.SetAsync(Defaults.EmailKey, authenticateResponse.Email),
-                        SecureStorage.SetAsync(Defaults.FirstNameKey, externalUser.FirstName ?? string.Empty),
-                        SecureStorage.SetAsync(Defaults.CustomerRoleKey, customerRole.CustomerRoleName ?? string.Empty)
+                        SecureStorage.SetAsync(Defaults.FirstNameKey, externalUser.FirstName ?? string.Empty)
                     });
+
+            var customerRole = await GetCustomerRoleAsync();
+            await SecureStorage.SetAsync(Defaults.CustomerRoleKey, customerRole.CustomerRoleName ?? string.Empty);
 
             return authenticateResponse;
         }
