@@ -202,6 +202,8 @@ public class AccountJobTests
             Assert.Contains("CustomerAddressesPage", screen);
             Assert.Contains("B7,Calea Victoriei", screen);
             Assert.Equal("B7", shop.Store.ByEmail(Email).Addresses.First(a => a.Id == address.Id).Building);
+            Do("tap \\uF067"); shop.Do($"type {shop.Phone.Find("Entry \"Bloc\"")} B9"); Do("back");
+            Assert.Contains("Entry \"Bloc\": \n", Do("tap \\uF067").Replace("\r", "")); // each new address starts blank
         }
         finally
         {

@@ -222,14 +222,11 @@ namespace DalvoZo.Core.ViewModels.Account
         {
             IsBusy = true;
 
-            if (customerAddressEdit == null)
-            {
-                var (statusCode, tempCustomerAddressEdit) = await customerApiService.GetCustomerNewAddressModelAsync();
+            var (statusCode, tempCustomerAddressEdit) = await customerApiService.GetCustomerNewAddressModelAsync();
 
-                if (statusCode == HttpStatusCode.OK)
-                {
-                    customerAddressEdit = App.Mapper.Map<CustomerAddressEdit>(tempCustomerAddressEdit);
-                }
+            if (statusCode == HttpStatusCode.OK)
+            {
+                customerAddressEdit = App.Mapper.Map<CustomerAddressEdit>(tempCustomerAddressEdit);
             }
 
             await MainPagesContainerPage.PushAsync(new CreateEditAddressPage(customerAddressEdit?.Address, HandleAddressAddAsync, "Adresă nouă", false), true);
