@@ -636,10 +636,8 @@ namespace DalvoZo.Core.ViewModels.Common
 
             if (Address.StateProvinceEnabled)
             {
-                // This assigns the backing field, so no SelectedState change notification is
-                // raised here. If no state name matches, the value becomes null and PrepareAddress
-                // then keeps the existing StateProvinceId.
-                selectedState = Address.AvailableStates.FirstOrDefault(s => s.Text.Equals(companyDetails.StateProvince, StringComparison.InvariantCultureIgnoreCase));
+                // If no state name matches, the county shown and saved stays as it was.
+                SelectedState = Address.AvailableStates.FirstOrDefault(s => s.Text.Equals(companyDetails.StateProvince, StringComparison.InvariantCultureIgnoreCase)) ?? selectedState;
             }
 
             if (Address.RegistrationNumberEnabled)
@@ -1170,8 +1168,7 @@ namespace DalvoZo.Core.ViewModels.Common
             }
 
             // Company, VAT and registration flags are recomputed only for a company address. For a
-            // private person they keep their last values, and those values still count in the
-            // result below.
+            // private person they keep their last values, which do not count in the result below.
             if (Address.IsCompany)
             {
                 CompanyInvalid = Address.CompanyRequired && ValidateString(Address.Company);
@@ -1198,7 +1195,7 @@ namespace DalvoZo.Core.ViewModels.Common
 
             // A true result means at least one field is invalid. ConfirmPressedAsync then stops
             // before preparing the address or leaving the page.
-            return FirstNameInvalid || LastNameInvalid || EmailInvalid || CompanyInvalid || VatNumberInvalid || RegistrationNumberInvalid ||
+            return FirstNameInvalid || LastNameInvalid || EmailInvalid || (Address.IsCompany && (CompanyInvalid || VatNumberInvalid || RegistrationNumberInvalid)) ||
                    CountryInvalid || StateInvalid || CityInvalid || CountyInvalid || AddressInvalid || StreetNumberInvalid || PostalCodeInvalid ||
                    Address2Invalid || PhoneInvalid || FaxInvalid || BuildingInvalid || EntranceInvalid || ApartmentInvalid;
         }
