@@ -98,7 +98,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 Location location = new Location(position.Value.Latitude, position.Value.Longitude);
                 MapLaunchOptions options = new MapLaunchOptions
                 {
-                    Name = $"TeldeRio - {(position == Defaults.BucureștiStoreLocation ? "București" : "Timișoara")}"
+                    Name = $"TeldeRio - {(position == Defaults.BucureștiStoreLocation ? "București" : position == Defaults.ClujStoreLocation ? "Cluj-Napoca" : "Timișoara")}"
                 };
 
                 Xamarin.Essentials.Map.OpenAsync(location, options);
