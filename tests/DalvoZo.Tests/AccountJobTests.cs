@@ -289,6 +289,7 @@ public class AccountJobTests
             WaitFor("Returnează produse");
             Do("tap Returnează produse");
             Assert.Contains("ReturnOrderPage", WaitFor("ReturnOrderPage"));
+            Assert.Contains("Picker \"Motivul returnării\": Produs defect", WaitFor("Motivul returnării\": Produs defect")); // the first reason, which is sent unless picked
             var quantity = shop.Phone.Find("Picker \"Cantitate\"");
             var toasts = Toasts("tap Trimite cererea", $"pick {quantity} 1", "pick " + shop.Phone.Find("Picker \"Motivul") + " Produs defect",
                 "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Rambursare în cont bancar", "tap Trimite cererea",

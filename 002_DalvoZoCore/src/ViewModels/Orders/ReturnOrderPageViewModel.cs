@@ -88,6 +88,7 @@ namespace DalvoZo.Core.ViewModels.Orders
             {
                 ReturnRequestModel.ReturnRequestReasonId = ReturnRequestModel.AvailableReturnReasons[value].Id;
                 ShowReturnReasonTextArea = ReturnRequestModel.ReturnRequestReasonId == -1;
+                OnPropertyChanged(nameof(SelectedReturnReason));
             }
         }
 
@@ -98,6 +99,7 @@ namespace DalvoZo.Core.ViewModels.Orders
             {
                 ReturnRequestModel.ReturnRequestActionId = ReturnRequestModel.AvailableReturnActions[value].Id;
                 IsVisibleBankFields = ReturnRequestModel.ReturnRequestActionId == 3; // Rambursare cont bancar
+                OnPropertyChanged(nameof(SelectedReturnAction));
             }
         }
 
