@@ -113,7 +113,7 @@ namespace DalvoZo.Core.ViewModels.Account
                     CreatedOn = rp.CreatedOn,
                     Message = rp.Message,
                     EndDate = rp.EndDate,
-                    EndDateText = rp.EndDate is not null && rp.EndDate < DateTime.Now ? "Expirate la:" : "Expiră la:",
+                    EndDateText = rp.EndDate is not null && rp.EndDate < DateTime.Now ? "Expirat la:" : "Expiră la:",
                     ExpiresSoon = rp.EndDate.HasValue ? rp.EndDate.Value.Subtract(DateTime.Now).TotalHours > 0 && rp.EndDate.Value.Subtract(DateTime.Now).TotalHours < 24 : false,
                     IsVisibleDate = previousItemDate != rp.CreatedOn.Date,
                     NoEndDate = rp.Points > 0 && rp.EndDate == null
