@@ -1771,10 +1771,11 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
         try
         {
             // Check if there is a logged-in user
-            var (email, password) = await (Task.Run(async () => await SecureStorage.GetAsync(Defaults.EmailKey)),
-                                           Task.Run(async () => await SecureStorage.GetAsync(Defaults.SecretKey)));
-            // Without both stored values no notification is requested.
-            if(string.IsNullOrWhiteSpace(email) || string.IsNullOrWhiteSpace(password))
+            var (email, password, externalAccessToken) = await (Task.Run(async () => await SecureStorage.GetAsync(Defaults.EmailKey)),
+                                           Task.Run(async () => await SecureStorage.GetAsync(Defaults.SecretKey)),
+                                           Task.Run(async () => await SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey)));
+            // Without a stored email and a password or external access token no notification is requested.
+            if(string.IsNullOrWhiteSpace(email) || (string.IsNullOrWhiteSpace(password) && string.IsNullOrWhiteSpace(externalAccessToken)))
             {
                 return;
             }
