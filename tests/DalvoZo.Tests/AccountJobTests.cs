@@ -435,8 +435,8 @@ public class AccountJobTests
         await StartAsync(false);
         Do("tap \\uF0C9");
         Do("tap Contact");
-        var toasts = Toasts("tap Trimite", "type 14 Ion", "type 15 ion@exemplu.ro", "type 16 Aveți stoc?", "tap Trimite");
         Assert.Contains("TeldeRio - Cluj-Napoca", Do("tap Cluj-Napoca - vezi pe hartă"));
+        var toasts = Toasts("tap Trimite", "type 14 Ion", "type 15 ion@exemplu.ro", "type 16 Aveți stoc?", "tap Trimite");
 
         Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Mesajul dumneavoastră a fost trimis." }, toasts);
         Assert.Contains("contact|Ion|ion@exemplu.ro|Aveți stoc?", shop.Store.Messages);
