@@ -202,6 +202,8 @@ public class AccountJobTests
             Assert.Contains("CustomerAddressesPage", screen);
             Assert.Contains("B7,Calea Victoriei", screen);
             Assert.Equal("B7", shop.Store.ByEmail(Email).Addresses.First(a => a.Id == address.Id).Building);
+            Do("tap \\uF067"); shop.Do($"type {shop.Phone.Find("Entry \"Bloc\"")} B9"); Do("back");
+            Assert.Contains("Entry \"Bloc\": \n", Do("tap \\uF067").Replace("\r", "")); // each new address starts blank
         }
         finally
         {
@@ -287,6 +289,7 @@ public class AccountJobTests
             WaitFor("Returnează produse");
             Do("tap Returnează produse");
             Assert.Contains("ReturnOrderPage", WaitFor("ReturnOrderPage"));
+            Assert.Contains("Picker \"Motivul returnării\": Produs defect", WaitFor("Motivul returnării\": Produs defect")); // the first reason, which is sent unless picked
             var quantity = shop.Phone.Find("Picker \"Cantitate\"");
             var toasts = Toasts("tap Trimite cererea", $"pick {quantity} 1", "pick " + shop.Phone.Find("Picker \"Motivul") + " Produs defect",
                 "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Rambursare în cont bancar", "tap Trimite cererea",
@@ -432,6 +435,7 @@ public class AccountJobTests
         await StartAsync(false);
         Do("tap \\uF0C9");
         Do("tap Contact");
+        Assert.Contains("TeldeRio - Cluj-Napoca", Do("tap Cluj-Napoca - vezi pe hartă"));
         var toasts = Toasts("tap Trimite", "type 14 Ion", "type 15 ion@exemplu.ro", "type 16 Aveți stoc?", "tap Trimite");
 
         Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Mesajul dumneavoastră a fost trimis." }, toasts);
