@@ -304,9 +304,9 @@ namespace DalvoZo.Core.ViewModels.Checkout
         private Task FilterShippingAddressesAsync()
         {
             // The filter always starts from the full snapshot taken at load, so successive
-            // searches do not narrow each other. An empty term matches every address. The term
-            // must not be null, because string.Contains throws on a null value.
-            CoreOpcModel.ShippingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableShippingAddresses.Where(a => a.Text.Contains(ShippingAddressSearchTerm, StringComparison.OrdinalIgnoreCase)));
+            // searches do not narrow each other. An empty term, or none typed yet, matches every
+            // address.
+            CoreOpcModel.ShippingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableShippingAddresses.Where(a => a.Text.Contains(ShippingAddressSearchTerm ?? string.Empty, StringComparison.OrdinalIgnoreCase)));
             // Each row is allowed 76 units and the list is capped at 300. For example, 3 addresses
             // give 228, and 4 or more give 300.
             ShippingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
@@ -450,7 +450,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
 
         private Task FilterBillingAddressesAsync()
         {
-            CoreOpcModel.BillingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableBillingAddresses.Where(a => a.Text.Contains(BillingAddressSearchTerm, StringComparison.OrdinalIgnoreCase)));
+            CoreOpcModel.BillingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableBillingAddresses.Where(a => a.Text.Contains(BillingAddressSearchTerm ?? string.Empty, StringComparison.OrdinalIgnoreCase)));
             BillingAddressListHeight = Math.Min(CoreOpcModel.BillingAddress.AvailableAddresses.Count * 76, 300);
             return Task.CompletedTask;
         }

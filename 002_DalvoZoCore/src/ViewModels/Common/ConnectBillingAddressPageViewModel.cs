@@ -117,7 +117,7 @@ public sealed class ConnectBillingAddressPageViewModel : BaseViewModel
         // are shared between the two. An empty term matches every address.
         ConnectProductDetails.Membership.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(
             AvailableBillingAddresses.Where(a =>
-                a.Text.Contains(BillingAddressSearchTerm, StringComparison.OrdinalIgnoreCase)));
+                a.Text.Contains(BillingAddressSearchTerm ?? string.Empty, StringComparison.OrdinalIgnoreCase)));
         // Each row takes 73 units, capped at 300. Three rows give 219, and five rows give 365,
         // which is capped to 300.
         BillingAddressListHeight = Math.Min(ConnectProductDetails.Membership.AvailableAddresses.Count * 73, 300);
