@@ -201,11 +201,11 @@ namespace DalvoZo.Core.ViewModels.Checkout
                     PickupPointModel hasPickupPointSelected = CoreOpcModel.ShippingAddress.AvailablePickupPoints.FirstOrDefault(p => p.IsSelected);
                     if (hasPickupPointSelected != null)
                     {
-                        // These saves are started on the thread pool and not awaited, so the
-                        // setter returns at once. The two run concurrently in no fixed order. The
-                        // save methods send their UI updates back to the main thread themselves.
+                        // This save is started on the thread pool and not awaited, so the setter
+                        // returns at once. The save method sends its UI updates back to the main
+                        // thread itself. No shipping address save runs here: it posts home delivery,
+                        // and its answer would replace the pickup points, totals and locker button.
                         Task.Run(SaveShippingMethodAsync);
-                        Task.Run(SaveShippingAddressAsync);
                     }
                 }
 
