@@ -106,12 +106,12 @@ namespace DalvoZo.Core.Views.Payment
                     return;
                 }
 
-                await MainPagesContainerPage.PushAsync(new OrderPlacedPage(OrderId, OrderSubtotal));
-
                 if (GoToShoppingCart)
                 {
                     MainPagesContainerPage.CurrentNavigationBarPage = NavigationBarPage.ShoppingCart;
                 }
+
+                await MainPagesContainerPage.PushAsync(new OrderPlacedPage(OrderId, OrderSubtotal));
             }
             catch
             {
