@@ -920,7 +920,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
         {
             // if already fetched for this payment use same data
             if (OneyCheckoutPaymentModel != null)
-                return false;
+                return true;
 
             var (codeResponse, oneyInstallmentsDto) = await oneyApiService.GetCheckoutInstallmentsAsync();
             if (codeResponse != HttpStatusCode.OK || oneyInstallmentsDto == null)
