@@ -977,11 +977,9 @@ namespace DalvoZo.Core.ViewModels.Checkout
             Device.BeginInvokeOnMainThread(() =>
             {
                 CoreOpcModel.BillingAddress.AvailableAddresses.Add(insertedAddress);
-                // The new billing address is also offered as a shipping address, but only the
-                // billing snapshot receives it.
-                CoreOpcModel.ShippingAddress.AvailableAddresses.Add(insertedAddress);
-                ShippingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
-                BillingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
+                // The new billing address is offered as a shipping address once it is saved (see
+                // SaveBillingAddressAsync).
+                BillingAddressListHeight = Math.Min(CoreOpcModel.BillingAddress.AvailableAddresses.Count * 76, 300);
                 OnPropertyChanged(nameof(CoreOpcModel));
             });
 
@@ -1073,6 +1071,14 @@ namespace DalvoZo.Core.ViewModels.Checkout
                     // section says.
                     CoreOpcModel.ShippingAddress.PickupInStoreSelected = true;
                     CoreOpcModel.ShippingAddress.BillToDifferentAddress = true;
+                }
+                else if (isNewBillingAddressInserted && response.UpdateSectionModel.Model.ShippingAddress != null)
+                {
+                    // A billing address added on this screen is offered as a shipping address: the
+                    // shipping list is taken from the answer, which holds it under its saved id.
+                    CoreOpcModel.ShippingAddress.AvailableAddresses = PrepareAddresses(App.Mapper.Map<CoreCheckoutShippingAddressModel>(response.UpdateSectionModel.Model.ShippingAddress).AvailableAddresses);
+                    availableShippingAddresses = CoreOpcModel.ShippingAddress.AvailableAddresses.ToList();
+                    ShippingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
                 }
 
                 // This is a full replacement of the payment section, so PreparePaymentMethods must
