@@ -700,8 +700,14 @@ namespace DalvoZo.Core.ViewModels.Cart
                 return;
             }
 
-            // Selection flags change locally before the server call, so the carousel updates at
-            // once. The toast follows only if the call returns without throwing.
+            // Selection flags change locally only once the server has taken the selection.
+            var (statusCode, _) = await giftsApiService.SelectGiftAsync(gift.Id);
+            if (statusCode != HttpStatusCode.OK)
+            {
+                ToastNotificationService.ShortAlert("Cadoul nu a fost selectat");
+                return;
+            }
+
             if (previousSelectedGift != null)
             {
                 previousSelectedGift.Selected = false;
@@ -714,7 +720,6 @@ namespace DalvoZo.Core.ViewModels.Cart
                 selectedGift.Selected = true;
             }
 
-            await giftsApiService.SelectGiftAsync(gift.Id);
             ToastNotificationService.ShortAlert("Cadoul a fost selectat");
         }
 
