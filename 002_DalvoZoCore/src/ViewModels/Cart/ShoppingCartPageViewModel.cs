@@ -786,31 +786,24 @@ namespace DalvoZo.Core.ViewModels.Cart
                     formValues.Add(string.Format("itemquantity{0}", shoppingCartItemModel.Id), string.Format("{0}", shoppingCartItemModel.Id == shoppingCartItem.Id ? shoppingCartItemModel.Quantity + 1 : shoppingCartItemModel.Quantity));
                 }
 
-                // Once a required attribute is reached, its name is shown and the attributes after
-                // it are left out of the form. The update is still sent.
-                var shouldContinue = true;
+                // Every attribute is posted. A required attribute with no value chosen has its
+                // name shown; the update is still sent.
                 if (ShoppingCartAttributes is { Count: > 0 })
                 {
                     foreach (var shoppingCartAttribute in ShoppingCartAttributes)
                     {
-                        if (!shouldContinue)
-                        {
-                            continue;
-                        }
-
                         // Selected values are the ones flagged CustomerEntersQty, which
                         // CheckoutAttributePressedAsync toggles. Selecting values 4 and 7 gives
                         // "4,7". With none selected the value is an empty string, and the key is
                         // still posted.
                         formValues.Add(string.Format("checkout_attribute_{0}", shoppingCartAttribute.Id), string.Join(',', shoppingCartAttribute.Values.Where(v => v.CustomerEntersQty).Select(v => v.Id)));
 
-                        if (!shoppingCartAttribute.IsRequired)
+                        if (!shoppingCartAttribute.IsRequired || shoppingCartAttribute.Values.Any(v => v.CustomerEntersQty))
                         {
                             continue;
                         }
 
                         ToastNotificationService.ShortAlert(shoppingCartAttribute.Name + " este obligatoriu.");
-                        shouldContinue = false;
                     }
                 }
 
@@ -867,25 +860,18 @@ namespace DalvoZo.Core.ViewModels.Cart
                     formValues.Add(string.Format("itemquantity{0}", shoppingCartItemModel.Id), string.Format("{0}", shoppingCartItemModel.Id == shoppingCartItem.Id ? shoppingCartItemModel.Quantity - 1 : shoppingCartItemModel.Quantity));
                 }
 
-                var shouldContinue = true;
                 if (ShoppingCartAttributes is { Count: > 0 })
                 {
                     foreach (var shoppingCartAttribute in ShoppingCartAttributes)
                     {
-                        if (!shouldContinue)
-                        {
-                            continue;
-                        }
-
                         formValues.Add(string.Format("checkout_attribute_{0}", shoppingCartAttribute.Id), string.Join(',', shoppingCartAttribute.Values.Where(v => v.CustomerEntersQty).Select(v => v.Id)));
 
-                        if (!shoppingCartAttribute.IsRequired)
+                        if (!shoppingCartAttribute.IsRequired || shoppingCartAttribute.Values.Any(v => v.CustomerEntersQty))
                         {
                             continue;
                         }
 
                         ToastNotificationService.ShortAlert(shoppingCartAttribute.Name + " este obligatoriu.");
-                        shouldContinue = false;
                     }
                 }
 
@@ -937,8 +923,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                     formValues.Add(string.Format("itemquantity{0}", shoppingCartItemModel.Id), string.Format("{0}", shoppingCartItemModel.Id == shoppingCartItem.Id ? 0 : shoppingCartItemModel.Quantity));
                 }
 
-                // Attribute values come from GetCheckoutAttributeValues, which stops after the
-                // first required attribute. Its message is only shown; the removal goes ahead.
+                // Attribute values come from GetCheckoutAttributeValues. Its message, for a required
+                // attribute with no value chosen, is only shown; the removal goes ahead.
                 var (checkoutAttributeValuesDict, errorMessage) = GetCheckoutAttributeValues();
                 foreach (var (key, value) in checkoutAttributeValuesDict)
                 {
@@ -1353,10 +1339,9 @@ namespace DalvoZo.Core.ViewModels.Cart
         }
 
         /// <summary>
-        /// Builds the checkout_attribute_{id} form entries. It returns as soon as it has added a
-        /// required attribute, so the dictionary then holds only the attributes up to and including
-        /// that one, and the message names it. With no attributes, both the dictionary and the
-        /// message are empty.
+        /// Builds the checkout_attribute_{id} form entries, one for every attribute. The message
+        /// names a required attribute with no value chosen. With no attributes, both the
+        /// dictionary and the message are empty.
         /// </summary>
         private (Dictionary<string, string> attributeValues, string errorMessage) GetCheckoutAttributeValues()
         {
@@ -1367,19 +1352,20 @@ namespace DalvoZo.Core.ViewModels.Cart
                 return (checkoutAttributeValuesDict, string.Empty);
             }
 
+            var errorMessage = string.Empty;
             foreach (var shoppingCartAttribute in ShoppingCartAttributes)
             {
                 checkoutAttributeValuesDict.Add(string.Format("checkout_attribute_{0}", shoppingCartAttribute.Id), string.Join(',', shoppingCartAttribute.Values.Where(shoppingCartAttributeValue => shoppingCartAttributeValue.CustomerEntersQty).Select(shoppingCartAttributeValue => shoppingCartAttributeValue.Id)));
 
-                if (!shoppingCartAttribute.IsRequired)
+                if (!shoppingCartAttribute.IsRequired || shoppingCartAttribute.Values.Any(shoppingCartAttributeValue => shoppingCartAttributeValue.CustomerEntersQty))
                 {
                     continue;
                 }
 
-                return (checkoutAttributeValuesDict, shoppingCartAttribute.Name + " este obligatoriu.");
+                errorMessage = shoppingCartAttribute.Name + " este obligatoriu.";
             }
 
-            return (checkoutAttributeValuesDict, string.Empty);
+            return (checkoutAttributeValuesDict, errorMessage);
         }
 
         /// <summary>
