@@ -176,7 +176,7 @@ public static class RoutesCart
 
     public static ShoppingCartModelDto CartDto(Store store, Customer customer, int imageSize) => new()
     {
-        Items = CartItems(store, customer, imageSize), Warnings = new(),
+        Items = CartItems(store, customer, imageSize), Warnings = new(), CustomProperties = { ["FreeShippingOver"] = store.FreeShippingOver },
         CheckoutAttributes = store.CheckoutAttributes.Where(_ => customer.Cart.Count > 0).Select(a => new CheckoutAttributeModelDto // an empty cart offers none
         {
             Id = a.Id, Name = a.Name, TextPrompt = a.TextPrompt ?? a.Name, IsRequired = a.Required, DefaultValue = "", AttributeControlType = ControlType.Checkboxes,

@@ -1239,6 +1239,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                 DiscountInfoList = new ObservableRangeCollection<DiscountInfoModel>(App.Mapper.Map<List<DiscountInfoModel>>(shoppingCart.DiscountBox?.AppliedDiscountsWithCodes));
                 ShoppingCartAttributesCollectionHeight = ShoppingCartAttributes.Sum(a => 32 + a.ValuesCollectionHeight);
                 AppliedCouponCodesCollectionHeight = 32 * DiscountInfoList.Count;
+                // The free-shipping threshold comes with the cart; without one the box stays hidden.
+                FreeTransportXValue = shoppingCart.CustomProperties.TryGetValue("FreeShippingOver", out var freeShippingOver) ? ((System.Text.Json.JsonElement)freeShippingOver).GetDecimal() : decimal.Zero;
 
                 await UpdatePriceAsync();
             }
@@ -1456,10 +1458,11 @@ namespace DalvoZo.Core.ViewModels.Cart
                     ShowTopBar = !string.IsNullOrWhiteSpace(TotalPrice) && TotalPrice != "0.00 lei" && TotalPrice != "0,00 lei";
 
                     // The free-shipping and contest values are updated only when both the
-                    // threshold and the subtotal are positive. Otherwise they keep whatever they
-                    // held before.
-                    if (FreeTransportXValue <= decimal.Zero || SubTotalPriceValue.DecimalValue <= decimal.Zero)
+                    // threshold and the subtotal are positive (a subtotal of zero leaves no price
+                    // model). Otherwise the box is hidden and the rest keep what they held before.
+                    if (FreeTransportXValue <= decimal.Zero || SubTotalPriceValue == null)
                     {
+                        IsVisibleFreeTransportBox = false;
                         return;
                     }
 
