@@ -19,20 +19,24 @@ public class CartJobTests
     public async Task CartQuantityAttributeCouponAndRemoveKeepTheTotalsRight()
     {
         var customer = await LoggedInWithCartAsync(1);
+        shop.Store.CheckoutAttributes[0].Required = true; // "Servicii suplimentare", the first of two
         try
         {
             shop.Do("tap Label: Coș");
             Assert.Contains("Aftershave Aurora Fresh 150 ml", shop.Phone.Screen());
             Assert.DoesNotContain("Label: ,00", shop.Phone.Screen()); // no struck-out "0,00 lei" old price
+            Assert.Contains("transport gratuit", shop.Phone.Screen()); // 500 lei threshold, from the cart's answer
 
             shop.Do("tap Button: +");
             Assert.Equal(2, customer.Cart.Single().Quantity);
+            Assert.Contains("[toast] Servicii suplimentare este obligatoriu.", shop.Phone.Lines); // required, none chosen yet
             shop.Do("toggle " + (shop.Phone.Find("Asigurare colet") - 1));
             shop.Do("type " + shop.Phone.Find("Cod cupon") + " dalvozo10");
             var screen = shop.Do("tap Aplică");
 
             Assert.Contains("[toast] Cantitatea a fost modificată", shop.Phone.Lines);
             Assert.Contains("[toast] Cuponul a fost aplicat", shop.Phone.Lines);
+            Assert.Single(shop.Phone.Lines, l => l == "[toast] Servicii suplimentare este obligatoriu."); // not again once a value is chosen
             // 2 × 59,99 + 9,99 insurance = 129,97; 10 % off = 13,00; shipping 19,99 under the free-shipping threshold.
             Assert.Contains("Label: 129,97 lei", screen);
             Assert.Contains("Label: -13,00 lei", screen);
@@ -52,6 +56,7 @@ public class CartJobTests
         }
         finally
         {
+            shop.Store.CheckoutAttributes[0].Required = false;
             Reset(customer);
         }
     }
@@ -65,6 +70,8 @@ public class CartJobTests
             var screen = shop.Do("tap Label: Coș");
             Assert.Contains("Alege cadoul", screen);
             Assert.Contains("Label: Gratuit", screen); // free shipping over 500 lei
+            TapAbove("Geantă organizator"); // the 1000 lei gift: refused
+            Assert.Contains("[toast] Cadoul nu a fost selectat", shop.Phone.Lines);
 
             TapAbove("Perie de gât");
 
@@ -103,7 +110,7 @@ public class CartJobTests
     [Fact]
     public async Task CheckoutWithCardPlacesTheOrderThatStaysUnpaid()
     {
-        var customer = await LoggedInWithCartAsync(2);
+        var customer = await LoggedInWithCartAsync(3); // 179,97 lei: Oney offers plans
         var orders = shop.Store.Orders.Count;
         var points = customer.RewardPoints.Count;
         try
@@ -113,6 +120,9 @@ public class CartJobTests
             Assert.Contains("CheckoutPage", screen);
             Assert.Contains(customer.Addresses[0].Address1, screen); // the address cards show their text
 
+            TapAbove("Plată în rate Oney");
+            TapAbove("Card online");
+            Assert.Contains("Rata 1", TapAbove("Plată în rate Oney")); // chosen again, the plans still show
             TapAbove("Card online");
             TapAbove("Sunt de acord", "toggle");
             screen = TapAbove("Plasează comanda");
@@ -126,6 +136,8 @@ public class CartJobTests
             Assert.False(order.Paid);
             Assert.Equal(shop.Store.PaymentMethods.Single(p => p.Name == "Card online").SystemName, order.PaymentMethod);
             Assert.Empty(customer.Cart);
+            screen = shop.Do($"navigate {shop.Phone.Find("WebView")} {shop.Url}barber-return"); // the billing page sends the shopper back
+            Assert.Contains("OrderPlacedPage", screen);
         }
         finally
         {
