@@ -201,11 +201,11 @@ namespace DalvoZo.Core.ViewModels.Checkout
                     PickupPointModel hasPickupPointSelected = CoreOpcModel.ShippingAddress.AvailablePickupPoints.FirstOrDefault(p => p.IsSelected);
                     if (hasPickupPointSelected != null)
                     {
-                        // These saves are started on the thread pool and not awaited, so the
-                        // setter returns at once. The two run concurrently in no fixed order. The
-                        // save methods send their UI updates back to the main thread themselves.
+                        // This save is started on the thread pool and not awaited, so the setter
+                        // returns at once. The save method sends its UI updates back to the main
+                        // thread itself. No shipping address save runs here: it posts home delivery,
+                        // and its answer would replace the pickup points, totals and locker button.
                         Task.Run(SaveShippingMethodAsync);
-                        Task.Run(SaveShippingAddressAsync);
                     }
                 }
 
@@ -304,9 +304,9 @@ namespace DalvoZo.Core.ViewModels.Checkout
         private Task FilterShippingAddressesAsync()
         {
             // The filter always starts from the full snapshot taken at load, so successive
-            // searches do not narrow each other. An empty term matches every address. The term
-            // must not be null, because string.Contains throws on a null value.
-            CoreOpcModel.ShippingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableShippingAddresses.Where(a => a.Text.Contains(ShippingAddressSearchTerm, StringComparison.OrdinalIgnoreCase)));
+            // searches do not narrow each other. An empty term, or none typed yet, matches every
+            // address.
+            CoreOpcModel.ShippingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableShippingAddresses.Where(a => a.Text.Contains(ShippingAddressSearchTerm ?? string.Empty, StringComparison.OrdinalIgnoreCase)));
             // Each row is allowed 76 units and the list is capped at 300. For example, 3 addresses
             // give 228, and 4 or more give 300.
             ShippingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
@@ -450,7 +450,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
 
         private Task FilterBillingAddressesAsync()
         {
-            CoreOpcModel.BillingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableBillingAddresses.Where(a => a.Text.Contains(BillingAddressSearchTerm, StringComparison.OrdinalIgnoreCase)));
+            CoreOpcModel.BillingAddress.AvailableAddresses = new ObservableRangeCollection<CoreSimpleDisplayAddress>(availableBillingAddresses.Where(a => a.Text.Contains(BillingAddressSearchTerm ?? string.Empty, StringComparison.OrdinalIgnoreCase)));
             BillingAddressListHeight = Math.Min(CoreOpcModel.BillingAddress.AvailableAddresses.Count * 76, 300);
             return Task.CompletedTask;
         }
@@ -920,7 +920,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
         {
             // if already fetched for this payment use same data
             if (OneyCheckoutPaymentModel != null)
-                return false;
+                return true;
 
             var (codeResponse, oneyInstallmentsDto) = await oneyApiService.GetCheckoutInstallmentsAsync();
             if (codeResponse != HttpStatusCode.OK || oneyInstallmentsDto == null)
@@ -977,11 +977,9 @@ namespace DalvoZo.Core.ViewModels.Checkout
             Device.BeginInvokeOnMainThread(() =>
             {
                 CoreOpcModel.BillingAddress.AvailableAddresses.Add(insertedAddress);
-                // The new billing address is also offered as a shipping address, but only the
-                // billing snapshot receives it.
-                CoreOpcModel.ShippingAddress.AvailableAddresses.Add(insertedAddress);
-                ShippingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
-                BillingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
+                // The new billing address is offered as a shipping address once it is saved (see
+                // SaveBillingAddressAsync).
+                BillingAddressListHeight = Math.Min(CoreOpcModel.BillingAddress.AvailableAddresses.Count * 76, 300);
                 OnPropertyChanged(nameof(CoreOpcModel));
             });
 
@@ -1073,6 +1071,14 @@ namespace DalvoZo.Core.ViewModels.Checkout
                     // section says.
                     CoreOpcModel.ShippingAddress.PickupInStoreSelected = true;
                     CoreOpcModel.ShippingAddress.BillToDifferentAddress = true;
+                }
+                else if (isNewBillingAddressInserted && response.UpdateSectionModel.Model.ShippingAddress != null)
+                {
+                    // A billing address added on this screen is offered as a shipping address: the
+                    // shipping list is taken from the answer, which holds it under its saved id.
+                    CoreOpcModel.ShippingAddress.AvailableAddresses = PrepareAddresses(App.Mapper.Map<CoreCheckoutShippingAddressModel>(response.UpdateSectionModel.Model.ShippingAddress).AvailableAddresses);
+                    availableShippingAddresses = CoreOpcModel.ShippingAddress.AvailableAddresses.ToList();
+                    ShippingAddressListHeight = Math.Min(CoreOpcModel.ShippingAddress.AvailableAddresses.Count * 76, 300);
                 }
 
                 // This is a full replacement of the payment section, so PreparePaymentMethods must
