@@ -49,6 +49,13 @@ namespace Xamarin.Forms.Platform.Android
             CheckForAppLink(intent);
         }
 
+        /// <summary>The destroyed activity's views leave the window: its shown pages get Disappearing.</summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            ShownPages.Detach(application);
+        }
+
         /// <summary>The top modal page (else MainPage) handles back first; if it does not, the activity finishes.</summary>
         [Obsolete]
         public override void OnBackPressed()
@@ -77,13 +84,24 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (application == app)
                 return;
-            if (application is null)
-                Looper.MessageDone += Update;
-            else
+            Looper.MessageDone -= Update;
+            Looper.MessageDone += Update;
+            if (application is not null)
                 application.DescendantAdded -= OnDescendantAdded;
             (application, shown) = (app, new List<Page>());
             app.DescendantAdded += OnDescendantAdded;
             Enable(app);
+        }
+
+        internal static void Detach(Application? app)
+        {
+            if (app is null || application != app)
+                return;
+            app.DescendantAdded -= OnDescendantAdded;
+            var before = shown;
+            (application, shown) = (null, new List<Page>());
+            foreach (var page in Enumerable.Reverse(before))
+                page.SendDisappearing();
         }
 
         private static void OnDescendantAdded(object? sender, ElementEventArgs e) => Enable(e.Element);

@@ -19,7 +19,6 @@ public class CartJobTests
     public async Task CartQuantityAttributeCouponAndRemoveKeepTheTotalsRight()
     {
         var customer = await LoggedInWithCartAsync(1);
-        shop.Store.CheckoutAttributes[0].Required = true; // "Servicii suplimentare", the first of two
         try
         {
             shop.Do("tap Label: Coș");
@@ -29,13 +28,12 @@ public class CartJobTests
 
             shop.Do("tap Button: +");
             Assert.Equal(2, customer.Cart.Single().Quantity);
-            Assert.Contains("[toast] Servicii suplimentare este obligatoriu.", shop.Phone.Lines); // required, none chosen yet
+            Assert.Contains("[toast] Servicii suplimentare este obligatoriu.", shop.Phone.Lines); // the seed's required attribute, none chosen yet
             shop.Do("toggle " + (shop.Phone.Find("Asigurare colet") - 1));
             shop.Do("type " + shop.Phone.Find("Cod cupon") + " dalvozo10");
             var screen = shop.Do("tap Aplică");
 
             Assert.Contains("[toast] Cantitatea a fost modificată", shop.Phone.Lines);
-            Assert.Contains("[toast] Servicii suplimentare este obligatoriu.", shop.Phone.Lines); // the seed's required checkout attribute
             Assert.Contains("[toast] Cuponul a fost aplicat", shop.Phone.Lines);
             Assert.Single(shop.Phone.Lines, l => l == "[toast] Servicii suplimentare este obligatoriu."); // not again once a value is chosen
             // 2 × 59,99 + 9,99 insurance = 129,97; 10 % off = 13,00; shipping 19,99 under the free-shipping threshold.
@@ -57,7 +55,6 @@ public class CartJobTests
         }
         finally
         {
-            shop.Store.CheckoutAttributes[0].Required = false;
             Reset(customer);
         }
     }

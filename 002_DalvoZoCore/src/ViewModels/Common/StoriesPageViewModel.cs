@@ -41,6 +41,11 @@ namespace DalvoZo.Core.ViewModels.Common
         private Timer ProgressAnimationTimer { get; set; }
 
         /// <summary>
+        /// True, once the page has gone away.
+        /// </summary>
+        private bool stopped;
+
+        /// <summary>
         /// True, if pressed.
         /// </summary>
         private bool Pressed { get; set; }
@@ -255,6 +260,7 @@ namespace DalvoZo.Core.ViewModels.Common
         /// </summary>
         public void StopStories()
         {
+            stopped = true;
             ProgressAnimationTimer?.Close();
         }
 
@@ -456,6 +462,9 @@ namespace DalvoZo.Core.ViewModels.Common
         /// </summary>
         private async Task ShowNextStoryAsync()
         {
+            // A page that went away, even before its stories loaded, shows and pops nothing.
+            if (stopped) return;
+
             CurrentStoryIndex++;
 
             if (CurrentStoryIndex >= Stories.Count)
