@@ -6,5 +6,3 @@ using Xamarin.Forms;
 [assembly: XmlnsDefinition("http://xamarin.com/schemas/2020/toolkit", "Xamarin.CommunityToolkit.Effects")]
 [assembly: XmlnsDefinition("http://xamarin.com/schemas/2020/toolkit", "Xamarin.CommunityToolkit.Extensions")]
 [assembly: XmlnsDefinition("http://xamarin.com/schemas/2020/toolkit", "Xamarin.CommunityToolkit.UI.Views")]
-// <Shadow> in WarrantiesPage.xaml (a MAUI name) is written in the Forms namespace.
-[assembly: XmlnsDefinition("http://xamarin.com/schemas/2014/forms", "Xamarin.CommunityToolkit.Core")]

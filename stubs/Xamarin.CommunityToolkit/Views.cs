@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.CommunityToolkit (not served by NuGet): Popup, Expander, AvatarView and the names WarrantiesPage.xaml sets (Safe, Shadow).
+// Stand-in for Xamarin.CommunityToolkit (not served by NuGet): Popup, Expander, RangeSlider.
 using System.Windows.Input;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -109,47 +109,6 @@ namespace Xamarin.CommunityToolkit.UI.Views
                 Content.IsVisible = IsExpanded;
         }
     }
-
-    /// <summary>A round picture: an Image showing ImageSource. Shadow is kept as set.</summary>
-    public class AvatarView : ContentView
-    {
-        public static readonly BindableProperty ImageSourceProperty =
-            BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(AvatarView));
-
-        public static readonly BindableProperty ShadowProperty =
-            BindableProperty.Create(nameof(Shadow), typeof(Core.Shadow), typeof(AvatarView));
-
-        public AvatarView()
-        {
-            var image = new Image { Aspect = Aspect.AspectFill };
-            image.SetBinding(Image.SourceProperty, new Binding(nameof(ImageSource), source: this));
-            Content = image;
-        }
-
-        public ImageSource ImageSource
-        {
-            get => (ImageSource)GetValue(ImageSourceProperty);
-            set => SetValue(ImageSourceProperty, value);
-        }
-
-        public Core.Shadow Shadow
-        {
-            get => (Core.Shadow)GetValue(ShadowProperty);
-            set => SetValue(ShadowProperty, value);
-        }
-    }
-
-    /// <summary>Safe-area padding (attached, as WarrantiesPage.xaml sets it). Only iPhones have insets to pad around, so
-    /// on Android the value is kept and nothing moves.</summary>
-    public static class Safe
-    {
-        public static readonly BindableProperty PaddingProperty =
-            BindableProperty.CreateAttached("Padding", typeof(Thickness), typeof(Safe), default(Thickness));
-
-        public static Thickness GetPadding(BindableObject bindable) => (Thickness)bindable.GetValue(PaddingProperty);
-
-        public static void SetPadding(BindableObject bindable, Thickness value) => bindable.SetValue(PaddingProperty, value);
-    }
 }
 
 namespace Xamarin.CommunityToolkit.UI.Views.Options
@@ -160,16 +119,8 @@ namespace Xamarin.CommunityToolkit.UI.Views.Options
 
 namespace Xamarin.CommunityToolkit.Core
 {
-    /// <summary>The drop shadow that WarrantiesPage.xaml writes as &lt;Shadow&gt; in the Forms XAML namespace, where XF 5 has
-    /// no such type; AssemblyInfo maps this namespace there. A text screen draws no shadow.</summary>
-    public class Shadow
-    {
-        public Brush Brush { get; set; }
-
-        public double Opacity { get; set; } = 1;
-
-        public double Radius { get; set; }
-    }
+    // Imported by the first commit, nothing from it is used.
+    internal static class NamespacePlaceholder { }
 }
 
 namespace Xamarin.CommunityToolkit.UI.Views
