@@ -14,51 +14,16 @@ public class AccountJobTests
 
     public AccountJobTests(Shop shop) => this.shop = shop;
 
-    private async Task<string> StartAsync(bool loggedIn)
-    {
-        await SecureStorage.SetAsync(Defaults.EmailKey, loggedIn ? Email : "");
-        await SecureStorage.SetAsync(Defaults.SecretKey, loggedIn ? Password : "");
-        await SecureStorage.SetAsync(Defaults.TokenKey, "");
-        var screen = shop.RestartToHome();
-        for (var i = 0; i < 3 && !screen.Contains("HomePage"); i++)
-            screen = shop.Do("back"); // a review prompt the home page may open
-        return screen + shop.Do("wait 1");
-    }
-
     /// <summary>Opens an entry of the account menu.</summary>
-    private async Task<string> AccountAsync(string entry)
+    private string Account(string entry)
     {
-        await StartAsync(true);
+        shop.Home();
         Do("tap Label: Cont");
         return Do("tap " + entry);
     }
 
-    /// <summary>Runs a command; "tap {text}" taps the nearest numbered element holding that text (a frame's label taps the frame).</summary>
-    private string Do(string command)
-    {
-        if (!command.StartsWith("tap ") || int.TryParse(command[4..], out _))
-            return shop.Do(command);
-        var lines = WaitFor(command[4..]).Split('\n');
-        for (var i = 0; i < lines.Length; i++)
-        {
-            if (!lines[i].Contains(command[4..]))
-                continue;
-            for (int j = i, indent = int.MaxValue; j >= 0; j--)
-            {
-                var text = lines[j].TrimStart();
-                if (lines[j].Length - text.Length >= indent && j != i)
-                    continue;
-                indent = lines[j].Length - text.Length;
-                if (text.StartsWith("[") && (text.Contains("View") || text.Contains("(ScrollView)")))
-                    break;
-                if (text.StartsWith("["))
-                    return shop.Phone.Run("tap " + text[1..text.IndexOf(']')]);
-            }
-        }
-
-        Assert.Fail($"nothing to tap named \"{command[4..]}\" on:\n{shop.Phone.Screen()}");
-        return null;
-    }
+    private string Do(string command) =>
+        command.StartsWith("tap ") && !int.TryParse(command[4..], out _) ? shop.Tap(command[4..]) : shop.Do(command);
 
     /// <summary>Waits (as a user does) until the screen shows the text, at most a few seconds.</summary>
     private string WaitFor(string text)
@@ -83,7 +48,7 @@ public class AccountJobTests
     [Fact]
     public async Task LoginRejectsEmptyAndWrongCredentialsThenLogsTheCustomerIn()
     {
-        await StartAsync(false);
+        shop.Home(false);
         Assert.Contains("LoginPage", Do("tap Label: Cont"));
 
         var toasts = Toasts("tap Label: Autentificare", "type 3 " + Email, "type 4 gresit", "tap Label: Autentificare", "type 4 " + Password, "tap Label: Autentificare");
@@ -97,7 +62,7 @@ public class AccountJobTests
     [Fact]
     public async Task RegistrationValidationMessagesAndContinueLogsTheNewCustomerIn()
     {
-        await StartAsync(false);
+        shop.Home(false);
         Do("tap Label: Cont");
         Do("tap Creează cont nou");
 
@@ -121,7 +86,7 @@ public class AccountJobTests
     [Fact]
     public async Task LogoutClearsTheCustomerAndShowsHome()
     {
-        await StartAsync(true);
+        shop.Home(true);
         Do("tap Label: Cont");
 
         Assert.Equal(new[] { "V-ați deconectat" }, Toasts("tap Deconectare"));
@@ -133,7 +98,7 @@ public class AccountJobTests
     [Fact]
     public async Task PasswordRecoverySendsALinkWhoseResetPageSetsTheNewPassword()
     {
-        await StartAsync(false);
+        shop.Home(false);
         Do("tap Label: Cont");
         Do("tap Ai uitat parola?");
         var customer = shop.Store.ByEmail(Email);
@@ -152,6 +117,7 @@ public class AccountJobTests
 
             Assert.Equal(new[] { "Parola nouă și confirmarea parolei noi nu coincid", "Parola a fost resetată cu succes" }, toasts);
             Assert.Equal("Nou12345!", customer.Password);
+            Assert.Equal(new[] { "Parola a fost deja resetată" }, Toasts("link " + link)); // a used link
         }
         finally
         {
@@ -172,7 +138,7 @@ public class AccountJobTests
     [Fact]
     public async Task CustomerInfoChecksItsFieldsAndConsentThenSavesTheFirstName()
     {
-        await AccountAsync("Informații client");
+        Account("Informații client");
         var customer = shop.Store.ByEmail(Email);
         try
         {
@@ -191,7 +157,7 @@ public class AccountJobTests
     [Fact]
     public async Task EditingASavedAddressSavesItOnTheServerAndListsIt()
     {
-        await AccountAsync("Label: Adrese");
+        Account("Label: Adrese");
         var address = shop.Store.ByEmail(Email).Addresses.First(a => a.Address1 == "Calea Victoriei");
         try
         {
@@ -215,7 +181,7 @@ public class AccountJobTests
     [Fact]
     public async Task OrderDetailsShowTheOrderItsTrackingLinkAndDownloadTheInvoice()
     {
-        await AccountAsync("Label: Comenzi");
+        Account("Label: Comenzi");
         Do("tap COMANDA #500");
         var screen = WaitFor("AWB500");
 
@@ -232,7 +198,7 @@ public class AccountJobTests
     [Fact]
     public async Task CancellingAPendingOrderCancelsItOnTheServer()
     {
-        await AccountAsync("Label: Comenzi");
+        Account("Label: Comenzi");
         var order = shop.Store.Orders.First(o => o.Id == 501);
         var status = order.Status;
         try
@@ -260,7 +226,7 @@ public class AccountJobTests
     [Fact]
     public async Task ReorderPutsTheOrderedProductsInTheCart()
     {
-        await AccountAsync("Label: Comenzi");
+        Account("Label: Comenzi");
         var customer = shop.Store.ByEmail(Email);
         try
         {
@@ -282,7 +248,7 @@ public class AccountJobTests
     [Fact]
     public async Task ReturnRequestNeedsAQuantityAndBankDetailsForABankRefundThenIsRegistered()
     {
-        await AccountAsync("Label: Comenzi");
+        Account("Label: Comenzi");
         try
         {
             Do("tap COMANDA #500");
@@ -309,7 +275,7 @@ public class AccountJobTests
     [Fact]
     public async Task PasswordChangeMessagesThenTheNewPasswordIsSet()
     {
-        await AccountAsync("Schimbare parolă");
+        Account("Schimbare parolă");
         var customer = shop.Store.ByEmail(Email);
         var oldPasswords = customer.OldPasswords.ToList();
         try
@@ -336,7 +302,7 @@ public class AccountJobTests
         product.Reviews.Add(new() { Id = 777001, ProductId = 2, CustomerId = customer.Id, CustomerName = "Ana Popescu", Title = "Trimmer precis", Text = "Contur curat.", Rating = 4, WrittenOn = DateTime.UtcNow, Approved = false });
         try
         {
-            var screen = await AccountAsync("Recenzii produse");
+            var screen = Account("Recenzii produse");
 
             Assert.Contains("Trimmer precis", screen);
             Assert.Contains("Contur curat.", screen);
@@ -357,7 +323,7 @@ public class AccountJobTests
         var cards = customer.Cards.ToList();
         try
         {
-            Assert.Contains("411111******1111", await AccountAsync("Cardurile mele"));
+            Assert.Contains("411111******1111", Account("Cardurile mele"));
 
             Assert.Equal(new[] { "Cardul a fost șters cu succes" }, Toasts("tap Ștergere"));
             Assert.Contains("Fără carduri", shop.Phone.Screen());
@@ -376,7 +342,7 @@ public class AccountJobTests
         var subscriptions = customer.BackInStock.ToHashSet();
         try
         {
-            var screen = await AccountAsync("Reintrat în stoc");
+            var screen = Account("Reintrat în stoc");
             Assert.Contains("Mașină de tuns Nordic Blade Classic cu fir", screen);
 
             shop.Do("toggle " + (shop.Phone.Find("Nordic Blade Classic") - 1));
@@ -394,7 +360,7 @@ public class AccountJobTests
     [Fact]
     public async Task GdprExportDownloadsTheCustomersDataAndDeletionIsRequested()
     {
-        await AccountAsync("GDPR");
+        Account("GDPR");
         var customer = shop.Store.ByEmail(Email);
         try
         {
@@ -411,7 +377,7 @@ public class AccountJobTests
     [Fact]
     public async Task RewardPointsShowTheBalanceItsValueAndHistory()
     {
-        var screen = await AccountAsync("Puncte de fidelitate");
+        var screen = Account("Puncte de fidelitate");
 
         Assert.Contains("250 puncte", screen);
         Assert.Contains("Puncte de bun venit", screen);
@@ -421,7 +387,7 @@ public class AccountJobTests
     [Fact]
     public async Task WarrantiesListTheCompletedOrdersProductsAndDownloadTheCertificate()
     {
-        var screen = await AccountAsync("Garanții");
+        var screen = Account("Garanții");
 
         Assert.Contains("Certificat de garanție: GAR 5005001", screen);
         Assert.Equal(new[] { "Se descarcă..." }, Toasts("tap Descarcă garanția"));
@@ -432,7 +398,7 @@ public class AccountJobTests
     [Fact]
     public async Task ContactFormChecksItsFieldsThenSendsTheMessage()
     {
-        await StartAsync(false);
+        shop.Home(false);
         Do("tap \\uF0C9");
         Do("tap Contact");
         Assert.Contains("TeldeRio - Cluj-Napoca", Do("tap Cluj-Napoca - vezi pe hartă"));
@@ -445,7 +411,7 @@ public class AccountJobTests
     [Fact]
     public async Task EventsListTheEventTopicsAndOpenOne()
     {
-        await StartAsync(false);
+        shop.Home(false);
         Do("tap \\uF0C9");
         Assert.Contains("Atelier de frizerie", Do("tap Evenimente"));
 
@@ -458,7 +424,7 @@ public class AccountJobTests
     [Fact]
     public async Task StoresShowTheirPinsAndOpenDirections()
     {
-        await StartAsync(false);
+        shop.Home(false);
         Do("tap \\uF0C9");
         var screen = Do("tap Magazine");
         Assert.Contains("Pin: Magazin București", screen);

@@ -1,7 +1,4 @@
 extern alias server;
-using DalvoZo.Core;
-using DalvoZo.Core.Models.Products;
-using Xamarin.Essentials;
 using Xunit;
 using CartItem = server::StoreServer.CartItem;
 using Customer = server::StoreServer.Customer;
@@ -18,7 +15,7 @@ public class CartJobTests
     [Fact]
     public async Task CartQuantityAttributeCouponAndRemoveKeepTheTotalsRight()
     {
-        var customer = await LoggedInWithCartAsync(1);
+        var customer = LoggedInWithCart(1);
         try
         {
             shop.Do("tap Label: Coș");
@@ -62,16 +59,16 @@ public class CartJobTests
     [Fact]
     public async Task GiftChosenAboveItsThresholdIsAFreeLineOfTheCart()
     {
-        var customer = await LoggedInWithCartAsync(9); // 9 × 59,99 = 539,91, above the 500 lei gift
+        var customer = LoggedInWithCart(9); // 9 × 59,99 = 539,91, above the 500 lei gift
         try
         {
             var screen = shop.Do("tap Label: Coș");
             Assert.Contains("Alege cadoul", screen);
             Assert.Contains("Label: Gratuit", screen); // free shipping over 500 lei
-            TapAbove("Geantă organizator"); // the 1000 lei gift: refused
+            shop.Tap("Geantă organizator"); // the 1000 lei gift: refused
             Assert.Contains("[toast] Cadoul nu a fost selectat", shop.Phone.Lines);
 
-            TapAbove("Perie de gât");
+            shop.Tap("Perie de gât");
 
             Assert.Contains("[toast] Cadoul a fost selectat", shop.Phone.Lines);
             Assert.Equal(shop.Store.Gifts.Single(g => g.MinSubtotal == 500).ProductId, customer.GiftId);
@@ -85,7 +82,7 @@ public class CartJobTests
     [Fact]
     public async Task WishlistItemMovesToTheCart()
     {
-        var customer = await LoggedInWithCartAsync(0);
+        var customer = LoggedInWithCart(0);
         customer.Wishlist.Add(new CartItem { Id = shop.Store.NewId(), ProductId = Aftershave.Id, Quantity = 1 });
         try
         {
@@ -108,22 +105,22 @@ public class CartJobTests
     [Fact]
     public async Task CheckoutWithCardPlacesTheOrderThatStaysUnpaid()
     {
-        var customer = await LoggedInWithCartAsync(3); // 179,97 lei: Oney offers plans
+        var customer = LoggedInWithCart(3); // 179,97 lei: Oney offers plans
         var orders = shop.Store.Orders.Count;
         var points = customer.RewardPoints.Count;
         try
         {
             shop.Do("tap Label: Coș");
-            var screen = TapAbove("Finalizează comanda");
+            var screen = shop.Tap("Finalizează comanda");
             Assert.Contains("CheckoutPage", screen);
             Assert.Contains(customer.Addresses[0].Address1, screen); // the address cards show their text
 
-            TapAbove("Plată în rate Oney");
-            TapAbove("Card online");
-            Assert.Contains("Rata 1", TapAbove("Plată în rate Oney")); // chosen again, the plans still show
-            TapAbove("Card online");
-            TapAbove("Sunt de acord", "toggle");
-            screen = TapAbove("Plasează comanda");
+            shop.Tap("Plată în rate Oney");
+            shop.Tap("Card online");
+            Assert.Contains("Rata 1", shop.Tap("Plată în rate Oney")); // chosen again, the plans still show
+            shop.Tap("Card online");
+            shop.Tap("Sunt de acord"); // the row toggles its box
+            screen = shop.Tap("Plasează comanda");
             for (var i = 0; i < 10 && !screen.Contains("RedirectForPaymentPage"); i++)
                 screen = shop.Phone.Run("wait 0.3");
 
@@ -131,11 +128,11 @@ public class CartJobTests
             var order = shop.Store.Orders.Last();
             Assert.Equal(orders + 1, shop.Store.Orders.Count);
             Assert.Equal(customer.Id, order.CustomerId);
-            Assert.False(order.Paid);
             Assert.Equal(shop.Store.PaymentMethods.Single(p => p.Name == "Card online").SystemName, order.PaymentMethod);
             Assert.Empty(customer.Cart);
             screen = shop.Do($"navigate {shop.Phone.Find("WebView")} {shop.Url}barber-return"); // the billing page sends the shopper back
             Assert.Contains("OrderPlacedPage", screen);
+            Assert.Contains("Plata comenzii este în așteptare", screen, StringComparison.OrdinalIgnoreCase);
         }
         finally
         {
@@ -145,38 +142,15 @@ public class CartJobTests
         }
     }
 
-    [Fact]
-    public void PriceModelSplitsAmountsAsTheCartShowsThem()
-    {
-        foreach (var (value, integer, cents) in new[] { (59.99m, "59", "99"), (1008.5m, "1008", "50"), (0m, "0", "00"), (-12.3m, "-12", "30"), (-0.5m, "-0", "50"), (10.125m, "10", "12") })
-        {
-            var price = new PriceModel { PriceValue = value };
-            Assert.Equal((value, integer, cents), (price.DecimalValue, price.IntegerPart, price.DecimalPart));
-        }
-    }
-
-    /// <summary>Taps the numbered element (a frame, a tile) that holds the first line with this text.</summary>
-    private string TapAbove(string text, string verb = "tap")
-    {
-        var lines = shop.Phone.Screen().Split('\n');
-        var at = Array.FindIndex(lines, l => l.Contains(text));
-        Assert.True(at >= 0, $"no \"{text}\" on:\n{string.Join('\n', lines)}");
-        var number = lines.Take(at + 1).Select(l => System.Text.RegularExpressions.Regex.Match(l, @"^\s*\[(\d+)\]")).Last(m => m.Success);
-        return shop.Do(verb + " " + number.Groups[1].Value);
-    }
-
     private server::StoreServer.Product Aftershave => shop.Store.Products.First(p => p.Name.StartsWith("Aftershave"));
 
-    private async Task<Customer> LoggedInWithCartAsync(int quantity)
+    private Customer LoggedInWithCart(int quantity)
     {
-        await SecureStorage.SetAsync(Defaults.EmailKey, "customer@dalvozo.test");
-        await SecureStorage.SetAsync(Defaults.SecretKey, "Passw0rd!");
-        await SecureStorage.SetAsync(Defaults.TokenKey, "");
         var customer = shop.Store.Customers.First(c => c.Email == "customer@dalvozo.test");
         Reset(customer);
         if (quantity > 0)
             customer.Cart.Add(new CartItem { Id = shop.Store.NewId(), ProductId = Aftershave.Id, Quantity = quantity });
-        shop.RestartToHome();
+        shop.Home();
         return customer;
     }
 

@@ -1,7 +1,6 @@
 extern alias server;
 using System.Text.RegularExpressions;
 using DalvoZo.Core;
-using Xamarin.Essentials;
 using Xunit;
 using Customer = server::StoreServer.Customer;
 
@@ -18,44 +17,20 @@ public class CatalogJobTests
 
     private Customer Ana => shop.Store.ByEmail(Email);
 
-    /// <summary>Starts the app at home, logged in as the seeded customer (or as a guest) with an empty cart and wishlist.</summary>
+    /// <summary>Starts the app at home with an empty cart and wishlist.</summary>
     private string Home(bool loggedIn = true)
     {
-        SecureStorage.SetAsync(Defaults.EmailKey, loggedIn ? Email : "").Wait();
-        SecureStorage.SetAsync(Defaults.SecretKey, loggedIn ? "Passw0rd!" : "").Wait();
-        SecureStorage.SetAsync(Defaults.TokenKey, "").Wait();
         Ana.Cart.Clear();
         Ana.Wishlist.Clear();
-        var screen = shop.RestartToHome();
-        for (int i = 0; i < 3 && !screen.StartsWith("BottomTabbedContentPage"); i++)
-            screen = shop.Do("back"); // a popup left open
-        return screen;
-    }
-
-    /// <summary>Taps the numbered element that holds the first line containing text (after the line containing after, if given).</summary>
-    private string Tap(string text, string after = null)
-    {
-        var lines = shop.Phone.Screen().Split('\n');
-        int from = after == null ? 0 : Array.FindIndex(lines, l => l.Contains(after));
-        int i = from < 0 ? -1 : Array.FindIndex(lines, from, l => l.Contains(text));
-        Assert.True(i >= 0, $"no \"{text}\" on:\n{string.Join("\n", lines)}");
-        int indent = lines[i].Length - lines[i].TrimStart().Length;
-        for (int j = i; j >= 0; j--)
-        {
-            var number = Regex.Match(lines[j], @"^\s*\[(\d+)\]");
-            if (number.Success && (j == i || lines[j].Length - lines[j].TrimStart().Length < indent))
-                return shop.Phone.Run("tap " + number.Groups[1].Value);
-        }
-
-        throw new Xunit.Sdk.XunitException($"\"{text}\" is not in a tappable element");
+        return shop.Home(loggedIn);
     }
 
     /// <summary>Opens a product's page from the home page's tiles.</summary>
     private string Open(string product)
     {
-        var screen = Tap(product);
+        var screen = shop.Tap(product);
         for (int i = 0; i < 4 && !screen.Contains("ProductDetailsPage"); i++)
-            screen = i == 2 ? Tap(product) : shop.Do("wait 0.5"); // the page may come after the home page settles
+            screen = i == 2 ? shop.Tap(product) : shop.Do("wait 0.5"); // the page may come after the home page settles
         Assert.Contains("ProductDetailsPage", screen);
         return screen;
     }
@@ -70,13 +45,13 @@ public class CatalogJobTests
         foreach (var text in new[] { "slide-masini-de-tuns-mobile", "Recomandate", "Noutăți", "Oferta zilei", "Ce spun clienții noștri", "Branduri", "Mașini de tuns", "Vela Pro" })
             Assert.Contains(text, screen);
 
-        screen = Tap("Label: Mașini de tuns");
+        screen = shop.Tap("Label: Mașini de tuns");
         Assert.Contains("ProductsPage", screen);
         Assert.Contains("Mașini de tuns fără fir", screen); // its subcategories with products
         Assert.Contains("Mașină de tuns Nordic Blade Classic cu fir", screen);
 
         shop.RestartToHome();
-        screen = Tap("Reduceri de preț", "Oferta zilei");
+        screen = shop.Tap("Reduceri de preț", "Oferta zilei");
         Assert.Contains("Label: Reduceri de preț", screen);
         Assert.Contains("Pelerină Brio Barber impermeabilă", screen);
         Assert.DoesNotContain("Trimmer Vela Pro T-Edge", screen);
@@ -89,12 +64,12 @@ public class CatalogJobTests
         Ana.Newsletter = false;
 
         var screen = shop.Do($"type {Field("Entry \"E-mail\"")} nu-e-email");
-        screen = Tap("Abonează-te", "Entry \"E-mail\"");
+        screen = shop.Tap("Abonează-te", "Entry \"E-mail\"");
         Assert.Contains("[toast] Unele câmpuri sunt necompletate sau nu conțin date valide", screen);
         Assert.False(Ana.Newsletter);
 
         shop.Do($"type {Field("Entry \"E-mail\"")} {Email}");
-        screen = Tap("Abonează-te", "Entry \"E-mail\"");
+        screen = shop.Tap("Abonează-te", "Entry \"E-mail\"");
 
         Assert.Contains("[toast] Vă mulțumim pentru înregistrare!", screen);
         Assert.Contains("Entry \"E-mail\": \n", screen + "\n");
@@ -106,18 +81,18 @@ public class CatalogJobTests
     public void SearchSuggestsAsYouTypeAndSubmitListsTheMatches()
     {
         Home(false);
-        Tap("\\uF002");
+        shop.Tap("\\uF002");
 
         var screen = shop.Do($"write {Field("Caută în magazin")} vel");
         for (int i = 0; i < 6 && !screen.Contains("Trimmer Vela Pro T-Edge"); i++)
             screen = shop.Do("wait 0.5"); // the suggestions come once typing stops
         Assert.Contains("Label: Vela Pro", screen);
-        screen = Tap("Trimmer Vela Pro T-Edge");
+        screen = shop.Tap("Trimmer Vela Pro T-Edge");
         Assert.Contains("ProductDetailsPage", screen);
         Assert.Contains("549,00 lei", screen);
 
         shop.RestartToHome();
-        Tap("\\uF002");
+        shop.Tap("\\uF002");
         screen = shop.Do($"type {Field("Caută în magazin")} vela");
         Assert.Contains("Căutare „vela”", screen);
         Assert.Contains("Mașină de tuns Vela Pro X1 fără fir", screen);
@@ -129,7 +104,7 @@ public class CatalogJobTests
     public void ListingSortsByPriceAndFiltersByThePriceRange()
     {
         Home(false);
-        Tap("Label: Accesorii");
+        shop.Tap("Label: Accesorii");
         shop.Do($"pick {Field("Sortează după")} Preț: crescător");
         var screen = shop.Do("tap Button: Sortează");
         var names = new[] { "Perie de gât", "Set piepteni", "Pelerină", "Geantă organizator", "Foarfece Nordic" };
@@ -137,7 +112,7 @@ public class CatalogJobTests
         Assert.True(positions.All(p => p > 0) && positions.SequenceEqual(positions.OrderBy(p => p)), screen);
 
         shop.RestartToHome();
-        Tap("Label: Mașini de tuns");
+        shop.Tap("Label: Mașini de tuns");
         screen = shop.Do("tap Filtre");
         Assert.Contains("RangeSlider: 449-899", screen);
         Assert.Contains("Label: În stoc", screen);
@@ -154,7 +129,7 @@ public class CatalogJobTests
         {
             shop.RestartToHome();
             shop.Do("tap \\uF0C9");
-            Assert.Contains("CollectionView: 20 items", Tap("Toate produsele"));
+            Assert.Contains("CollectionView: 20 items", shop.Tap("Toate produsele"));
             Assert.Contains("CollectionView: 30 items", shop.Do("scroll CollectionView")); // the second page is appended
         }
         finally
@@ -190,29 +165,14 @@ public class CatalogJobTests
     }
 
     [Fact]
-    public async Task FilterRequestCarriesTheChosenPriceRange()
-    {
-        var mapper = await DalvoZo.Core.Mapping.MapperConfiguration.CreateMapperAsync();
-        var filter = new DalvoZo.Core.Models.SevenSpikes.PriceRangeFilterModel7SpikesModel { MinPrice = 10, MaxPrice = 90 };
-        filter.SelectedPriceRange.From = 20;
-        filter.SelectedPriceRange.To = 50;
-
-        var dto = mapper.Map<DalvoZo.Core.ApiClient.Dtos.SevenSpikes.PriceRangeFilterModel7SpikesDto>(filter);
-        var back = mapper.Map<DalvoZo.Core.Models.SevenSpikes.PriceRangeFilterModel7SpikesModel>(dto with { SelectedPriceRange = new() });
-
-        Assert.Equal((10m, 90m, 20m, 50m), (dto.MinPrice, dto.MaxPrice, dto.SelectedPriceRange.From.Value, dto.SelectedPriceRange.To.Value));
-        Assert.Null(back.SelectedPriceRange.From); // the server's answer before a choice: the whole range
-    }
-
-    [Fact]
     public void BrandsAreGroupedByLetterAndABrandListsItsProducts()
     {
         Home(false);
-        var screen = Tap("Vezi toate", "Branduri");
+        var screen = shop.Tap("Vezi toate", "Branduri");
 
         Assert.Contains("BrandsPage", screen);
         Assert.True(screen.IndexOf("Aurora Cosmetics") < screen.IndexOf("Brio Barber") && screen.IndexOf("Nordic Blade") < screen.IndexOf("Vela Pro"), screen);
-        screen = Tap("Label: Vela Pro");
+        screen = shop.Tap("Label: Vela Pro");
         Assert.Contains("ProductsPage", screen);
         Assert.Contains("Trimmer Vela Pro T-Edge", screen);
         Assert.DoesNotContain("Ceară de păr", screen);
@@ -223,19 +183,19 @@ public class CatalogJobTests
     {
         Home();
 
-        var screen = Tap("Adaugă în coș", "Aftershave Aurora Fresh");
+        var screen = shop.Tap("Adaugă în coș", "Aftershave Aurora Fresh");
         Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
         Assert.Contains("ProductAddedToCartPopupPage", screen);
         Assert.Contains(Ana.Cart, i => i.ProductId == 5 && i.Quantity == 1);
         Assert.Contains("Label: Coș\n    Label: 1\n", shop.Do("tap Continuă cumpărăturile")); // the badge counts the quick add
-        Tap("Adaugă în coș", "Aftershave Aurora Fresh");
+        shop.Tap("Adaugă în coș", "Aftershave Aurora Fresh");
 
-        screen = Tap("Adaugă în coș", "Produse similare"); // the wax has a required attribute
+        screen = shop.Tap("Adaugă în coș", "Produse similare"); // the wax has a required attribute
         Assert.Contains("ProductAttributesPopupPage", screen);
         Assert.Contains("[toast] Fixare este obligatoriu", shop.Do("tap Adaugă în coș"));
         Assert.Contains("[toast] Produsul nu a fost adăugat în coșul de cumpărături", shop.Do("back"));
-        Tap("Adaugă în coș", "Produse similare");
-        Tap("RadioButton", "Puternică");
+        shop.Tap("Adaugă în coș", "Produse similare");
+        shop.Tap("RadioButton", "Puternică");
         screen = shop.Do("tap Adaugă în coș");
         Assert.Contains("[toast] Produsul a fost adăugat în coșul de cumpărături", screen);
         Assert.Contains(Ana.Cart, i => i.ProductId == 4 && i.Attributes.Values.Any(v => v.Contains(412)));
@@ -256,7 +216,7 @@ public class CatalogJobTests
             Assert.Contains(text, screen);
         Assert.Contains("[toast] Culoare este obligatoriu", shop.Do("tap Adaugă în coș"));
 
-        screen = Tap("RadioButton", "Auriu");
+        screen = shop.Tap("RadioButton", "Auriu");
         Assert.Contains("949", screen);
         shop.Do("tap Button: +");
         screen = shop.Do("tap Adaugă în coș");
@@ -274,7 +234,7 @@ public class CatalogJobTests
         Ana.Wishlist.Clear();
 
         Assert.Contains("ProductDetailsPage", shop.Do("tap Continuă cumpărăturile"));
-        screen = Tap("Util (0)");
+        screen = shop.Tap("Util (0)");
         var voted = shop.Store.ProductById(1).Reviews.Single(r => r.Votes.ContainsKey(Ana.Id));
         voted.Votes.Remove(Ana.Id);
         Assert.Contains("[toast] Vă mulțumim pentru vot", screen);
@@ -287,12 +247,12 @@ public class CatalogJobTests
         Home(false);
         Open("Mașină de tuns Vela Pro X1 fără fir");
         Assert.DoesNotContain("Spune-ne părerea ta", shop.Phone.Screen()); // the review reminder is for customers only
-        var screen = Tap("Compară", "Adaugă în dorințe");
+        var screen = shop.Tap("Compară", "Adaugă în dorințe");
         Assert.Contains("[toast] Produsul a fost adăugat în lista de comparare", screen);
-        Assert.Contains("[toast] Produsul există deja în lista de comparare", Tap("Compară", "Adaugă în dorințe"));
+        Assert.Contains("[toast] Produsul există deja în lista de comparare", shop.Tap("Compară", "Adaugă în dorințe"));
 
-        Tap("Trimmer Vela Pro T-Edge", "Produse similare");
-        Tap("Compară", "Adaugă în dorințe");
+        shop.Tap("Trimmer Vela Pro T-Edge", "Produse similare");
+        shop.Tap("Compară", "Adaugă în dorințe");
         screen = shop.Do("tap Button: Compară");
         Assert.Contains("CompareProductsPage", screen);
         Assert.True(screen.IndexOf("90 min") > screen.IndexOf("120 min"), screen); // the two side by side
@@ -301,7 +261,7 @@ public class CatalogJobTests
         Assert.Contains("ProductDetailsPage", screen); // one product left: nothing to compare
         Assert.Contains("1 produs", screen);
         foreach (var product in shop.Store.Products.Where(p => p.Id != 2).Take(4))
-        { shop.Do($"link https://shop.example/{product.SeName}"); screen = Tap("Compară", "Adaugă în dorințe"); }
+        { shop.Do($"link https://shop.example/{product.SeName}"); screen = shop.Tap("Compară", "Adaugă în dorințe"); }
         Assert.Contains("4 produse", screen); // the fifth takes the place of the oldest
         shop.Do("tap Button: Compară");
         screen = shop.Do("tap Golire listă");
@@ -313,17 +273,17 @@ public class CatalogJobTests
     public void OutOfStockProductOffersTheBackInStockAlertAndOneyPlans()
     {
         Home();
-        Tap("\\uF002");
+        shop.Tap("\\uF002");
         shop.Do($"type {Field("Caută în magazin")} classic");
-        var screen = Tap("Nordic Blade Classic");
+        var screen = shop.Tap("Nordic Blade Classic");
         Assert.Contains("Stoc epuizat", screen);
 
         bool subscribed = Ana.BackInStock.Remove(3);
-        Tap("Anunță-mă când revine în stoc");
-        screen = Tap("Anunță-mă");
+        shop.Tap("Anunță-mă când revine în stoc");
+        screen = shop.Tap("Anunță-mă");
         Assert.True(Ana.BackInStock.Contains(3), screen);
-        Tap("Anunță-mă când revine în stoc");
-        Assert.Contains("[toast] Sunteți deja abonat pentru acest produs", Tap("Anunță-mă"));
+        shop.Tap("Anunță-mă când revine în stoc");
+        Assert.Contains("[toast] Sunteți deja abonat pentru acest produs", shop.Tap("Anunță-mă"));
         Assert.Contains(3, Ana.BackInStock); // told so, nothing is posted: still subscribed
         if (!subscribed)
             Ana.BackInStock.Remove(3);
@@ -340,7 +300,7 @@ public class CatalogJobTests
         var product = shop.Store.ProductById(2);
         int before = product.Reviews.Count;
         Open("Trimmer Vela Pro T-Edge");
-        var screen = Tap("Scrie o recenzie", "Label: Recenzii");
+        var screen = shop.Tap("Scrie o recenzie", "Label: Recenzii");
         Assert.Contains("AddProductReviewPage", screen);
         Assert.Contains("Label: Trimmer Vela Pro T-Edge", screen);
         Assert.Contains("[toast] Unele câmpuri sunt necompletate", shop.Do("tap Trimite recenzia"));

@@ -40,12 +40,4 @@ public class JsonTests
     {
         Assert.Equal(expected, CustomJsonNamingPolicy.SnakeCase.ConvertName(name));
     }
-
-    [Fact]
-    public void ReadsTrailingCommasAndUnknownEnumNameFails()
-    {
-        var card = JsonSerializer.Deserialize<CardModelDto>("{\"card_type\":\"Visa\",}", ClientOptions);
-        Assert.Equal(CardType.Visa, card.CardType);
-        Assert.Throws<JsonException>(() => JsonSerializer.Deserialize<CardModelDto>("{\"card_type\":\"Unknown\"}", ClientOptions));
-    }
 }

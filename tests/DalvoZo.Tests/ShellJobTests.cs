@@ -12,24 +12,6 @@ public class ShellJobTests
 
     public ShellJobTests(Shop shop) => this.shop = shop;
 
-    /// <summary>Taps the numbered element that shows text: its own line or the nearest numbered line above it at a lower indent.</summary>
-    private string TapOn(string text)
-    {
-        var lines = shop.Phone.Screen().Split('\n');
-        var at = Array.FindIndex(lines, l => l.Contains(text));
-        Assert.True(at >= 0, $"no \"{text}\" on:\n{string.Join("\n", lines)}");
-        var indent = lines[at].Length - lines[at].TrimStart().Length + 1;
-        for (var i = at; i >= 0; i--)
-        {
-            var line = lines[i].TrimStart();
-            if (lines[i].Length - line.Length < indent && line.StartsWith('['))
-                return shop.Phone.Run("tap " + line.Substring(1, line.IndexOf(']') - 1));
-            indent = Math.Min(indent, lines[i].Length - line.Length);
-        }
-
-        throw new InvalidOperationException($"nothing to tap for \"{text}\"");
-    }
-
     private string Toasts(int from) => string.Join("\n", shop.Phone.Lines.Skip(from).Where(l => l.StartsWith("[toast]")));
 
     /// <summary>Closes the app (its last activity finishes), as a user swiping it away.</summary>
@@ -44,37 +26,6 @@ public class ShellJobTests
         for (var i = 0; i < 40 && screen.Contains("LoadingPage"); i++)
             screen = shop.Phone.Run("wait 0.5");
         return screen;
-    }
-
-    [Fact]
-    public void PasswordResetLinkOpensTheResetPageAndSetsTheNewPassword()
-    {
-        shop.RestartToHome();
-        var customer = shop.Store.ByEmail("customer@dalvozo.test");
-        var (password, old) = (customer.Password, customer.OldPasswords.ToList());
-        customer.RecoveryToken = "t0k3n";
-        customer.RecoveryExpires = DateTime.UtcNow.AddHours(1);
-        customer.RecoveryUsed = false;
-        try
-        {
-            var link = $"link https://shop.example/customer/PasswordRecovery?Token=t0k3n&Guid={customer.Guid}";
-            Assert.Contains("PasswordRecoveryResetPasswordPage", shop.Do(link));
-            shop.Do($"type {shop.Phone.Find("Parolă nouă")} NewPass1!");
-            shop.Do($"type {shop.Phone.Find("Confirmare parolă nouă")} NewPass1!");
-            var lines = shop.Phone.Lines.Count;
-
-            Assert.Contains("HomePage", TapOn("Resetează parola"));
-            Assert.Contains("[toast] Parola a fost resetată cu succes", Toasts(lines));
-            Assert.Equal("NewPass1!", customer.Password);
-
-            lines = shop.Phone.Lines.Count;
-            Assert.DoesNotContain("PasswordRecoveryResetPasswordPage", shop.Do(link)); // a used link
-            Assert.Contains("[toast] Parola a fost deja resetată", Toasts(lines));
-        }
-        finally
-        {
-            (customer.Password, customer.OldPasswords) = (password, old);
-        }
     }
 
     [Fact]
@@ -116,7 +67,7 @@ public class ShellJobTests
         Assert.DoesNotContain("StoriesPage", screen);
         Assert.Contains("SearchProductsPage", shop.Do("back"));
         shop.Store.StoreClosed = true; shop.Do("tap Label: Coș"); shop.Store.StoreClosed = false;
-        Assert.Contains("HomePage", WaitOutLoading(TapOn("Reîncearcă"))); // a start over opens the link no more
+        Assert.Contains("HomePage", WaitOutLoading(shop.Tap("Reîncearcă"))); // a start over opens the link no more
     }
 
     [Fact]
@@ -135,7 +86,7 @@ public class ShellJobTests
         shop.Do("push title=Ofertă body=Preț nou action=GoToEntity entity_type=Product entity_id=1 entity_name=x"); // the app is open
         Assert.Contains(shop.Store.Products.First(p => p.Id == 1).Name, WaitOutLoading(shop.Do("notification")));
         shop.Store.StoreClosed = true; shop.Do("tap Label: Coș"); shop.Store.StoreClosed = false;
-        Assert.Contains("HomePage", WaitOutLoading(TapOn("Reîncearcă"))); // a start over opens neither product again
+        Assert.Contains("HomePage", WaitOutLoading(shop.Tap("Reîncearcă"))); // a start over opens neither product again
     }
 
     [Fact]
@@ -155,7 +106,7 @@ public class ShellJobTests
             shop.Store.StoreClosed = false;
         }
 
-        screen = WaitOutLoading(TapOn("Reîncearcă"));
+        screen = WaitOutLoading(shop.Tap("Reîncearcă"));
         Assert.Contains("BottomTabbedContentPage", screen);
     }
 
@@ -197,23 +148,21 @@ public class ShellJobTests
 
         Assert.Contains("ServerErrorPage", screen);
         Assert.Contains("Eroare server", screen);
-        screen = WaitOutLoading(TapOn("Reîncearcă"));
+        screen = WaitOutLoading(shop.Tap("Reîncearcă"));
         Assert.Contains("BottomTabbedContentPage", screen);
     }
 
     [Fact]
     public async Task ExpiredSessionLogsTheCustomerOutToAGuest()
     {
-        await SecureStorage.SetAsync(Defaults.EmailKey, "customer@dalvozo.test");
-        await SecureStorage.SetAsync(Defaults.SecretKey, "Passw0rd!");
-        shop.RestartToHome();
+        shop.Home();
         var token = await SecureStorage.GetAsync(Defaults.TokenKey);
         Assert.Equal("customer@dalvozo.test", shop.Store.CustomerByToken(token)?.Email);
         shop.Do("tap Cont");
         shop.Store.Tokens.Remove(token); // the server ends the session
         var lines = shop.Phone.Lines.Count;
 
-        Assert.Contains("OrdersPage", TapOn("Comenzi"));
+        Assert.Contains("OrdersPage", shop.Tap("Comenzi"));
 
         Assert.Equal("", await SecureStorage.GetAsync(Defaults.EmailKey));
         Assert.True(shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey))?.IsGuest);
@@ -225,8 +174,7 @@ public class ShellJobTests
     [Fact]
     public async Task TabsShowBadgesAndBackWalksHome()
     {
-        await SecureStorage.SetAsync(Defaults.EmailKey, "");
-        shop.RestartToHome();
+        shop.Home(false);
         var customer = shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey));
         var product = shop.Store.Products.First(p => p.Attributes.Count == 0 && p.Stock > 120);
         customer.Cart.Add(new server::StoreServer.CartItem { Id = shop.Store.NewId(), ProductId = product.Id, Quantity = 120 });
@@ -241,7 +189,7 @@ public class ShellJobTests
             Assert.Contains(product.Name, screen);
             shop.Do("tap Label: Produse");
             var category = shop.Store.Categories.First(c => c.ParentId == 0 && shop.Store.InCategory(c.Id).Any());
-            Assert.Contains("ProductsPage", TapOn(category.Name));
+            Assert.Contains("ProductsPage", shop.Tap(category.Name));
             Assert.Contains("SearchProductsPage", shop.Do("tap Label: Produse")); // the same tab again: back to its root
             Assert.Contains("HomePage", shop.Do("back"));
             var lines = shop.Phone.Lines.Count;
@@ -262,26 +210,26 @@ public class ShellJobTests
         var customer = shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey));
 
         shop.Do("tap \\uF0C9");
-        Assert.Contains("BottomTabbedContentPage", TapOn("Label: EN"));
+        Assert.Contains("BottomTabbedContentPage", shop.Tap("Label: EN"));
         Assert.Equal(2, customer.LanguageId);
         Assert.Equal("en-US", await SecureStorage.GetAsync(Defaults.CurrentLanguageCultureNameKey));
         Assert.Contains("Label: All products", shop.Do("tap \\uF0C9"));
         Assert.False(((DalvoZo.Core.ViewModels.SideMenu.SideMenuPageViewModel)DalvoZo.Core.Views.Common.MainPagesContainerPage.FlyoutPage.Flyout.BindingContext).IsSelectedRomanianLanguage); // EN is highlighted
-        TapOn("Label: RO");
+        shop.Tap("Label: RO");
         Assert.Equal(1, customer.LanguageId);
         Assert.Equal("ro-RO", await SecureStorage.GetAsync(Defaults.CurrentLanguageCultureNameKey));
 
         shop.Do("tap \\uF0C9");
         var category = shop.Store.Categories.First(c => c.ParentId == 0 && shop.Store.InCategory(c.Id).Any());
-        Assert.Contains(category.Name, TapOn("Label: Categorii"));
-        var screen = TapOn(category.Name);
+        Assert.Contains(category.Name, shop.Tap("Label: Categorii"));
+        var screen = shop.Tap(category.Name);
         Assert.Contains("ProductsPage", screen);
         Assert.Contains(shop.Store.InCategory(category.Id).First().Name, screen);
         shop.Do("back");
 
         shop.Do("tap \\uF0C9");
-        TapOn("Label: Meniu");
-        screen = TapOn("Label: Termeni și condiții");
+        shop.Tap("Label: Meniu");
+        screen = shop.Tap("Label: Termeni și condiții");
         Assert.Contains("TopicPage", screen);
         Assert.Contains($"{shop.Store.Topics.First(t => t.Id == 3).SeName}?onlyContent", screen);
         Assert.Contains($"[web] {shop.Store.BaseUrl}/{shop.Store.Topics.First(t => t.Id == 3).SeName}?onlyContent | 200 | ", screen); // CustomWebViewRenderer's load

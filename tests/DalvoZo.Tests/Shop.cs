@@ -1,9 +1,12 @@
 extern alias server;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using DalvoZo.Core;
 using DalvoZo.Device;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Essentials;
 using Xunit;
 using Store = server::StoreServer.Store;
 using StoreServerHost = server::StoreServer.StoreServerHost;
@@ -18,10 +21,7 @@ public sealed class Shop : IDisposable
 
     public Shop()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
-        listener.Stop();
+        Url = $"http://127.0.0.1:{FreePort()}/";
         var data = Path.Combine(Path.GetTempPath(), "dalvozo-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("DALVOZO_DATA_DIR", data);
         Environment.SetEnvironmentVariable("DALVOZO_API_URL", Url);
@@ -59,6 +59,51 @@ public sealed class Shop : IDisposable
         return screen;
     }
 
+    /// <summary>Starts the app at home, logged in silently as the seeded customer (or as a guest), as a user finds it.</summary>
+    public string Home(bool loggedIn = true)
+    {
+        SecureStorage.SetAsync(Defaults.EmailKey, loggedIn ? "customer@dalvozo.test" : "").Wait();
+        SecureStorage.SetAsync(Defaults.SecretKey, loggedIn ? "Passw0rd!" : "").Wait();
+        SecureStorage.SetAsync(Defaults.TokenKey, "").Wait();
+        var screen = RestartToHome();
+        if (loggedIn)
+            screen = Phone.Run("wait 1"); // the review reminder comes after the home page
+        for (var i = 0; i < 3 && !screen.StartsWith("BottomTabbedContentPage\n  HomePage"); i++)
+            screen = Phone.Run("back"); // a popup or prompt left open
+        return screen;
+    }
+
+    /// <summary>Taps the numbered element that holds the first line with text (after the line with after, if given): its own
+    /// line or the nearest numbered line above it at a lower indent, skipping a line held by a list or scroll view.
+    /// Waits a few seconds for the text, as a user does.</summary>
+    public string Tap(string text, string after = null)
+    {
+        var screen = Phone.Screen();
+        for (var i = 0; i < 20 && !screen.Contains(text); i++)
+            screen = Phone.Run("wait 0.25");
+        var lines = screen.Split('\n');
+        for (var at = after == null ? 0 : Math.Max(0, Array.FindIndex(lines, l => l.Contains(after))); at < lines.Length; at++)
+        {
+            if (!lines[at].Contains(text))
+                continue;
+            for (int j = at, indent = int.MaxValue; j >= 0; j--)
+            {
+                var line = lines[j].TrimStart();
+                if (j != at && lines[j].Length - line.Length >= indent)
+                    continue;
+                indent = lines[j].Length - line.Length;
+                var number = Regex.Match(line, @"^\[(\d+)\](.*)");
+                if (number.Success && number.Groups[2].Value.Contains("View"))
+                    break;
+                if (number.Success)
+                    return Phone.Run("tap " + number.Groups[1].Value);
+            }
+        }
+
+        Assert.Fail($"nothing to tap holding \"{text}\" on:\n{screen}");
+        return null;
+    }
+
     /// <summary>Runs a command and returns the screen after it; the number N of "tap {text}" is looked up on the screen.</summary>
     public string Do(string command)
     {
@@ -72,6 +117,15 @@ public sealed class Shop : IDisposable
         }
 
         return Phone.Run(command);
+    }
+
+    public static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
     }
 
     public void Dispose() => server.StopAsync().Wait();

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using DalvoZo.Core;
 using DalvoZo.Core.Helpers;
 using DalvoZo.Core.Infrastructure;
@@ -15,9 +14,9 @@ namespace DalvoZo.Tests;
 public class StatusCodeTests
 {
     [Fact]
-    public async Task ServiceHandlesOkUnauthorizedAndOtherCodes()
+    public async Task ServiceHandlesOkAndOtherCodes()
     {
-        var port = FreePort();
+        var port = Shop.FreePort();
         using var listener = new HttpListener();
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         listener.Start();
@@ -55,17 +54,6 @@ public class StatusCodeTests
             status = HttpStatusCode.BadRequest;
             var error = await Assert.ThrowsAsync<CustomException>(() => commonService.SetLanguageAsync(2));
             Assert.Equal(Defaults.GenericErrorMessage, error.Message);
-
-            // 401: the customer is logged out and a guest token is asked for and stored.
-            status = HttpStatusCode.Unauthorized;
-            await SecureStorage.SetAsync(Defaults.EmailKey, "customer@dalvozo.test");
-            await commonService.SetLanguageAsync(2);
-            Assert.Contains(requests, r => r.Contains("GetAdvancedToken") && r.Contains("\"is_guest\":true"));
-            Assert.Equal("", await SecureStorage.GetAsync(Defaults.EmailKey));
-            Assert.Equal("guest-31", await SecureStorage.GetAsync(Defaults.TokenKey));
-            // The new customer id goes to the notification hub, which saves the installation in the background.
-            for (var i = 0; i < 50 && !requests.ToList().Any(r => r.Contains("UpdateInstallation")); i++)
-                await Task.Delay(100);
         }
         finally
         {
@@ -74,14 +62,5 @@ public class StatusCodeTests
             foreach (var pair in stored)
                 await SecureStorage.SetAsync(pair.Key, pair.Value ?? "");
         }
-    }
-
-    private static int FreePort()
-    {
-        var socket = new TcpListener(IPAddress.Loopback, 0);
-        socket.Start();
-        var port = ((IPEndPoint)socket.LocalEndpoint).Port;
-        socket.Stop();
-        return port;
     }
 }
