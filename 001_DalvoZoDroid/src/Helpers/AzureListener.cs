@@ -78,9 +78,16 @@ public sealed class AzureListener : Java.Lang.Object, INotificationListener
 
         if (message.Data.ContainsKey("image") && !string.IsNullOrWhiteSpace(message.Data["image"]))
         {
-            var bitmap = GetImageBitmapFromUrl(message.Data["image"]);
-            notificationBuilder.SetLargeIcon(bitmap);
-            notificationBuilder.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(bitmap).BigLargeIcon((Android.Graphics.Bitmap?)null));
+            try
+            {
+                var bitmap = GetImageBitmapFromUrl(message.Data["image"]);
+                notificationBuilder.SetLargeIcon(bitmap);
+                notificationBuilder.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(bitmap).BigLargeIcon((Android.Graphics.Bitmap?)null));
+            }
+            catch (System.Exception)
+            {
+                notificationBuilder.SetStyle(new NotificationCompat.BigTextStyle().BigText(message.Body));
+            }
         }
         else
         {
