@@ -102,6 +102,7 @@ namespace Android.Views
         internal AndroidX.Core.View.WindowInsetsControllerCompat? InsetsController { get; set; }
 
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
         public void SetStatusBarColor(Color color) => StatusBarColor = color;
     }
 }

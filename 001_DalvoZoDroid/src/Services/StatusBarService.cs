@@ -37,7 +37,7 @@ public sealed class StatusBarService : IStatusBarService
     {
         var activity = Platform.CurrentActivity;
 
-        activity.Window?.AddFlags(
+        activity.Window?.ClearFlags(
             WindowManagerFlags.Fullscreen);
 
         activity.Window?.AddFlags(
