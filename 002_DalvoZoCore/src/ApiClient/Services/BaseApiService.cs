@@ -194,13 +194,14 @@ namespace DalvoZo.Core.ApiClient.Services
         private async Task<RestRequest> CreateRequestAsync(string endpoint, Method method, object body, IEnumerable<QueryParameter> queryParameters, IEnumerable<HeaderParameter> headers,
             string authenticationToken, bool isAdministratorRequest = false, string customBaseUrl = null)
         {
+            JwtAuthenticator authenticator = null;
             if (!isAdministratorRequest)
             {
                 if (authenticationToken != string.Empty)
                 {
                     try
                     {
-                        this.RestClient.Authenticator = new JwtAuthenticator(string.IsNullOrWhiteSpace(authenticationToken) ? await this.accountApiService.GetCurrentCustomerTokenAsync() : authenticationToken);
+                        authenticator = new JwtAuthenticator(string.IsNullOrWhiteSpace(authenticationToken) ? await this.accountApiService.GetCurrentCustomerTokenAsync() : authenticationToken);
                     }
                     catch
                     {
@@ -210,7 +211,7 @@ namespace DalvoZo.Core.ApiClient.Services
             }
             else
             {
-                this.RestClient.Authenticator = new JwtAuthenticator(await this.accountApiService.GetAdministratorTokenAsync(false));
+                authenticator = new JwtAuthenticator(await this.accountApiService.GetAdministratorTokenAsync(false));
             }
 
             var request = new RestRequest(new Uri(new Uri(!string.IsNullOrWhiteSpace(customBaseUrl) ? customBaseUrl : ApiDefaults.BaseApiUrl), endpoint), method)
@@ -220,6 +221,11 @@ namespace DalvoZo.Core.ApiClient.Services
             if (body != null)
             {
                 request.AddBody(body);
+            }
+
+            if (authenticator != null)
+            {
+                await authenticator.Authenticate(this.RestClient, request);
             }
 
             return request;
