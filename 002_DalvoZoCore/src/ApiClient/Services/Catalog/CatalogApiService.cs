@@ -62,7 +62,7 @@ namespace DalvoZo.Core.ApiClient.Services.Catalog
                     string.Format(ApiDefaults.GetManufactuerEndpoint, id), 
                     Method.Post, 
                     new object());
-                return (statusCode, model.ManufacturerModel);
+                return (statusCode, model?.ManufacturerModel);
             }
             catch
             {
