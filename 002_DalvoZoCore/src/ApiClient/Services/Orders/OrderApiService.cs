@@ -78,7 +78,7 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
             }
             catch
             {
-                return (HttpStatusCode.NotAcceptable, string.Empty);
+                return (ApiDefaults.ClientExceptionStatusCode, string.Empty);
             }
         }
 
