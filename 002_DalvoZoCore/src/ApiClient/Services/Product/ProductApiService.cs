@@ -169,9 +169,9 @@ namespace DalvoZo.Core.ApiClient.Services.Product
             {
                 var queryParams = new List<QueryParameter>();
 
-                if (subscribeModel != null)
+                if (subscriptionId.HasValue)
                 {
-                    queryParams.Add(new QueryParameter("subscriptionId", subscriptionId.ToString()));
+                    queryParams.Add(new QueryParameter("subscriptionId", subscriptionId.Value.ToString()));
                 }
                 var response = await RequestAsync<ConnectSubscribeResponse>(ApiDefaults.ConnectSubscribeEndpoint, Method.Post, subscribeModel, queryParams);
                 var (responseStatusCode, connectSubscribeResponse) = response;
