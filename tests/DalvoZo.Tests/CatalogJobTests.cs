@@ -67,6 +67,9 @@ public class CatalogJobTests
         screen = shop.Tap("Abonează-te", "Entry \"E-mail\"");
         Assert.Contains("[toast] Unele câmpuri sunt necompletate sau nu conțin date valide", screen);
         Assert.False(Ana.Newsletter);
+        shop.Do($"type {Field("Entry \"E-mail\"")} {Email} x"); // an address with more after it is no address
+        Assert.Contains("[toast] Unele câmpuri sunt necompletate sau nu conțin date valide", shop.Tap("Abonează-te", "Entry \"E-mail\""));
+        Assert.False(Ana.Newsletter);
 
         shop.Do($"type {Field("Entry \"E-mail\"")} {Email}");
         screen = shop.Tap("Abonează-te", "Entry \"E-mail\"");

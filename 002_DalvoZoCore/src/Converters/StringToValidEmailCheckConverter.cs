@@ -38,7 +38,7 @@ namespace DalvoZo.Core.Converters
                 return true;
             }
 
-            var regex = new Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            var regex = new Regex(@"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\z");
 
             return regex.IsMatch(email) && !email.EndsWith(".");
         }

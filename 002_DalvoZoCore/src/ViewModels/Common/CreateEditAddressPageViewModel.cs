@@ -1211,7 +1211,7 @@ namespace DalvoZo.Core.ViewModels.Common
                 return true;
             }
 
-            var validateEmailRegex = new Regex("\\w+([-+.']\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*");
+            var validateEmailRegex = new Regex("^\\w+([-+.']\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*\\z");
 
             return !validateEmailRegex.IsMatch(value) || value.EndsWith(".");
         }

@@ -514,7 +514,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 }
             }
 
-            var emailRegex = new Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            var emailRegex = new Regex(@"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\z");
             if (ServiceSheet.CustomerEmailRequired)
             {
                 if (string.IsNullOrEmpty(ServiceSheet.CustomerEmail)
