@@ -183,7 +183,7 @@ namespace DalvoZo.Core.Mapping
                 .ForMember(m => m.PriceRangeFilter, d => d.MapFrom(s => s.PriceRangeFilter))
                 .ForMember(m => m.CategoryName, d => d.MapFrom(s => s.CategoryName.Trim()))
                 .ForMember(m => m.CategoryTemplateName, d => d.MapFrom(s => s.CategoryTemplateName.Trim()))
-                .ForMember(m => m.TotalPages, d => d.MapFrom(s => (int)(s.TotalNumberOfProducts / 18) + 1));
+                .ForMember(m => m.TotalPages, d => d.MapFrom(s => Math.Max(1, (int)((s.TotalNumberOfProducts + 17) / 18))));
             CreateMap<GiftsModelDto, GiftsModel>();
 
             CreateMap<GiftsModelDto.GiftModelDto, GiftModel>()
