@@ -25,15 +25,15 @@ namespace DalvoZo.Core.Mapping
 
             CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
                 .ForMember(dest => dest.NormalPrice, mo => mo.MapFrom(s => s.PriceValue > 0 ?
-                    new PriceModel { DecimalValue = s.PriceValue, IntegerPart = string.Format("{0:0}", Math.Truncate(s.PriceValue)), DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(s.PriceValue - Math.Truncate(s.PriceValue), 2) * 100)) } : null))
+                    new PriceModel { DecimalValue = s.PriceValue, IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(s.PriceValue, 2))), DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(s.PriceValue, 2) - Math.Truncate(Math.Round(s.PriceValue, 2))) * 100)) } : null))
                 .ForMember(dest => dest.OldPriceModel, mo => mo.MapFrom(s => s.OldPriceValue > 0 ?
-                    new PriceModel { DecimalValue = s.OldPriceValue, IntegerPart = string.Format("{0:0}", Math.Truncate(s.OldPriceValue)), DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(s.OldPriceValue - Math.Truncate(s.OldPriceValue), 2) * 100)) } : null))
+                    new PriceModel { DecimalValue = s.OldPriceValue, IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(s.OldPriceValue, 2))), DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(s.OldPriceValue, 2) - Math.Truncate(Math.Round(s.OldPriceValue, 2))) * 100)) } : null))
                 .ForMember(dest => dest.Discount, mo => mo.MapFrom(s => (!string.IsNullOrWhiteSpace(s.OldPrice) || s.HasFromPrice) && s.OldPriceValue > 0 ?
                     string.Format("- {0}%", Math.Round(100 - (s.PriceValue / s.OldPriceValue) * 100)) : null));
 
             CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
                 .ForMember(dest => dest.Price, mo => mo.MapFrom(s => s.ProductPrice.PriceValue > 0 ? 
-                new PriceModel { DecimalValue = s.ProductPrice.PriceValue, IntegerPart = string.Format("{0:0}", Math.Truncate(s.ProductPrice.PriceValue)), DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(s.ProductPrice.PriceValue - Math.Truncate(s.ProductPrice.PriceValue), 2) * 100)) } : null))
+                new PriceModel { DecimalValue = s.ProductPrice.PriceValue, IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(s.ProductPrice.PriceValue, 2))), DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(s.ProductPrice.PriceValue, 2) - Math.Truncate(Math.Round(s.ProductPrice.PriceValue, 2))) * 100)) } : null))
                 .ForMember(dest => dest.HasDiscount, mo => mo.MapFrom(s => s.ProductPrice.HasFromPrice));
 
             CreateMap<ProductReviewOverviewModelDto, ProductReviewOverviewModel>()

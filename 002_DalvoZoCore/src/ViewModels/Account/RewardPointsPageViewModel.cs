@@ -174,8 +174,8 @@ namespace DalvoZo.Core.ViewModels.Account
                         new PriceModel
                         {
                             DecimalValue = rewardPoints.RewardPointsAmountValue,
-                            IntegerPart = String.Format("{0:0}", Math.Truncate(rewardPoints.RewardPointsAmountValue)),
-                            DecimalPart = String.Format("{0:00}", Math.Truncate(Math.Round(rewardPoints.RewardPointsAmountValue - Math.Truncate(rewardPoints.RewardPointsAmountValue), 2) * 100))
+                            IntegerPart = String.Format("{0:0}", Math.Truncate(Math.Round(rewardPoints.RewardPointsAmountValue, 2))),
+                            DecimalPart = String.Format("{0:00}", Math.Round((Math.Round(rewardPoints.RewardPointsAmountValue, 2) - Math.Truncate(Math.Round(rewardPoints.RewardPointsAmountValue, 2))) * 100))
                         } : null,
                         RewardPointsBalance = rewardPoints.RewardPointsBalance,
                         MinimumRewardPointsAmount = rewardPoints.MinimumRewardPointsAmount,

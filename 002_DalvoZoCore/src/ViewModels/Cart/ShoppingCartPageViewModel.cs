@@ -1417,8 +1417,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                         ? new PriceModel
                         {
                             DecimalValue = response.OrderTotalsModel.SubtotalValue,
-                            IntegerPart = string.Format("{0:0}", Math.Truncate(response.OrderTotalsModel.SubtotalValue)),
-                            DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(response.OrderTotalsModel.SubtotalValue - Math.Truncate(response.OrderTotalsModel.SubtotalValue), 2) * 100))
+                            IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(response.OrderTotalsModel.SubtotalValue, 2))),
+                            DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(response.OrderTotalsModel.SubtotalValue, 2) - Math.Truncate(Math.Round(response.OrderTotalsModel.SubtotalValue, 2))) * 100))
                         }
                         : null;
                     var price = response.OrderTotalsModel.Shipping;
@@ -1428,8 +1428,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                         ? new PriceModel
                         {
                             DecimalValue = response.OrderTotalsModel.ShippingValue,
-                            IntegerPart = string.Format("{0:0}", Math.Truncate(response.OrderTotalsModel.ShippingValue)),
-                            DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(response.OrderTotalsModel.ShippingValue - Math.Truncate(response.OrderTotalsModel.ShippingValue), 2) * 100))
+                            IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(response.OrderTotalsModel.ShippingValue, 2))),
+                            DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(response.OrderTotalsModel.ShippingValue, 2) - Math.Truncate(Math.Round(response.OrderTotalsModel.ShippingValue, 2))) * 100))
                         }
                         : null;
                     Discount = response.Discount;
@@ -1440,8 +1440,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                         ? new PriceModel
                         {
                             DecimalValue = response.DiscountValue,
-                            IntegerPart = string.Format("{0:0}", Math.Truncate(response.DiscountValue)),
-                            DecimalPart = string.Format("{0:00}", Math.Abs(Math.Truncate(Math.Round(response.DiscountValue - Math.Truncate(response.DiscountValue), 2) * 100)))
+                            IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(response.DiscountValue, 2))),
+                            DecimalPart = string.Format("{0:00}", Math.Abs(Math.Round((Math.Round(response.DiscountValue, 2) - Math.Truncate(Math.Round(response.DiscountValue, 2))) * 100)))
                         }
                         : null;
                     DiscountVisible = response.DiscountValue < decimal.Zero;
@@ -1455,8 +1455,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                         ? new PriceModel
                         {
                             DecimalValue = response.OrderTotalsModel.OrderTotalValue,
-                            IntegerPart = string.Format("{0:0}", Math.Truncate(response.OrderTotalsModel.OrderTotalValue)),
-                            DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(response.OrderTotalsModel.OrderTotalValue - Math.Truncate(response.OrderTotalsModel.OrderTotalValue), 2) * 100))
+                            IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(response.OrderTotalsModel.OrderTotalValue, 2))),
+                            DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(response.OrderTotalsModel.OrderTotalValue, 2) - Math.Truncate(Math.Round(response.OrderTotalsModel.OrderTotalValue, 2))) * 100))
                         }
                         : null;
 

@@ -276,8 +276,8 @@ namespace DalvoZo.Core.ViewModels.Products
             ProductDetails.ProductPrice.PriceValue = new PriceModel
             {
                 DecimalValue = ProductBasePrice,
-                IntegerPart = $"{Math.Truncate(ProductBasePrice):0}",
-                DecimalPart = $"{Math.Truncate(Math.Round(ProductBasePrice - Math.Truncate(ProductBasePrice), 2) * 100):00}"
+                IntegerPart = $"{Math.Truncate(Math.Round(ProductBasePrice, 2)):0}",
+                DecimalPart = $"{Math.Round((Math.Round(ProductBasePrice, 2) - Math.Truncate(Math.Round(ProductBasePrice, 2))) * 100):00}"
             };
         }
     }
