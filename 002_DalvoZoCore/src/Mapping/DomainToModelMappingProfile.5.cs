@@ -544,7 +544,6 @@ namespace DalvoZo.Core.Mapping
             #region OrderNote
 
             CreateMap<OrderNoteModel, OrderNoteDto>()
-                .IncludeMembers(x => x.CreatedOn, x => x.CreatedOnUtc)
                 .ReverseMap();
 
             #endregion OrderNote
