@@ -17,9 +17,9 @@ namespace DalvoZo.Core.Mapping
             #region Common mapping
 
             CreateMap<AddressDto, AddressModel>()
-                .ForMember(model => model.ZipPostalCode, expression => expression.MapFrom(s => !string.IsNullOrWhiteSpace(s.ZipPostalCode)))
-                .ForMember(model => model.PhoneNumber, expression => expression.MapFrom(s => !string.IsNullOrWhiteSpace(s.PhoneNumber)))
-                .ForMember(model => model.FaxNumber, expression => expression.MapFrom(s => !string.IsNullOrWhiteSpace(s.FaxNumber)));
+                .ForMember(model => model.ZipPostalCode, expression => expression.MapFrom(s => !string.IsNullOrWhiteSpace(s.ZipPostalCode) ? s.ZipPostalCode : null))
+                .ForMember(model => model.PhoneNumber, expression => expression.MapFrom(s => !string.IsNullOrWhiteSpace(s.PhoneNumber) ? s.PhoneNumber : null))
+                .ForMember(model => model.FaxNumber, expression => expression.MapFrom(s => !string.IsNullOrWhiteSpace(s.FaxNumber) ? s.FaxNumber : null));
             #endregion
             
             #region  Order
