@@ -30,14 +30,14 @@ namespace DalvoZo.Core.Mapping
                     {
                         DecimalValue = src.OrderTotalValue,
                         IntegerPart = $"{Math.Truncate(src.OrderTotalValue):0}",
-                        DecimalPart = $"{Math.Truncate(Math.Abs(src.OrderTotalValue) * Math.Round(src.OrderTotalValue - Math.Truncate(src.OrderTotalValue), 2) * 100):00}"
+                        DecimalPart = $"{Math.Abs(Math.Truncate(Math.Round(src.OrderTotalValue - Math.Truncate(src.OrderTotalValue), 2) * 100)):00}"
                     }))
                 .ForMember(member => member.OrderTotalDiscount, opt =>
                     opt.MapFrom(src => src.OrderTotalDiscountValue >= 0 ? null : new PriceModel
                     {
                         DecimalValue = src.OrderTotalDiscountValue,
                         IntegerPart = $"{Math.Truncate(src.OrderTotalDiscountValue):0}",
-                        DecimalPart = $"{Math.Truncate(Math.Abs(src.OrderTotalDiscountValue) * Math.Round(src.OrderTotalDiscountValue - Math.Truncate(src.OrderTotalDiscountValue), 2) * 100):00}"
+                        DecimalPart = $"{Math.Abs(Math.Truncate(Math.Round(src.OrderTotalDiscountValue - Math.Truncate(src.OrderTotalDiscountValue), 2) * 100)):00}"
                     }));
             CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>(MemberList.None)
                 .ForMember(member => member.Subtotal, opt =>
