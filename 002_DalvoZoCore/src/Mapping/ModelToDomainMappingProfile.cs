@@ -104,7 +104,7 @@ namespace DalvoZo.Core.Mapping
             #region Customer
 
             CreateMap<Customers.CustomerWarrantyModel, CustomerWarrantyModelDto>();
-            CreateMap<CustomerWarrantiesModelDto, CustomerWarrantiesModelDto>();
+            CreateMap<Customers.CustomerWarrantiesModel, CustomerWarrantiesModelDto>();
 
             #endregion
 
