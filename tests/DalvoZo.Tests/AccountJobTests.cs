@@ -51,9 +51,11 @@ public class AccountJobTests
         shop.Home(false);
         Assert.Contains("LoginPage", Do("tap Label: Cont"));
 
-        var toasts = Toasts("tap Label: Autentificare", "type 3 " + Email, "type 4 gresit", "tap Label: Autentificare", "type 4 " + Password, "tap Label: Autentificare");
+        Environment.SetEnvironmentVariable("DALVOZO_FACEBOOK_IDENTITY", Email + ";Ana;fb-ana"); // a Facebook account on the customer's address
+        var toasts = Toasts("tap Label: Facebook", "tap Label: Autentificare", "type 3 " + Email, "type 4 gresit", "tap Label: Autentificare", "type 4 " + Password, "tap Label: Autentificare");
+        Environment.SetEnvironmentVariable("DALVOZO_FACEBOOK_IDENTITY", null);
 
-        Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Datele de conectare sunt incorecte", "V-ați autentificat" }, toasts);
+        Assert.Equal(new[] { $"Există deja un cont cu adresa de e-mail {Email}. Conectați-vă la acesta pentru asocierea cu Facebook, Google sau Apple", "Unele câmpuri sunt necompletate sau nu conțin date valide", "Datele de conectare sunt incorecte", "V-ați autentificat" }, toasts);
         Assert.Equal(Email, await SecureStorage.GetAsync(Defaults.EmailKey));
         Assert.Equal(Email, shop.Store.CustomerByToken(await SecureStorage.GetAsync(Defaults.TokenKey))?.Email);
         Assert.Contains("Bun venit, Ana!", Do("tap Label: Cont"));

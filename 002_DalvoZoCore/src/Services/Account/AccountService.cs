@@ -187,7 +187,8 @@ namespace DalvoZo.Core.Services.Account
 
         public async Task<AuthenticateResponse> ExternalAuthenticateAsync(ExternalAuthenticationMethod externalAuthenticationMethod, ExternalUserModel externalUser, string accessToken)
         {
-            var guestId = Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CustomerIdKey));
+            var storedGuestId = await SecureStorage.GetAsync(Defaults.CustomerIdKey);
+            var guestId = Convert.ToInt32(string.IsNullOrWhiteSpace(storedGuestId) ? "0" : storedGuestId);
 
             var externalAuthenticateRequest = new ExternalAuthenticateRequest
             {
@@ -210,7 +211,7 @@ namespace DalvoZo.Core.Services.Account
                 case HttpStatusCode.NotAcceptable:
                     throw new CustomException("Adresa de e-mail nu este completată");
                 case HttpStatusCode.Conflict:
-                    throw new CustomException($"Există deja un cont cu adresa de e-mail {externalAuthenticationMethod}. Conectați-vă la acesta pentru asocierea cu Facebook, Google sau Apple");
+                    throw new CustomException($"Există deja un cont cu adresa de e-mail {externalUser.Email}. Conectați-vă la acesta pentru asocierea cu Facebook, Google sau Apple");
             }
 
             if (statusCode != HttpStatusCode.OK)
