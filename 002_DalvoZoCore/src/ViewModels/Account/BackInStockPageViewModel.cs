@@ -57,6 +57,8 @@ namespace DalvoZo.Core.ViewModels.Account
 
         async Task SubmitPressedAsync()
         {
+            if (BackInStockSubscriptions is null)
+                return;
             IsBusy = true;
             try
             {
@@ -83,6 +85,7 @@ namespace DalvoZo.Core.ViewModels.Account
             catch
             {
                 IsBusy = false;
+                ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
             }
         }
 
@@ -119,6 +122,7 @@ namespace DalvoZo.Core.ViewModels.Account
             catch
             {
                 IsBusy = false;
+                ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
             }
         }
 
