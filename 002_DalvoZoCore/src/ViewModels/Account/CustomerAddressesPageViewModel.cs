@@ -242,7 +242,7 @@ namespace DalvoZo.Core.ViewModels.Account
 
             var newCustomerAddressEdit = new Core.ApiClient.Dtos.Customer.CustomerAddressEditModelDto
             {
-                CustomProperties = customerAddressEdit.CustomProperties,
+                CustomProperties = customerAddressEdit?.CustomProperties ?? new Dictionary<string, object>(),
                 Address = App.Mapper.Map<Core.ApiClient.Dtos.Common.CoreAddressDto>(newAddress),
             };
 
