@@ -88,14 +88,20 @@ namespace DalvoZo.Core.ViewModels.Account
                 return;
             }
 
-            isLoading = true;
-
             if (currentPage > lastPage)
             {
                 return;
             }
 
+            isLoading = true;
+
             var customerRewardPointsModelDto = (await customerApiService.GetCustomerRewardPointsAsync(currentPage)).Item2;
+
+            if (customerRewardPointsModelDto == null || customerRewardPointsModelDto.RewardPoints == null || CustomerRewardPoints?.RewardPoints == null)
+            {
+                isLoading = false;
+                return;
+            }
 
             currentPage++;
 
@@ -179,7 +185,7 @@ namespace DalvoZo.Core.ViewModels.Account
                         } : null,
                         RewardPointsBalance = rewardPoints.RewardPointsBalance,
                         MinimumRewardPointsAmount = rewardPoints.MinimumRewardPointsAmount,
-                        MinimumRewardPointsBalance = rewardPoints.RewardPointsBalance
+                        MinimumRewardPointsBalance = rewardPoints.MinimumRewardPointsBalance
                     };
                 }
 
