@@ -115,20 +115,25 @@ namespace DalvoZo.Core.ViewModels.Account
             }
 
             IsBusy = true;
-            ToastNotificationService.LongAlert("Se descarcă...");
-
-            var localStorageService = DependencyService.Get<ILocalStorageService>();
-
-            var fileUrl = $"{ApiDefaults.BaseApiUrl}/{string.Format(ApiDefaults.DownloadWarrantyEndpoint, customerWarranty.Id)}";
-            var fileName = $"Warranty-{customerWarranty.Id}.pdf";
-            var headers = new System.Collections.Generic.Dictionary<string, string>
+            try
             {
-                {"Authorization", $"Bearer {await accountApiService.GetCurrentCustomerTokenAsync()}"}
-            };
+                ToastNotificationService.LongAlert("Se descarcă...");
 
-            await localStorageService.DownloadFileAsync(fileUrl, fileName, headers);
+                var localStorageService = DependencyService.Get<ILocalStorageService>();
 
-            IsBusy = false;
+                var fileUrl = $"{ApiDefaults.BaseApiUrl}/{string.Format(ApiDefaults.DownloadWarrantyEndpoint, customerWarranty.Id)}";
+                var fileName = $"Warranty-{customerWarranty.Id}.pdf";
+                var headers = new System.Collections.Generic.Dictionary<string, string>
+                {
+                    {"Authorization", $"Bearer {await accountApiService.GetCurrentCustomerTokenAsync()}"}
+                };
+
+                await localStorageService.DownloadFileAsync(fileUrl, fileName, headers);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         private static async Task WriteReviewPressedAsync(CustomerWarrantyModel customerWarranty)
@@ -154,22 +159,26 @@ namespace DalvoZo.Core.ViewModels.Account
         private async Task FetchWarrantiesAsync()
         {
             IsBusy = true;
-
-            var warrantyValability = SelectedValability.Value switch
+            try
             {
-                "All" => null as bool?,
-                "Yes" => true,
-                _ => false
-            };
+                var warrantyValability = SelectedValability.Value switch
+                {
+                    "All" => null as bool?,
+                    "Yes" => true,
+                    _ => false
+                };
 
-            var (status, ordersModelDto) = await customerApiService.GetCustomerWarrantiesAsync(warrantyValability);
-            if (status == HttpStatusCode.OK)
-            {
-                CustomerWarrantiesModel =
-                    App.Mapper.Map<CustomerWarrantiesModelDto, CustomerWarrantiesModel>(ordersModelDto);
+                var (status, ordersModelDto) = await customerApiService.GetCustomerWarrantiesAsync(warrantyValability);
+                if (status == HttpStatusCode.OK)
+                {
+                    CustomerWarrantiesModel =
+                        App.Mapper.Map<CustomerWarrantiesModelDto, CustomerWarrantiesModel>(ordersModelDto);
+                }
             }
-
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         private async Task FilterWarantiesAsync(bool valabilityChanged = false)
