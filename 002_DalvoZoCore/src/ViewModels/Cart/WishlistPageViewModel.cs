@@ -151,6 +151,11 @@ namespace DalvoZo.Core.ViewModels.Cart
                 MainPagesContainerPage.TriggerShoppingCartItemsModified();
                 return;
             }
+            if (string.IsNullOrEmpty(ShareUrl))
+            {
+                ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
+                return;
+            }
             await Share.RequestAsync(new ShareTextRequest
             {
                 Uri = ShareUrl
