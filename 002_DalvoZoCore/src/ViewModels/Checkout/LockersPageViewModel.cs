@@ -179,9 +179,9 @@ namespace DalvoZo.Core.ViewModels.Checkout
             get => selectedLocker;
             set
             {
-                if (selectedLocker != null && value != null)
+                if (value != null)
                 {
-                    var previousLocker = Lockers.FirstOrDefault(l => l.Name == selectedLocker.Name);
+                    var previousLocker = selectedLocker == null ? null : Lockers.FirstOrDefault(l => l.Name == selectedLocker.Name);
                     if (previousLocker != null)
                     {
                         previousLocker.Selected = false;
@@ -277,7 +277,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
                 return;
             }
 
-            Lockers = new ObservableRangeCollection<LockerModel>(App.Mapper.Map<List<LockerModel>>(result.Lockers));
+            await Device.InvokeOnMainThreadAsync(() => { Lockers = new ObservableRangeCollection<LockerModel>(App.Mapper.Map<List<LockerModel>>(result.Lockers)); });
 
             if (Lockers.Count == 0)
             {
