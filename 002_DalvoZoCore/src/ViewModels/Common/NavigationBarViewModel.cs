@@ -312,25 +312,30 @@ namespace DalvoZo.Core.ViewModels.Common
 
             IsBusy = true;
 
-            //If not logged in, redirect user to login
-            (string email, string secretKey, string externalAccessToken) = await (
-                Task.Run(() => SecureStorage.GetAsync(Defaults.EmailKey)),
-                Task.Run(() => SecureStorage.GetAsync(Defaults.SecretKey)),
-                Task.Run(() => SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey)));
-
-            // Signed in means an email plus either a secret key or an external access token.
-            // Otherwise the login page is pushed and the selected tab stays as it was.
-            if (!String.IsNullOrWhiteSpace(email) && (!String.IsNullOrWhiteSpace(secretKey) || !String.IsNullOrWhiteSpace(externalAccessToken)))
+            try
             {
-                MainPagesContainerPage.CurrentNavigationBarPage = NavigationBarPage.Account;
-                SelectPage(accountPageSelected: true);
-            }
-            else
-            {
-                await MainPagesContainerPage.PushAsync(new LoginPage());
-            }
+                //If not logged in, redirect user to login
+                (string email, string secretKey, string externalAccessToken) = await (
+                    Task.Run(() => SecureStorage.GetAsync(Defaults.EmailKey)),
+                    Task.Run(() => SecureStorage.GetAsync(Defaults.SecretKey)),
+                    Task.Run(() => SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey)));
 
-            IsBusy = false;
+                // Signed in means an email plus either a secret key or an external access token.
+                // Otherwise the login page is pushed and the selected tab stays as it was.
+                if (!String.IsNullOrWhiteSpace(email) && (!String.IsNullOrWhiteSpace(secretKey) || !String.IsNullOrWhiteSpace(externalAccessToken)))
+                {
+                    MainPagesContainerPage.CurrentNavigationBarPage = NavigationBarPage.Account;
+                    SelectPage(accountPageSelected: true);
+                }
+                else
+                {
+                    await MainPagesContainerPage.PushAsync(new LoginPage());
+                }
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>
