@@ -168,6 +168,7 @@ namespace DalvoZo.Core.ViewModels.Common
                 List<AutocompleteItemModelDto> autocompleteItems = (await catalogApiService.GetSearchAutocompleteSuggestionsAsync(terms, 0)).Item2;
                 if (autocompleteItems == null || autocompleteItems.Count <= 0)
                 {
+                    Suggestions = new ObservableRangeCollection<SearchAutocompleteItemModel>();
                     return;
                 }
 
