@@ -453,7 +453,7 @@ namespace DalvoZo.Core.ViewModels.Common
             }
             catch
             {
-                // ignored
+                Stories = new ObservableRangeCollection<StoryModel>();
             }
         }
 
@@ -491,11 +491,13 @@ namespace DalvoZo.Core.ViewModels.Common
                     AutoReset = true,
                     Enabled = true
                 };
+                var storyAdvanced = 0;
                 ProgressAnimationTimer.Elapsed += async (_, _) =>
                 {
-                    if (SkipStory || Stories?.Count > 0 &&
+                    if ((SkipStory || Stories?.Count > 0 &&
                         0 <= CurrentStoryIndex && CurrentStoryIndex < Stories.Count &&
-                        Stories[CurrentStoryIndex].ProgressValue >= ProgressFrameWidth)
+                        Stories[CurrentStoryIndex].ProgressValue >= ProgressFrameWidth) &&
+                        System.Threading.Interlocked.Exchange(ref storyAdvanced, 1) == 0)
                     {
                         ProgressAnimationTimer?.Close();
 
