@@ -151,6 +151,11 @@ namespace DalvoZo.Core.ViewModels.Orders
 
         private async Task ReOrderPressedAsync()
         {
+            if (OrderDetails == null)
+            {
+                return;
+            }
+
             var (statusCode, _) = await orderApiService.ReOrderAsync(OrderDetails.Id);
 
             if (statusCode != HttpStatusCode.OK)
@@ -175,6 +180,11 @@ namespace DalvoZo.Core.ViewModels.Orders
 
         private async Task RefundPressedAsync()
         {
+            if (OrderDetails == null)
+            {
+                return;
+            }
+
             var (statusCode, returnRequest) = await returnRequestApiService.GetReturnRequestModelAsync(OrderDetails.Id);
 
             if (statusCode != HttpStatusCode.OK || returnRequest == null)
