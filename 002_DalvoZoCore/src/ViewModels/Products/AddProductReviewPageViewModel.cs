@@ -171,9 +171,10 @@ namespace DalvoZo.Core.ViewModels.Products
                 // returned nothing, the field is still null, the access throws, and the generic
                 // error toast is shown.
                 var response = await productApiService.AddProductReviewAsync(addProductReviewModelDto, productDetailsModel.Id);
-                // BadRequest is reported to the user as not being signed in. Any other status goes
-                // on to close the page.
+                // BadRequest is reported to the user as not being signed in. Any other non-success
+                // status shows the generic error, and a success status goes on to close the page.
                 if (response.Item1 == HttpStatusCode.BadRequest) throw new CustomException("Trebuie să vă autentificați pentru a trimite o recenzie");
+                if ((int)response.Item1 < 200 || (int)response.Item1 > 299) throw new Exception();
 
                 // The page is closed before the confirmation toast, so the toast appears over the
                 // previous page.
