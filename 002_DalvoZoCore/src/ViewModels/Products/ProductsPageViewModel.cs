@@ -43,6 +43,7 @@ namespace DalvoZo.Core.ViewModels.Products
         private string landingPageBackground;
         private string landingPageLogo;
         private bool isCounterEnabled;
+        private bool isCounterTimerRunning;
         private bool isLandingPage;
         private bool isLoadingMore;
         private bool filtersEnabled;
@@ -580,7 +581,7 @@ namespace DalvoZo.Core.ViewModels.Products
                 var newProductsCategory = await productApiService.GetNewProductsAsync(ProductImageSize);
                 Products = new ObservableRangeCollection<DalvoZo.Core.Models.Products.ProductSimpleModel>(App.Mapper.Map<List<DalvoZo.Core.Models.Products.ProductSimpleModel>>(newProductsCategory.Item2));
             }
-            catch { }
+            catch { ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage); }
             finally { IsVisibleShimmer = false; }
         }
 
@@ -611,9 +612,9 @@ namespace DalvoZo.Core.ViewModels.Products
         private async Task FetchSubcategoriesAsync(int subcategoryId)
         {
             var subcategoriesResult = await catalogApiService.GetCategoryAsync(new CatalogProductsCommandDto(), subcategoryId, subcategoryImageSize);
-            var subcategories = (from s in subcategoriesResult.Item2?.SubCategories where s.NumberOfProducts > 0 select s).ToList();
+            var subcategories = (from s in subcategoriesResult.Item2?.SubCategories ?? new List<DalvoZo.Core.ApiClient.Dtos.Categories.SubCategoryModelDto>() where s.NumberOfProducts > 0 select s).ToList();
 
-            SubcategoryFrameWidth = Device.Idiom == TargetIdiom.Tablet ? (Device.Info.ScaledScreenSize.Width - Defaults.SubcategoriesCollectionLeftMargin - 20 * 6) / 6.5 : (Device.Info.ScaledScreenSize.Width - Defaults.SubcategoriesCollectionLeftMargin - 16 * 6) / 32;
+            SubcategoryFrameWidth = Device.Idiom == TargetIdiom.Tablet ? (Device.Info.ScaledScreenSize.Width - Defaults.SubcategoriesCollectionLeftMargin - 20 * 6) / 6.5 : (Device.Info.ScaledScreenSize.Width - Defaults.SubcategoriesCollectionLeftMargin - 16 * 6) / 3.5;
             Subcategories = new ObservableRangeCollection<DalvoZo.Core.Models.Categories.SubcategorySimpleModel>(App.Mapper.Map<List<DalvoZo.Core.Models.Categories.SubcategorySimpleModel>>(subcategories).Where(s => NumbersOnlyHelper.OnlyNumbers(s.ImageUrl) == subcategoryImageSize));
             SubcategoriesCollectionHeight = Subcategories.Count > 0 ? Device.Idiom == TargetIdiom.Tablet ? 140 : 110 : 0;
             SubcategoriesCollectionMargin = Subcategories.Count > 0 ? Device.Idiom == TargetIdiom.Tablet ? new Thickness(0, -8, 0, 0) : new Thickness(0, -20.5, 0, 0) : new Thickness(0, -18, 0, 0);
@@ -646,8 +647,9 @@ namespace DalvoZo.Core.ViewModels.Products
 
                             if (CounterRemainingTime < TimeSpan.Zero) { IsCounterEnabled = false; }
 
-                            if (!IsFiltersChanged)
+                            if (!IsFiltersChanged && !isCounterTimerRunning)
                             {
+                                isCounterTimerRunning = true;
                                 Device.StartTimer(TimeSpan.FromMilliseconds(1000), () =>
                                 {
                                     CounterRemainingTime = CounterRemainingTime.Subtract(new TimeSpan(0, 0, 1));
@@ -655,6 +657,7 @@ namespace DalvoZo.Core.ViewModels.Products
                                     if (CounterRemainingTime >= TimeSpan.Zero) { return true; }
 
                                     IsCounterEnabled = false;
+                                    isCounterTimerRunning = false;
 
                                     return false;
                                 });
@@ -746,6 +749,7 @@ namespace DalvoZo.Core.ViewModels.Products
             catch
             {
                 IsVisibleShimmer = false;
+                ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
             }
         }
 
@@ -836,7 +840,7 @@ namespace DalvoZo.Core.ViewModels.Products
                 filterGroupModel = App.Mapper.Map<DalvoZo.Core.Models.SevenSpikes.FilterGroupModel>(ajaxFilterDto);
             }
 
-            if (filterGroupModel.CategoryDetails != null && filterGroupModel.CategoryDetails.CategoryTemplateName.Contains("LandingPage"))
+            if (filterGroupModel?.CategoryDetails != null && filterGroupModel.CategoryDetails.CategoryTemplateName.Contains("LandingPage"))
             {
                 statusBarService.SetStatusBarTheme(StatusBarStyle.DarkContent);
 
@@ -847,7 +851,7 @@ namespace DalvoZo.Core.ViewModels.Products
                 return;
             }
 
-            if (ajaxFilterDto.CatalogProductsModel.AvailableSortOptions != null)
+            if (ajaxFilterDto?.CatalogProductsModel?.AvailableSortOptions != null)
             {
                 EnableOrderBy = true;
                 var items = (from orderByOption in ajaxFilterDto.CatalogProductsModel.AvailableSortOptions select new
