@@ -90,6 +90,12 @@ public class CatalogJobTests
         for (int i = 0; i < 6 && !screen.Contains("Trimmer Vela Pro T-Edge"); i++)
             screen = shop.Do("wait 0.5"); // the suggestions come once typing stops
         Assert.Contains("Label: Vela Pro", screen);
+        for (int i = 0; i < 6 && screen.Contains("Trimmer Vela Pro T-Edge"); i++)
+            screen = shop.Do(i == 0 ? $"write {Field("Caută în magazin")} velxq" : "wait 0.5"); // a term that matches nothing
+        Assert.DoesNotContain("Trimmer Vela Pro T-Edge", screen);
+        screen = shop.Do($"write {Field("Caută în magazin")} vel");
+        for (int i = 0; i < 6 && !screen.Contains("Trimmer Vela Pro T-Edge"); i++)
+            screen = shop.Do("wait 0.5");
         screen = shop.Tap("Trimmer Vela Pro T-Edge");
         Assert.Contains("ProductDetailsPage", screen);
         Assert.Contains("549,00 lei", screen);

@@ -195,7 +195,10 @@ namespace DalvoZo.Core.ViewModels.Products
             {
                 var (_, suggestions) = await catalogApiService.GetSearchAutocompleteSuggestionsAsync(terms, AutocompleteSuggestionsImageSize);
                 if(suggestions is not { Count: > 0 })
+                {
+                    Suggestions = new ObservableRangeCollection<SearchAutocompleteItemModel>();
                     return;
+                }
                 var mappedSuggestions = App.Mapper.Map<IList<SearchAutocompleteItemModel>>(suggestions) ?? new List<SearchAutocompleteItemModel>();
                 Suggestions = new ObservableRangeCollection<SearchAutocompleteItemModel>(mappedSuggestions);
             }
