@@ -177,10 +177,13 @@ public class CatalogJobTests
     public void BrandsAreGroupedByLetterAndABrandListsItsProducts()
     {
         Home(false);
+        var lowercase = new server::StoreServer.Manufacturer { Id = 99, Name = "zenit", SeName = "zenit" }; // filed under Z
+        shop.Store.Manufacturers.Add(lowercase);
         var screen = shop.Tap("Vezi toate", "Branduri");
+        shop.Store.Manufacturers.Remove(lowercase);
 
         Assert.Contains("BrandsPage", screen);
-        Assert.True(screen.IndexOf("Aurora Cosmetics") < screen.IndexOf("Brio Barber") && screen.IndexOf("Nordic Blade") < screen.IndexOf("Vela Pro"), screen);
+        Assert.True(screen.IndexOf("Aurora Cosmetics") < screen.IndexOf("Brio Barber") && screen.IndexOf("Nordic Blade") < screen.IndexOf("Vela Pro") && screen.IndexOf("Vela Pro") < screen.IndexOf("zenit"), screen);
         screen = shop.Tap("Label: Vela Pro");
         Assert.Contains("ProductsPage", screen);
         Assert.Contains("Trimmer Vela Pro T-Edge", screen);

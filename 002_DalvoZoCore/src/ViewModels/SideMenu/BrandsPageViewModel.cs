@@ -173,7 +173,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 for (char currentLetter = 'A'; currentLetter <= 'Z'; currentLetter++)
                 {
                     var letterManufacturers = new ObservableRangeCollection<ManufacturerModel>(manufacturers.Where(manufacturer
-                                                                                                                       => manufacturer.Name.FirstOrDefault()
+                                                                                                                       => char.ToUpperInvariant(manufacturer.Name.FirstOrDefault())
                                                                                                                        == currentLetter));
                     if (!letterManufacturers.Any())
                     {
@@ -205,8 +205,10 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 }
 
                 LettersManufacturersGroups = new ObservableRangeCollection<LetterManufacturersGroupModel>(lettersManufacturersGroups);
-                LetterManufacturersGroupModel lastLetterManufacturerGroup = LettersManufacturersGroups.Last();
-                LettersManufacturersGroupsHeight = lastLetterManufacturerGroup.VerticalScrollPosition + lastLetterManufacturerGroup.ManufacturersCollectionHeight + 60;
+                LetterManufacturersGroupModel lastLetterManufacturerGroup = LettersManufacturersGroups.LastOrDefault();
+                LettersManufacturersGroupsHeight = lastLetterManufacturerGroup is null
+                                                   ? 0
+                                                   : lastLetterManufacturerGroup.VerticalScrollPosition + lastLetterManufacturerGroup.ManufacturersCollectionHeight + 60;
                 LettersCollectionHeight = LettersManufacturersGroups.Count * 24;
             }
             catch
