@@ -86,11 +86,11 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         #region Utility methods
 
-        private Task LocationPressedAsync(Position? position)
+        private async Task LocationPressedAsync(Position? position)
         {
             if (!position.HasValue)
             {
-                return Task.CompletedTask;
+                return;
             }
 
             try
@@ -101,14 +101,12 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                     Name = $"TeldeRio - {(position == Defaults.BucureștiStoreLocation ? "București" : position == Defaults.ClujStoreLocation ? "Cluj-Napoca" : "Timișoara")}"
                 };
 
-                Xamarin.Essentials.Map.OpenAsync(location, options);
+                await Xamarin.Essentials.Map.OpenAsync(location, options);
             }
             catch
             {
                 ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
             }
-
-            return Task.CompletedTask;
         }
 
         private static async Task CallSupportPressedAsync(string phoneNumber)
