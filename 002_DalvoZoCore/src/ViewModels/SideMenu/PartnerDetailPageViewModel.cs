@@ -78,6 +78,12 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
         private async Task ApplyPressedAsync()
         {
+            if (PartnerDetailsModel?.Apply == null)
+            {
+                ToastNotificationService.ShortAlert("A intervenit o problema");
+                return;
+            }
+
             if (ValidateEmail(PartnerDetailsModel.Apply.Email))
             {
                 ToastNotificationService.ShortAlert("E-mail invalid");
@@ -135,7 +141,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 return true;
             }
 
-            Regex emailRegex = new Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            Regex emailRegex = new Regex(@"\A\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\z");
             return !emailRegex.IsMatch(value) || value.EndsWith(".");
         }
 
