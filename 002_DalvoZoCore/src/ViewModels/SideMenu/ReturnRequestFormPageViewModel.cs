@@ -91,6 +91,13 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 
 			try
 			{
+				if (FindOrderModel == null)
+				{
+					await FetchFindOrderModelAsync();
+
+					return;
+				}
+
 				OrderNumberInvalid = string.IsNullOrEmpty(FindOrderModel.CustomOrderNumber);
 				EmailInvalid = FindOrderModel.FindOrderUsingEmail && (IsInvalidEmail || string.IsNullOrEmpty(FindOrderModel.CustomerEmail));
 				PhoneInvalid = FindOrderModel.FindOrderUsingPhoneNumber && string.IsNullOrEmpty(FindOrderModel.CustomerPhoneNumber);
@@ -141,6 +148,12 @@ namespace DalvoZo.Core.ViewModels.SideMenu
 		private async Task FetchFindOrderModelAsync()
 		{
 			var (_, response) = await returnRequestApiService.GetFindOrderModelAsync();
+			if (response == null)
+			{
+				ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
+
+				return;
+			}
 
 			FindOrderModel = App.Mapper.Map<FindOrderModel>(response);
 		}
