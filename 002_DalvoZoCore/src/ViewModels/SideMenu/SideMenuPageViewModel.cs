@@ -132,7 +132,8 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 FetchCategoriesAsync()
             });
 
-            InitializeMenuOptions();
+            if (IsSelectedMenuOption) InitializeMenuOptions();
+            else InitializeCategoriesOptions();
         }
 
         #endregion
