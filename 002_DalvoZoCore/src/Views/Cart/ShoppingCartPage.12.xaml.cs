@@ -80,7 +80,7 @@ namespace DalvoZo.Core.Views.Cart
                 // non-bool result leaves it unchanged.
                 if ((result as bool?) is true)
                 {
-                    ViewModel.Page = ViewModel;
+                    vm.Page = ViewModel;
                     await ViewModel.UpdateShoppingCartAsync();
                 }
             }
