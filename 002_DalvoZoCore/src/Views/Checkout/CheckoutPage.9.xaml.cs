@@ -94,6 +94,8 @@ namespace DalvoZo.Core.Views.Checkout
                 var scrollIndex = ViewModel.ShippingPickUpOptions.ToList().IndexOf(ViewModel.ShippingPickUpOptions.FirstOrDefault(x => x.IsSelected));
                 if (scrollIndex < 0)
                 {
+                    if (!ViewModel.ShippingPickUpOptions.Any())
+                        return;
                     scrollIndex = 0;
                 }
                 SelectorPickUpLocations.ScrollTo(scrollIndex, ScrollToPosition.Center, true);
