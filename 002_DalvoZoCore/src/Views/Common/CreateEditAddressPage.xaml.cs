@@ -79,6 +79,7 @@ namespace DalvoZo.Core.Views.Common
             lastNameValidationLabel.SetBinding(VisualElement.IsVisibleProperty, nameof(CreateEditAddressPageViewModel.LastNameInvalid));
 
             var formCompanyName = new Entry { Placeholder = "Company name" };
+            formCompanyName.SetBinding(Entry.TextProperty, "Address.Company");
             formCompanyName.SetBinding(VisualElement.IsEnabledProperty, "Address.CompanyEnabled");
 
             var companyNameFrame = new Frame { Content = formCompanyName };
