@@ -13,6 +13,8 @@ namespace DalvoZo.Core.Views.Common
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class StoriesPage
     {
+        private double? _baseProgressBarTop;
+
         public StoriesPage()
         {
             var viewModel = BindingContext as StoriesPageViewModel;
@@ -90,9 +92,13 @@ namespace DalvoZo.Core.Views.Common
                 if (args.PropertyName == Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SafeAreaInsetsProperty.PropertyName)
                 {
                     var marginTop = this.On<iOS>().SafeAreaInsets().Top;
+                    if (_baseProgressBarTop == null)
+                    {
+                        _baseProgressBarTop = ProgressBarContainer.Margin.Top;
+                    }
                     ProgressBarContainer.Margin = new Thickness(
                         ProgressBarContainer.Margin.Left,
-                        ProgressBarContainer.Margin.Top + marginTop,
+                        _baseProgressBarTop.Value + marginTop,
                         ProgressBarContainer.Margin.Right,
                         ProgressBarContainer.Margin.Bottom
                     );
