@@ -28,6 +28,8 @@ namespace DalvoZo.Core.Views.Home
         }
 
         public HomePage(INavigationArgs parameters) : base(parameters)
-        {}
+        {
+            InitializeComponent();
+        }
     }
 }
