@@ -20,11 +20,11 @@ namespace DalvoZo.Core.Views.Orders
                 skuLabel.SetBinding(Label.TextProperty, nameof(OrderItemModel.Sku));
 
                 var attributeInfoLabel = new Label();
-                attributeInfoLabel.SetBinding(Label.TextProperty, nameof(OrderItemModel.AttributeInfo));
+                attributeInfoLabel.SetBinding(Label.TextProperty, ".");
                 attributeInfoLabel.SetBinding(BindableObject.BindingContextProperty, nameof(OrderItemModel.AttributeInfo));
 
                 var quantityLabel = new Label();
-                quantityLabel.SetBinding(Label.TextProperty, nameof(OrderItemModel.Quantity));
+                quantityLabel.SetBinding(Label.TextProperty, ".");
                 quantityLabel.SetBinding(BindableObject.BindingContextProperty, nameof(OrderItemModel.Quantity));
 
                 var unitPriceIntegerLabel = new Label();
