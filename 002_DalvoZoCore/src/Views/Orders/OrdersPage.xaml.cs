@@ -31,7 +31,6 @@ namespace DalvoZo.Core.Views.Orders
             var shimmerLayout = new StackLayout();
             shimmerLayout.SetValue(Skeleton.IsParentProperty, true);
             shimmerLayout.SetBinding(Skeleton.IsBusyProperty, nameof(OrdersPageViewModel.IsVisibleShimmer));
-            shimmerLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(OrdersPageViewModel.CustomerOrders));
 
             var ordersView = new CollectionView();
             ordersView.SetBinding(ItemsView.ItemsSourceProperty, nameof(OrdersPageViewModel.CustomerOrders));
