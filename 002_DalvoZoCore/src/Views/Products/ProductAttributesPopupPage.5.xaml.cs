@@ -49,6 +49,8 @@ namespace DalvoZo.Core.Views.Products
                 else
                 {
                     selectedValue = ViewModel.ProductAttributeModel.ProductAttributeValues.FirstOrDefault(p => p.Name == ViewModel.SelectedValues);
+                    foreach (var value in ViewModel.ProductAttributeModel.ProductAttributeValues.Where(p => ViewModel.SelectedValues.Split(',').Select(s => s.Trim()).Contains(p.Name)))
+                        value.IsSelected = true;
                 }
             }
             if (selectedValue != null) selectedValue.IsSelected = true;
@@ -57,8 +59,8 @@ namespace DalvoZo.Core.Views.Products
         private void DataViewToSelectedControls()
         {
             ViewModel.ProductAttributeModel.ProductAttributeValues.Where(p => p.InventoryQuantity == 0)
-                .AsParallel()
-                .ForAll(p =>
+                .ToList()
+                .ForEach(p =>
                 {
                     p.IsSelected = false;
                     p.IsEnabled = false;
@@ -68,8 +70,8 @@ namespace DalvoZo.Core.Views.Products
                 Where(p => p.AttributeValueId > 0 &&
                     p.CustomerEntersQty &&
                     !string.IsNullOrEmpty(p.QuantityText))
-                .AsParallel()
-                .ForAll(p =>
+                .ToList()
+                .ForEach(p =>
                 {
                     p.IsSelected = true;
                 });
@@ -79,8 +81,8 @@ namespace DalvoZo.Core.Views.Products
                     p.CustomerEntersQty &&
                     !p.HasCheckBox &&
                     p.Quantity > 0)
-                .AsParallel()
-                .ForAll(p =>
+                .ToList()
+                .ForEach(p =>
                 {
                     p.IsEnabled = true;
                 });
@@ -160,13 +162,13 @@ namespace DalvoZo.Core.Views.Products
 
             if (string.IsNullOrEmpty(value))
             {
-                entry.Text = ViewModel.FindProductAttributeValueByProperty(nameof(ProductAttributeValueModel.CustomerEntersQty),
-                    true).FirstOrDefault().QuantityText;
-
                 ViewModel.Quantity = Convert.ToInt32("0");
 
                 ViewModel.FindProductAttributeValueByProperty(nameof(ProductAttributeValueModel.CustomerEntersQty),
                  true).FirstOrDefault().Quantity = ViewModel.Quantity;
+
+                entry.Text = ViewModel.FindProductAttributeValueByProperty(nameof(ProductAttributeValueModel.CustomerEntersQty),
+                    true).FirstOrDefault().QuantityText;
             }
             else
             {
@@ -230,8 +232,8 @@ namespace DalvoZo.Core.Views.Products
                             ViewModel.ProductAttributeModel.ProductAttributeValues.
                                 Where(p => p.AttributeValueId > 0 &&
                                     p.Quantity > 0)
-                                .AsParallel()
-                                .ForAll(p =>
+                                .ToList()
+                                .ForEach(p =>
                                 {
                                     p.IsEnabled = true;
                                     p.CustomerEntersQty = false;
@@ -244,8 +246,8 @@ namespace DalvoZo.Core.Views.Products
                                         p.CustomerEntersQty &&
                                         !p.HasCheckBox &&
                                         p.Quantity > 0)
-                                .AsParallel()
-                                .ForAll(p =>
+                                .ToList()
+                                .ForEach(p =>
                                 {
                                     p.IsEnabled = false;
                                     p.IsSelected = false;
@@ -272,9 +274,9 @@ namespace DalvoZo.Core.Views.Products
         {
             if (e.CurrentSelection.SingleOrDefault() is ProductAttributeValueModel selectedItem)
             {
-                ViewModel.FindProductAttributeValueByProperty(selectedItem.Name, selectedItem.Name).
-                    AsParallel().
-                    ForAll(p =>
+                ViewModel.FindProductAttributeValueByProperty(nameof(ProductAttributeValueModel.Name), selectedItem.Name).
+                    ToList().
+                    ForEach(p =>
                     {
                         p.IsSelected = true;
                         p.IsAlertedSuggestion = true;
@@ -287,8 +289,8 @@ namespace DalvoZo.Core.Views.Products
                     foreach (var textPropTemp in internalSelectedGuidIdListView)
                     {
                         _listViewColoasableCollection.List.OfType<object>()
-                            .AsParallel()
-                            .ForAll(p =>
+                            .ToList()
+                            .ForEach(p =>
                             {
                                 var selectedItemName = p.GetType().GetProperty(textPropTemp.Key);
 
