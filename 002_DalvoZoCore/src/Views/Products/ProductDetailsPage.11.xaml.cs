@@ -117,7 +117,7 @@ namespace DalvoZo.Core.Views.Products
                     button?.ButtonTapped.Execute(null);
                 })
             };
-            this.FormsFlowLayout.Children.Insert(currentIndex, this.DynamicButtons[item.ProductAttributeValueId]);
+            this.FormsFlowLayout.Children.Add(this.DynamicButtons[item.ProductAttributeValueId]);
             this.DynamicButtons[item.ProductAttributeValueId].GestureRecognizers.Add(pressGestureRecognizer);
         }
         private void InitializeAtrRectangle(Models.Products.ProductAttributeValueModel item, int currentIndex, object[] parentValues)
@@ -165,7 +165,7 @@ namespace DalvoZo.Core.Views.Products
                     button?.ButtonTapped.Execute(null);
                 })
             };
-            this.FormsFlowLayout.Children.Insert(currentIndex, this.Rectangles[item.ProductAttributeValueId]);
+            this.FormsFlowLayout.Children.Add(this.Rectangles[item.ProductAttributeValueId]);
             this.Rectangles[item.ProductAttributeValueId].GestureRecognizers.Add(pressGestureRecognizer);
         }
 
@@ -214,7 +214,7 @@ namespace DalvoZo.Core.Views.Products
                     button?.ButtonTapped.Execute(null);
                 })
             };
-            this.FormsFlowLayout.Children.Insert(currentIndex, this.ColorSquares[item.ProductAttributeValueId]);
+            this.FormsFlowLayout.Children.Add(this.ColorSquares[item.ProductAttributeValueId]);
             this.ColorSquares[item.ProductAttributeValueId].GestureRecognizers.Add(pressGestureRecognizer);
         }
 
