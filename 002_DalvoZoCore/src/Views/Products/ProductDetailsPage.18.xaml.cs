@@ -16,6 +16,7 @@ namespace DalvoZo.Core.Views.Products
 
         public ProductDetailsPage()
         {
+            InitializeComponent();
             this.BindingContextChanged += ProductDetailsPage_BindingContextChanged;
         }
 
