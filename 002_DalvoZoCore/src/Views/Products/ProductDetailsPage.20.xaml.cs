@@ -12,17 +12,35 @@ namespace DalvoZo.Core.Views.Products
     {
         protected override void OnBindingContextChanged()
         {
+            SubscribeAddToCart();
+
+            base.OnBindingContextChanged();
+
+            BindingContext?.DisposeWith(base.Disposables);
+            BindingContext?.InitializeAsync(null);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            SubscribeAddToCart();
+        }
+
+        protected override void OnDisappearing()
+        {
+            MessagingCenter.Unsubscribe<ProductDetailsPageViewModel, bool>(this, "AddToCart");
+            base.OnDisappearing();
+        }
+
+        private void SubscribeAddToCart()
+        {
+            MessagingCenter.Unsubscribe<ProductDetailsPageViewModel, bool>(this, "AddToCart");
             MessagingCenter.Subscribe<ProductDetailsPageViewModel, bool>(this, "AddToCart",
                 (s, scroll) =>
                 {
                     Page currentPage = Navigation.NavigationStack.Last();
                     currentPage.DisplayToastAsync("Product added to the cart!", 1000);
                 });
-
-            base.OnBindingContextChanged();
-
-            BindingContext?.DisposeWith(base.Disposables);
-            BindingContext?.InitializeAsync(null);
         }
     }
 }
