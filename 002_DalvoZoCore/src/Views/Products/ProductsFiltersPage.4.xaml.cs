@@ -58,9 +58,9 @@ namespace DalvoZo.Core.Views.Products
         {
             if (sender is Xamarin.Forms.CheckBox checkbox)
             {
-                checkbox.IsEnabled = false;
+                checkbox.InputTransparent = true;
                 await this.ViewModel.FilterItemSelectedAsync(checkbox.BindingContext as Models.SevenSpikes.SpecificationFilterItemModel);
-                checkbox.IsEnabled = true;
+                checkbox.InputTransparent = false;
             }
         }
     }
