@@ -31,6 +31,7 @@ namespace DalvoZo.Core.Views.Products
             _historicalSuggestions.Add(new Models.Search.SearchAutocompleteItemModel()); 
 
             //assign remove click event to a delete button
+            _historyClearTemplate = new CollectionTemplate();
             _historyClearTemplate.Children.Add(
                    new Button { Text = "x", FontSize = 10, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.EndAndExpand ,Opacity = 0.5 ,WidthRequest = 33, HeightRequest = 33},
                  (view) => { ViewModel.RemoveHistoryCommand.Execute(view.BindingContext); }
