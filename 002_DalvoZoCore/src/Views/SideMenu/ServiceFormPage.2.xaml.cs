@@ -196,7 +196,7 @@ namespace DalvoZo.Core.Views.SideMenu
 
                 if (DeviceInfo.Platform == DevicePlatform.iOS)
                 {
-                    mailUrl = $"message:{subject}?={body}&body={body}";
+                    mailUrl = $"mailto:{address}?subject={Uri.EscapeDataString(subject ?? string.Empty)}&body={Uri.EscapeDataString(body ?? string.Empty)}";
 
                     await Launcher.OpenAsync(new Uri(mailUrl));
 
@@ -207,7 +207,7 @@ namespace DalvoZo.Core.Views.SideMenu
                 {
                     var fromAdress   = ViewModel.CurrentEmailAccount != null ? $"from={ViewModel.CurrentEmailAccount.Email}&" : "" ;
 
-                    mailUrl = $"mailto:{address}?{fromAdress}subject={subject}&body={body}";
+                    mailUrl = $"mailto:{address}?{fromAdress}subject={Uri.EscapeDataString(subject ?? string.Empty)}&body={Uri.EscapeDataString(body ?? string.Empty)}";
                     await Launcher.OpenAsync(new Uri(mailUrl));
 
                     return;
@@ -271,8 +271,8 @@ namespace DalvoZo.Core.Views.SideMenu
 
             if (!locationEnabled)
             {
-                await ViewModel.ConfirmAsync("Mensaje", "GPS deshabilitado. Quiere abrir la configuración del dispostivo para habilitarlo?", "Abrir", "Cancelar");
-                DependencyService.Get<ILocationEnabled>().OpenSettings();
+                if (await ViewModel.ConfirmAsync("Mensaje", "GPS deshabilitado. Quiere abrir la configuración del dispostivo para habilitarlo?", "Abrir", "Cancelar"))
+                    DependencyService.Get<ILocationEnabled>().OpenSettings();
             }
 
             await Task.CompletedTask;
@@ -283,8 +283,8 @@ namespace DalvoZo.Core.Views.SideMenu
 
             if (!locationEnabled)
             {
-                await ViewModel.ConfirmAsync("Mensaje", "GPS deshabilitado. Quiere abrir la configuración del dispostivo para habilitarlo?", "Abrir", "Cancelar");
-                DependencyService.Get<ILocationEnabled>().OpenSettings();
+                if (await ViewModel.ConfirmAsync("Mensaje", "GPS deshabilitado. Quiere abrir la configuración del dispostivo para habilitarlo?", "Abrir", "Cancelar"))
+                    DependencyService.Get<ILocationEnabled>().OpenSettings();
             }
 
             await Task.CompletedTask;
@@ -304,7 +304,7 @@ namespace DalvoZo.Core.Views.SideMenu
                 if (location == null) 
                     location = await Geolocation.GetLastKnownLocationAsync();
 
-                string locationName = location.IsFromMockProvider
+                string locationName = location?.IsFromMockProvider == true
                     ? "is Fake GPS <>"
                     : "is real GPS<>";
 
