@@ -7,9 +7,9 @@ namespace DalvoZo.Core.Mapping
 {
     public sealed partial class DomainToModelMappingProfile : Profile
     {
-        private static void MapOrderTotal(IMemberConfigurationExpression<Dto.Orders.OrderDto, Model.Orders.OrderModel, Model.Products.PriceModel> c)
+        private static void MapOrderTotal(IMemberConfigurationExpression<Dto.Orders.OrderDto, Model.Orders.OrderModel, Model.Products.PriceModel> opt)
         {
-            c.MapFrom(s => s.OrderTotalValue <= 0
+            opt.MapFrom(s => s.OrderTotalValue <= 0
                 ? null
                 : new Model.Products.PriceModel
                 {
@@ -19,58 +19,58 @@ namespace DalvoZo.Core.Mapping
                 });
         }
 
-        private static void MapFullSizeImageUrl(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> d)
+        private static void MapFullSizeImageUrl(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> opt)
         {
-            d.MapFrom(e => e.DefaultPictureModel.FullSizeImageUrl);
+            opt.MapFrom(s => s.DefaultPictureModel.FullSizeImageUrl);
         }
 
-        private static void MapImageUrl(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> d)
+        private static void MapImageUrl(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> opt)
         {
-            d.MapFrom(e => e.DefaultPictureModel.ImageUrl);
+            opt.MapFrom(s => s.DefaultPictureModel.ImageUrl);
         }
 
-        private static void MapTotalReviews(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, int> c)
+        private static void MapTotalReviews(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, int> opt)
         {
-            c.MapFrom(s => s.ReviewOverviewModel.TotalReviews);
+            opt.MapFrom(s => s.ReviewOverviewModel.TotalReviews);
         }
 
-        private static void MapRating(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, decimal> d)
+        private static void MapRating(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, decimal> opt)
         {
-            d.MapFrom(e => e.ReviewOverviewModel.RatingSum != 0
-                ? (decimal)e.ReviewOverviewModel.RatingSum / (decimal)e.ReviewOverviewModel.TotalReviews
+            opt.MapFrom(s => s.ReviewOverviewModel.RatingSum != 0
+                ? (decimal)s.ReviewOverviewModel.RatingSum / s.ReviewOverviewModel.TotalReviews
                 : 0m);
         }
 
-        private static void MapDisableBuyButton(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, bool> d)
+        private static void MapDisableBuyButton(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, bool> opt)
         {
-            d.MapFrom(s => s.ProductPrice.DisableBuyButton);
+            opt.MapFrom(s => s.ProductPrice.DisableBuyButton);
         }
 
-        private static void MapOldPrice(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> d)
+        private static void MapOldPrice(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> opt)
         {
-            d.MapFrom(e => e.ProductPrice.OldPrice);
+            opt.MapFrom(s => s.ProductPrice.OldPrice);
         }
 
-        private static void MapPrice(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> d)
+        private static void MapPrice(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> opt)
         {
-            d.MapFrom(e => e.ProductPrice.Price ?? "0");
+            opt.MapFrom(s => s.ProductPrice.Price ?? "0");
         }
 
-        private static void MapDiscount(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> c)
+        private static void MapDiscount(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, string> opt)
         {
-            c.MapFrom(s => (!string.IsNullOrWhiteSpace(s.ProductPrice.OldPrice) || s.ProductPrice.HasFromPrice) && s.ProductPrice.OldPriceValue > 0
+            opt.MapFrom(s => (!string.IsNullOrWhiteSpace(s.ProductPrice.OldPrice) || s.ProductPrice.HasFromPrice) && s.ProductPrice.OldPriceValue > 0
                 ? string.Format("- {0}%", Math.Round(100m - s.ProductPrice.PriceValue / s.ProductPrice.OldPriceValue * 100m))
                 : null);
         }
 
-        private static void MapAvailableForPreOrder(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, bool> d)
+        private static void MapAvailableForPreOrder(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, bool> opt)
         {
-            d.MapFrom(e => e.ProductPrice.AvailableForPreOrder);
+            opt.MapFrom(s => s.ProductPrice.AvailableForPreOrder);
         }
 
-        private static void MapOldPriceModel(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, Model.Products.PriceModel> c)
+        private static void MapOldPriceModel(IMemberConfigurationExpression<Dto.Catalog.ProductOverviewModelDto, Model.Products.ProductSimpleModel, Model.Products.PriceModel> opt)
         {
-            c.MapFrom(s => s.ProductPrice.OldPriceValue <= 0 || s.ProductPrice.OldPriceValue == s.ProductPrice.PriceValue
+            opt.MapFrom(s => s.ProductPrice.OldPriceValue <= 0 || s.ProductPrice.OldPriceValue == s.ProductPrice.PriceValue
                 ? null
                 : new Model.Products.PriceModel
                 {

@@ -70,16 +70,16 @@ namespace DalvoZo.Core.Mapping
                                                           .ForMember(d => d.Manufacturers,
                                                                      opt => opt.MapFrom(s => s.Items.Where(item => !string.IsNullOrWhiteSpace(item.ManufacturerModel.Name)).Select(item => item.ManufacturerModel)))
                                                           .ForMember(d => d.Vendors, opt => opt.MapFrom(s => s.Items.Where(item => !string.IsNullOrWhiteSpace(item.VendorModel.Name)).Select(item => item.VendorModel)));
-            CreateMap<OrderDto, OrderModel>().ForMember(d => d.OrderStatusColor, opt => opt.MapFrom(e => ((OrderStatus)e.OrderStatusEnum).GetOrderStatusColor()))
+            CreateMap<OrderDto, OrderModel>().ForMember(d => d.OrderStatusColor, opt => opt.MapFrom(e => e.OrderStatusEnum.GetOrderStatusColor()))
                                              .ForMember(d => d.OrderStatusIcon,
-                                                        opt => opt.MapFrom(s => (OrderStatus)s.OrderStatusEnum == OrderStatus.Complete ? "\uF00C" : (OrderStatus)s.OrderStatusEnum == OrderStatus.Cancelled ? "\uF00D" : (OrderStatus)s.OrderStatusEnum == OrderStatus.Processing ? "\uF013" : "\uF252"))
+                                                        opt => opt.MapFrom(s => s.OrderStatusEnum == OrderStatus.Complete ? "\uF00C" : s.OrderStatusEnum == OrderStatus.Cancelled ? "\uF00D" : s.OrderStatusEnum == OrderStatus.Processing ? "\uF013" : "\uF252"))
                                              .ForMember(d => d.OrderTotalValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.OrderTotalValue}));
             CreateMap<PictureModelDto, PictureModel>();
             CreateMap<ProductOverviewModelDto, ProductOverviewModel>();
             CreateMap<ProductOverviewModelDto, ProductSimpleModel>().ForMember(d => d.FullSizeImageUrl, opt => opt.MapFrom(e => e.DefaultPictureModel.FullSizeImageUrl))
                                                                                         .ForMember(d => d.ImageUrl, opt => opt.MapFrom(e => e.DefaultPictureModel.ImageUrl))
                                                                                         .ForMember(d => d.NumberOfReviews, opt => opt.MapFrom(s => s.ReviewOverviewModel.TotalReviews))
-                                                                                        .ForMember(d => d.Rating, opt => opt.MapFrom(s => (int)s.ReviewOverviewModel.RatingSum))
+                                                                                        .ForMember(d => d.Rating, opt => opt.MapFrom(s => s.ReviewOverviewModel.RatingSum))
                                                                                         .ForMember(d => d.DisableBuyButton, opt => opt.MapFrom(s => s.ProductPrice.DisableBuyButton))
                                                                                         .ForMember(d => d.OldPrice, opt => opt.MapFrom(e => e.ProductPrice.OldPrice))
                                                                                         .ForMember(d => d.ProductPrice, opt => opt.MapFrom(e => e.ProductPrice.Price ?? "0"))
@@ -124,7 +124,7 @@ namespace DalvoZo.Core.Mapping
                                                    .ForMember(d => d.IsNotEmptyPhoneNumber, opt => opt.MapFrom(s => !string.IsNullOrWhiteSpace(s.PhoneNumber)))
                                                    .ForMember(d => d.IsNotEmptyFaxNumber, opt => opt.MapFrom(s => !string.IsNullOrWhiteSpace(s.FaxNumber)));
 
-            CreateMap<OrderDetailsDto, Models.Orders.OrderDetailsModel>().ForMember(d => d.OrderStatusColor, opt => opt.MapFrom(e => ((OrderStatus)e.OrderStatusEnum).GetOrderStatusColor()))
+            CreateMap<OrderDetailsDto, Models.Orders.OrderDetailsModel>().ForMember(d => d.OrderStatusColor, opt => opt.MapFrom(e => e.OrderStatusEnum.GetOrderStatusColor()))
                                                            .ForMember(d => d.OrderShipping, opt => opt.MapFrom(s => s.OrderShipping != "0.00 lei" && s.OrderShipping != "0,00 lei" ? s.OrderShipping : "Gratuit"))
                                                            .ForMember(d => d.OrderSubtotalValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.OrderSubtotalValue}))
                                                            .ForMember(d => d.OrderShippingValue, opt => opt.MapFrom(e => new PriceModel {PriceValue = e.OrderShippingValue}))

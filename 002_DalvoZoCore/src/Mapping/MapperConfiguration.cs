@@ -7,10 +7,10 @@ namespace DalvoZo.Core.Mapping
     {
         public static async Task<IMapper> CreateMapperAsync()
         {
-            var configuration = await Task.Run(() => new AutoMapper.MapperConfiguration(configuration =>
+            var configuration = await Task.Run(() => new AutoMapper.MapperConfiguration(expression =>
             {
-                configuration.AddProfile<DomainToModelMappingProfile>();
-                configuration.AddProfile<ModelToDomainMappingProfile>();
+                expression.AddProfile<DomainToModelMappingProfile>();
+                expression.AddProfile<ModelToDomainMappingProfile>();
             }));
 
             return configuration.CreateMapper();

@@ -29,13 +29,13 @@ namespace DalvoZo.Core.ApiClient.Services.BackInStockSubscription
         {
             try
             {
-                (HttpStatusCode StatusCode, string hasVisitedProductPage) = await RequestAsync<string>(string.Format(ApiDefaults.SubscribePopupPostEndpoint, productId), RestSharp.Method.Post);
+                (HttpStatusCode StatusCode, string subscribeResponse) = await RequestAsync<string>(string.Format(ApiDefaults.SubscribePopupPostEndpoint, productId), RestSharp.Method.Post);
 
-                return (StatusCode, hasVisitedProductPage);
+                return (StatusCode, subscribeResponse);
             }
             catch (Exception)
             {
-                return (ApiDefaults.ClientExceptionStatusCode, hasVisitedProductPage: null);
+                return (ApiDefaults.ClientExceptionStatusCode, subscribeResponse: null);
             }
         }
         public async Task<(HttpStatusCode code, CustomerBackInStockSubscriptionsModelDto response)> GetCustomerSubscriptionsAsync(int pageNumber)

@@ -43,8 +43,7 @@ namespace DalvoZo.Core.ApiClient.Services.Checkout
                 
                 if (response.Content.Contains("confirm_order"))
                 {
-                    var content = SystemTextJsonSerializer.Deserialize<NextStepResponse<CheckoutConfirmModelDto>>(response);
-                    return (response.StatusCode, content);
+                    return (response.StatusCode, SystemTextJsonSerializer.Deserialize<NextStepResponse<CheckoutConfirmModelDto>>(response));
                 }
                 else
                 {

@@ -20,15 +20,10 @@ namespace DalvoZo.Core.ApiClient.Services.Common
         {
             try
             {
-                var response = await RequestAsync<object>(string.Format(ApiDefaults.SetLanguageEndpoint, languageId), Method.Post, queryParameters: new List<QueryParameter>
+                return await RequestAsync<object>(string.Format(ApiDefaults.SetLanguageEndpoint, languageId), Method.Post, queryParameters: new List<QueryParameter>
             {
                 new QueryParameter("returnUrl", "/", encode: true)
             });
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
             }
             catch
             {
@@ -40,12 +35,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
         {
             try
             {
-                var response = await RequestAsync<ContactUsModelDto>(ApiDefaults.ContactUsSendEndpoint, Method.Post, model);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
+                return await RequestAsync<ContactUsModelDto>(ApiDefaults.ContactUsSendEndpoint, Method.Post, model);
             }
             catch
             {
@@ -57,12 +47,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
         {
             try
             {
-                var response = await RequestAsync<string>(ApiDefaults.GetServerTimeUtcEndpoint, Method.Get);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
+                return await RequestAsync<string>(ApiDefaults.GetServerTimeUtcEndpoint, Method.Get);
             }
             catch
             {

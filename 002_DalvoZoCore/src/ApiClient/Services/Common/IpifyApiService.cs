@@ -20,14 +20,9 @@ namespace DalvoZo.Core.ApiClient.Services.Common
         {
             try
             {
-                var response = await RequestAsync<PublicIpAddressDto>(string.Empty, Method.Get, queryParameters: new List<QueryParameter>{
+                return await RequestAsync<PublicIpAddressDto>(string.Empty, Method.Get, queryParameters: new List<QueryParameter>{
                 new QueryParameter("format", "json", encode: true)
             }, authenticationToken: string.Empty, customBaseUrl: ApiDefaults.IpifyApiUrl);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
             }
             catch
             {

@@ -19,12 +19,7 @@ namespace DalvoZo.Core.ApiClient.Services.Common
         {
             try
             {
-                var response = await RequestAsync<TopicModelDto>(string.Format(ApiDefaults.GetTopicDetailsEndpoint, topicId), Method.Get);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
+                return await RequestAsync<TopicModelDto>(string.Format(ApiDefaults.GetTopicDetailsEndpoint, topicId), Method.Get);
             }
             catch
             {

@@ -23,15 +23,10 @@ namespace DalvoZo.Core.ApiClient.Services.Country
         {
             try
             {
-                var response = await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetStateProvincesByCountryIdEndpoint, countryId), Method.Get, queryParameters: new List<QueryParameter>
+                return await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetStateProvincesByCountryIdEndpoint, countryId), Method.Get, queryParameters: new List<QueryParameter>
             {
                 new QueryParameter("addSelectStateItem", $"{addSelectStateItem}", encode: true)
             });
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
             }
             catch
             {
@@ -43,12 +38,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
         {
             try
             {
-                var response = await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetCitiesByStateProvinceEndpoint, stateProvinceId, addSelectCityItem, resultsOnly), Method.Get);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
+                return await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetCitiesByStateProvinceEndpoint, stateProvinceId, addSelectCityItem, resultsOnly), Method.Get);
             }
             catch
             {
@@ -60,12 +50,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
         {
             try
             {
-                var response = await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetStreetsByCityIdEndpoint, cityId, addSelectStreetItem, resultsOnly), Method.Get);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
+                return await RequestAsync<List<StateProvinceModelDto>>(string.Format(ApiDefaults.GetStreetsByCityIdEndpoint, cityId, addSelectStreetItem, resultsOnly), Method.Get);
             }
             catch
             {
@@ -77,12 +62,7 @@ namespace DalvoZo.Core.ApiClient.Services.Country
         {
             try
             {
-                var response = await RequestAsync<List<ZipPostalCodeModelDto>>(string.Format(ApiDefaults.GetZipPostalCodeByStreetIdEndpoint, streetId, streetNumber), Method.Get);
-
-                return (
-                    response.Item1,
-                    response.Item2
-                    );
+                return await RequestAsync<List<ZipPostalCodeModelDto>>(string.Format(ApiDefaults.GetZipPostalCodeByStreetIdEndpoint, streetId, streetNumber), Method.Get);
             }
             catch
             {

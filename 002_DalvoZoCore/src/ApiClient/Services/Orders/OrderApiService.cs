@@ -25,9 +25,9 @@ namespace DalvoZo.Core.ApiClient.Services.Orders
             try
             {
                 (HttpStatusCode httpStatus,
-                    CustomerOrdersResponse r) = await RequestAsync<CustomerOrdersResponse>(ApiDefaults.CustomerOrdersEndpoint, Method.Get);
+                    CustomerOrdersResponse customerOrdersResponse) = await RequestAsync<CustomerOrdersResponse>(ApiDefaults.CustomerOrdersEndpoint, Method.Get);
 
-                return (httpStatus, r?.Orders ?? new List<OrderDto>());
+                return (httpStatus, customerOrdersResponse?.Orders ?? new List<OrderDto>());
             }
             catch
             {

@@ -22,12 +22,7 @@ namespace DalvoZo.Core.ApiClient.Services.Service
         {
             try
             {
-                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.GetServiceSheetEndpoint, Method.Get);
-
-                var result = response;
-                (HttpStatusCode statusCode, ServiceSheetModelDto serviceSheetModel) = response;
-
-                return result;
+                return await RequestAsync<ServiceSheetModelDto>(ApiDefaults.GetServiceSheetEndpoint, Method.Get);
             }
             catch
             {
@@ -38,12 +33,7 @@ namespace DalvoZo.Core.ApiClient.Services.Service
         public async Task<(HttpStatusCode, ServiceSheetModelDto)> CreateServiceSheetAsync(ServiceSheetModelDto serviceSheetModel){
             try
             {
-                var response = await RequestAsync<ServiceSheetModelDto>(ApiDefaults.CreateServiceSheetEndpoint, Method.Post, serviceSheetModel);
-
-                var result = response;
-                (HttpStatusCode statusCode, ServiceSheetModelDto newServiceSheetModel) = response;
-
-                return result;
+                return await RequestAsync<ServiceSheetModelDto>(ApiDefaults.CreateServiceSheetEndpoint, Method.Post, serviceSheetModel);
             }
             catch
             {

@@ -29,11 +29,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<FilterGroupModelDto>(string.Format(ApiDefaults.GetFilterOptionsEndpoint, widgetZone, categoryId, manufacturerId, vendorId), Method.Get);
-
-                var result = response;
-                (HttpStatusCode status, FilterGroupModelDto filterGroupModel) = response;
-                return result;
+                return await RequestAsync<FilterGroupModelDto>(string.Format(ApiDefaults.GetFilterOptionsEndpoint, widgetZone, categoryId, manufacturerId, vendorId), Method.Get);
             }
             catch
             {
@@ -45,11 +41,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<ProductsModelDto>(string.Format(ApiDefaults.GetFilteredProductsEndpoint, imageSize), Method.Post, filteredProductsModel);
-
-                var result = response;
-                (HttpStatusCode status, ProductsModelDto filteredProductsDtoModel) = response;
-                return result;
+                return await RequestAsync<ProductsModelDto>(string.Format(ApiDefaults.GetFilteredProductsEndpoint, imageSize), Method.Post, filteredProductsModel);
             }
             catch
             {
@@ -68,7 +60,6 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
 
                 var response = await RequestAsync<WidgetZonesAnywhereSlidersModelDto>(ApiDefaults.GetAnywhereSlidersByWidgetZonesEndpoint, Method.Post, widgetZones, queryParameters);
 
-                var result = response;
                 (HttpStatusCode status, WidgetZonesAnywhereSlidersModelDto widgetZonesAnywhereSlidersModel) = response;
                 return (status, widgetZonesAnywhereSlidersModel?.WidgetSliders ?? new List<WidgetZoneAnywhereSlidersModelDto>());
             }
@@ -82,11 +73,7 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
         {
             try
             {
-                var response = await RequestAsync<HtmlWidgetsPublicFullModelDto>(string.Format(ApiDefaults.GetHtmlByWidgetZoneEndpoint, widgetZone, productId, categoryId, manufacturerId, topicId), Method.Get);
-
-                var result = response;
-                (HttpStatusCode status, HtmlWidgetsPublicFullModelDto widgetZoneHtmlSnippetModel) = response;
-                return result;
+                return await RequestAsync<HtmlWidgetsPublicFullModelDto>(string.Format(ApiDefaults.GetHtmlByWidgetZoneEndpoint, widgetZone, productId, categoryId, manufacturerId, topicId), Method.Get);
             }
             catch
             {
@@ -102,7 +89,6 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
 
                 var response = await RequestAsync<WidgetZonesJCarouselsModelDto>(endpoint, Method.Post, widgetZones);
 
-                var result = response;
                 (HttpStatusCode status, WidgetZonesJCarouselsModelDto widgetZonesJCarouselsModelDto) = response;
                 return (status, widgetZonesJCarouselsModelDto?.Carousels ?? new List<WidgetZoneJCarouselsModelDto>());
             }
@@ -118,7 +104,6 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
             {
                 var response = await RequestAsync<SaleOfTheDayOffersModelDto>(string.Format(ApiDefaults.GetSaleOfTheDayByWidgetZoneEndpoint, widgetZone, imageSize), Method.Get);
 
-                var result = response;
                 (HttpStatusCode status, SaleOfTheDayOffersModelDto saleOfTheDayOffersModelDto) = response;
                 return (status, saleOfTheDayOffersModelDto?.SaleOfTheDayOffers ?? new List<SaleOfTheDayOfferModelDto>());
             }
@@ -137,7 +122,6 @@ namespace DalvoZo.Core.ApiClient.Services.SevenSpikes
                     new QueryParameter("widgetZone", "productdetails_before_collateral", true)
                 });
 
-                var result = response;
                 (HttpStatusCode statusCode, AttachmentPublicFullDto attachmentPublicFullDto) = response;
                 return (statusCode, attachmentPublicFullDto ?? new AttachmentPublicFullDto());
             }
