@@ -120,7 +120,7 @@ namespace DalvoZo.Core
         public static int PriceDiscountsCategoryId =>
             77;
 
-        public static int ChristmasSaleCategoryId =>
+        public static int ChristmasSaleTopicId =>
             74;
 
         public static int AdjustmentAttributeId =>

@@ -87,10 +87,7 @@ namespace DalvoZo.Core.Services.Common
 
             if (httpStatusCode != HttpStatusCode.OK || serverTimeUtcAsString == null)
                 return null;
-            var convert =
-                Convert.ToDateTime(serverTimeUtcAsString, CultureInfo.InvariantCulture);
-                
-                return convert;
+            return Convert.ToDateTime(serverTimeUtcAsString, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -62,11 +62,11 @@ namespace DalvoZo.Core.ViewModels.Account
             IsBusy = true;
             try
             {
-                var response = BackInStockSubscriptions.ToDictionary(item => $"biss{item.Id}",
-                                                                     item => item.IsItemCHecked ? "on" : "");
+                var subscriptionsForm = BackInStockSubscriptions.ToDictionary(item => $"biss{item.Id}",
+                                                                              item => item.IsItemCHecked ? "on" : "");
                 BackInStockSubscriptions = BackInStockSubscriptions;
                 var (code, dto) = await backInStockSubscriptionApiService
-                    .PostCustomerSubscriptionsAsync(response);
+                    .PostCustomerSubscriptionsAsync(subscriptionsForm);
                 BackInStockSubscriptions =
                     new ObservableRangeCollection<BackInStockSubscription>(
                         dto.Subscriptions

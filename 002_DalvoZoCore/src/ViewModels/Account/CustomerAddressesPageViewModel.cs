@@ -299,14 +299,14 @@ namespace DalvoZo.Core.ViewModels.Account
 
         private async Task FetchCustomerAddressesAsync()
         {
-            var (statusCode, customerAddressesTasks) = await customerApiService.GetCustomerAddressesAsync();
+            var (statusCode, customerAddressesDto) = await customerApiService.GetCustomerAddressesAsync();
 
             if (statusCode != HttpStatusCode.OK)
             {
                 return;
             }
 
-            var tempAddresses = App.Mapper.Map<List<CoreAddressModel>>(customerAddressesTasks.Addresses);
+            var tempAddresses = App.Mapper.Map<List<CoreAddressModel>>(customerAddressesDto.Addresses);
             Addresses = new ObservableRangeCollection<CoreAddressModel>(PrepareCustomerAddresses(tempAddresses));
         }
 

@@ -66,11 +66,9 @@ namespace DalvoZo.Core.ViewModels.Account
 
         public override async Task InitializeAsync()
         {
-            var currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
-            Currency = currency;
+            Currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
 
-            var currencyPosition = await SecureStorage.GetAsync(Defaults.CurrencyPositionKey);
-            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(currencyPosition);
+            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CurrencyPositionKey));
 
             await Task.WhenAll(new List<Task>
             {

@@ -168,11 +168,11 @@ namespace DalvoZo.Core.ViewModels.Account
                     _ => false
                 };
 
-                var (status, ordersModelDto) = await customerApiService.GetCustomerWarrantiesAsync(warrantyValability);
+                var (status, warrantiesModelDto) = await customerApiService.GetCustomerWarrantiesAsync(warrantyValability);
                 if (status == HttpStatusCode.OK)
                 {
                     CustomerWarrantiesModel =
-                        App.Mapper.Map<CustomerWarrantiesModelDto, CustomerWarrantiesModel>(ordersModelDto);
+                        App.Mapper.Map<CustomerWarrantiesModelDto, CustomerWarrantiesModel>(warrantiesModelDto);
                 }
             }
             finally

@@ -1175,14 +1175,14 @@ namespace DalvoZo.Core.ViewModels.Cart
             }
 
             // The three stored values are read in parallel.
-            var name = Task.Run(() => SecureStorage.GetAsync(Defaults.EmailKey));
-            var bearerToken = Task.Run(() => SecureStorage.GetAsync(Defaults.SecretKey));
-            var externalAccessToken = Task.Run(() => SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey));
-            var (iso, token, externalToken) = await (name, bearerToken, externalAccessToken);
+            var emailTask = Task.Run(() => SecureStorage.GetAsync(Defaults.EmailKey));
+            var secretTask = Task.Run(() => SecureStorage.GetAsync(Defaults.SecretKey));
+            var externalAccessTokenTask = Task.Run(() => SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey));
+            var (email, secret, externalToken) = await (emailTask, secretTask, externalAccessTokenTask);
 
-            // Checkout needs the stored email and at least one of the bearer and external tokens.
+            // Checkout needs the stored email and at least one of the stored secret or external token.
             // Without them, the login page opens.
-            if (!string.IsNullOrWhiteSpace(iso) && (!string.IsNullOrWhiteSpace(token) || !string.IsNullOrWhiteSpace(externalToken)))
+            if (!string.IsNullOrWhiteSpace(email) && (!string.IsNullOrWhiteSpace(secret) || !string.IsNullOrWhiteSpace(externalToken)))
             {
                 await MainPagesContainerPage.PushAsync(new CheckoutPage());
                 return;
@@ -1421,9 +1421,8 @@ namespace DalvoZo.Core.ViewModels.Cart
                             DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(response.OrderTotalsModel.SubtotalValue, 2) - Math.Truncate(Math.Round(response.OrderTotalsModel.SubtotalValue, 2))) * 100))
                         }
                         : null;
-                    var price = response.OrderTotalsModel.Shipping;
                     // Zero shipping is shown as "Gratuit". Both decimal separators are matched.
-                    DispatchPrice = price is "0.00 lei" or "0,00 lei" ? "Gratuit" : response.OrderTotalsModel.Shipping;
+                    DispatchPrice = response.OrderTotalsModel.Shipping is "0.00 lei" or "0,00 lei" ? "Gratuit" : response.OrderTotalsModel.Shipping;
                     DispatchPriceValue = response.OrderTotalsModel.ShippingValue > decimal.Zero
                         ? new PriceModel
                         {

@@ -191,7 +191,7 @@ namespace DalvoZo.Core.ViewModels.Cart
                 }
                 else
                 {
-                    var (isError, result) = await wishlistApiService.UpdateWishlistAsync(shoppingCartItem.Id, shoppingCartItem.Quantity + 1);
+                    var (_, result) = await wishlistApiService.UpdateWishlistAsync(shoppingCartItem.Id, shoppingCartItem.Quantity + 1);
                     if (result is null)
                     {
                         ToastNotificationService.ShortAlert("Cantitatea nu a fost modificată");
@@ -230,7 +230,7 @@ namespace DalvoZo.Core.ViewModels.Cart
                 }
                 else
                 {
-                    var (isError, result) = await wishlistApiService.UpdateWishlistAsync(shoppingCartItem.Id, shoppingCartItem.Quantity - 1);
+                    var (_, result) = await wishlistApiService.UpdateWishlistAsync(shoppingCartItem.Id, shoppingCartItem.Quantity - 1);
                     if (result is null)
                     {
                         ToastNotificationService.ShortAlert("Cantitatea nu a fost modificată");
@@ -265,7 +265,7 @@ namespace DalvoZo.Core.ViewModels.Cart
                 }
                 else
                 {
-                    var (isError, result) = await wishlistApiService.UpdateWishlistAsync(shoppingCartItem.Id, 0);
+                    var (_, result) = await wishlistApiService.UpdateWishlistAsync(shoppingCartItem.Id, 0);
                     if (result is null)
                     {
                         ToastNotificationService.ShortAlert("Produsul nu a fost eliminat din lista de dorințe");
@@ -299,7 +299,7 @@ namespace DalvoZo.Core.ViewModels.Cart
                     MainPagesContainerPage.TriggerShoppingCartItemsModified();
                     return;
                 }
-                var (isError, result) = await wishlistApiService.AddItemToCartFromWishlistAsync(shoppingCartItem.Id);
+                var (_, result) = await wishlistApiService.AddItemToCartFromWishlistAsync(shoppingCartItem.Id);
                 if (result is null)
                 {
                     ToastNotificationService.ShortAlert("Produsul nu a fost mutat în coșul de cumpărături");

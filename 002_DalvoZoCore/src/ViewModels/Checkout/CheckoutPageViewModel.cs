@@ -51,7 +51,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
         private string shippingAddressSearchTerm;
         private string billingAddressSearchTerm;
         private CoreOnePageCheckoutModel coreOpcModel;
-        private bool showInvalidShippingAddresses;
+        private bool showInvalidBillingAddresses;
         private bool isNewShippingAddressInserted;
         private bool isNewBillingAddressInserted;
         private bool showError;
@@ -142,8 +142,8 @@ namespace DalvoZo.Core.ViewModels.Checkout
 
         public bool ShowInvalidBillingAddresses
         {
-            get => showInvalidShippingAddresses;
-            set { showInvalidShippingAddresses = value; OnPropertyChanged(nameof(ShowInvalidBillingAddresses)); }
+            get => showInvalidBillingAddresses;
+            set { showInvalidBillingAddresses = value; OnPropertyChanged(nameof(ShowInvalidBillingAddresses)); }
         }
 
         public bool ShowError
@@ -264,13 +264,11 @@ namespace DalvoZo.Core.ViewModels.Checkout
 
         public override async Task InitializeAsync()
         {
-            string currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
-            Currency = currency;
+            Currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
 
-            currency = await SecureStorage.GetAsync(Defaults.CurrencyPositionKey);
             // The position is stored as a numeric string. A missing key gives enum value 0,
             // because Convert.ToInt32 returns 0 for null. A non-numeric value throws.
-            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(currency);
+            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CurrencyPositionKey));
 
             // Currency is read first so totals display correctly. The other three tasks run
             // concurrently.
@@ -635,10 +633,10 @@ namespace DalvoZo.Core.ViewModels.Checkout
 
                 // If this call fails, orderId stays 0 and the flow still continues to the next
                 // page.
-                var (codeCheckoutComplete, currentOrderId) = await checkoutApiService.GetCheckoutCompletedModelAsync();
+                var (codeCheckoutComplete, checkoutCompletedModel) = await checkoutApiService.GetCheckoutCompletedModelAsync();
                 if (codeCheckoutComplete == HttpStatusCode.OK)
                 {
-                    if (currentOrderId != null) orderId = currentOrderId.Model.OrderId;
+                    if (checkoutCompletedModel != null) orderId = checkoutCompletedModel.Model.OrderId;
                 }
                 else
                 {

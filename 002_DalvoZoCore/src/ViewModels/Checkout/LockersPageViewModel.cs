@@ -197,7 +197,7 @@ namespace DalvoZo.Core.ViewModels.Checkout
                     {
                         Address = value.ShortAddress,
                         Label = value.Name,
-                        Position = new Position((double)value.Latitude, (double)value.Longitude)
+                        Position = new Position(value.Latitude, value.Longitude)
                     };
                 }
 

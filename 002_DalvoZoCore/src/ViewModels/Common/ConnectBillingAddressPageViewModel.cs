@@ -290,13 +290,13 @@ public sealed class ConnectBillingAddressPageViewModel : BaseViewModel
         // A state or province name may still be blank even when its id is set.
         addressStringParts.RemoveAll(string.IsNullOrWhiteSpace);
         // A company name, when present, is used in place of the person's name.
-        var address2 = string.IsNullOrWhiteSpace(address.Company)
+        var displayName = string.IsNullOrWhiteSpace(address.Company)
             ? $"{address.FirstName} {address.LastName}"
             : $"{address.Company}";
         // No space follows the name, so Split(',', 2) yields the name and the rest. For example,
         // "Ion Pop,Cluj, Str. Mare, 12" gives Name "Ion Pop" and Address "Cluj, Str. Mare, 12". A
         // comma inside the name moves the split.
-        return $"{address2},{string.Join(", ", addressStringParts)}";
+        return $"{displayName},{string.Join(", ", addressStringParts)}";
     }
     private void AddNewBillingAddress(DalvoZo.Core.Models.Address.CoreAddressModel addressModel)
     {

@@ -943,7 +943,7 @@ namespace DalvoZo.Core.ViewModels.Common
             // that shape. This is async void because it is handed to the picker page as a
             // callback, so any exception thrown after an await here is never returned to that
             // page.
-            if (e is not AddingNewEventArgs {NewObject: ITuple {Length: 2} valueTuple } || valueTuple[0] is not ChoosingLocationStep step || valueTuple[1] is not SelectListItem locationStep)
+            if (e is not AddingNewEventArgs {NewObject: ITuple {Length: 2} valueTuple } || valueTuple[0] is not ChoosingLocationStep step || valueTuple[1] is not SelectListItem selectedLocation)
             {
                 return;
             }
@@ -954,8 +954,8 @@ namespace DalvoZo.Core.ViewModels.Common
             {
                 
                 case ChoosingLocationStep.Country:
-                    Address.CountryId = int.TryParse(locationStep.Value, out var cId) ? cId : 0;
-                    SelectedCountry = locationStep;
+                    Address.CountryId = int.TryParse(selectedLocation.Value, out var cId) ? cId : 0;
+                    SelectedCountry = selectedLocation;
                     CountryInvalid = selectedCountry?.Value == "0";
 
                     // Steps run in the order country, county, state, city, street, and disabled
@@ -974,7 +974,7 @@ namespace DalvoZo.Core.ViewModels.Common
 
                     break;
                 case ChoosingLocationStep.County:
-                    Address.County = locationStep.Text;
+                    Address.County = selectedLocation.Text;
 
                     CountyInvalid = Address.CountyRequired && ValidateString(Address.County);
 
@@ -988,8 +988,8 @@ namespace DalvoZo.Core.ViewModels.Common
 
                     break;
                 case ChoosingLocationStep.State:
-                    Address.StateProvinceId = int.TryParse(locationStep.Value, out var sId) ? sId : 0;
-                    SelectedState = locationStep;
+                    Address.StateProvinceId = int.TryParse(selectedLocation.Value, out var sId) ? sId : 0;
+                    SelectedState = selectedLocation;
                     StateInvalid = selectedState?.Value == "0";
 
                     nextStep = Address.CityEnabled
@@ -1003,7 +1003,7 @@ namespace DalvoZo.Core.ViewModels.Common
                     // A value of 0 marks a free-typed entry rather than a catalog id, so it is
                     // stored as null. A non-numeric value also gives null. For example, "0"
                     // becomes null and "57" becomes 57.
-                    Address.CityId = int.TryParse(locationStep.Value, out var ciId) ? ciId : (int?)null;
+                    Address.CityId = int.TryParse(selectedLocation.Value, out var ciId) ? ciId : (int?)null;
 
                     if (Address.CityId == 0)
                     {
@@ -1012,9 +1012,9 @@ namespace DalvoZo.Core.ViewModels.Common
 
                     // A blank text keeps the earlier selection, so an empty pick never clears the
                     // city that was already chosen.
-                    if (!string.IsNullOrWhiteSpace(locationStep.Text))
+                    if (!string.IsNullOrWhiteSpace(selectedLocation.Text))
                     {
-                        SelectedCity = locationStep;
+                        SelectedCity = selectedLocation;
                     }
 
                     CityInvalid = Address.CityRequired && ((Address.UseCityCatalog && (selectedCity == null || selectedCity.Value == "0")) || (!Address.UseCityCatalog && string.IsNullOrWhiteSpace(Address.City)));
@@ -1027,19 +1027,19 @@ namespace DalvoZo.Core.ViewModels.Common
                 case ChoosingLocationStep.Street:
                     // The street uses the same rule as the city: 0 or a non-numeric value means
                     // free text and is stored as null.
-                    Address.StreetId = int.TryParse(locationStep.Value, out var shId) ? shId : (int?)null;
+                    Address.StreetId = int.TryParse(selectedLocation.Value, out var shId) ? shId : (int?)null;
 
                     if (Address.StreetId == 0)
                     {
                         Address.StreetId = null;
                     }
 
-                    if (!string.IsNullOrWhiteSpace(locationStep.Text))
+                    if (!string.IsNullOrWhiteSpace(selectedLocation.Text))
                     {
                         // Address1 is written only for non-blank text, so an empty pick leaves the
                         // typed street untouched.
-                        Address.Address1 = locationStep.Text;
-                        SelectedStreet = locationStep;
+                        Address.Address1 = selectedLocation.Text;
+                        SelectedStreet = selectedLocation;
                     }
 
                     AddressInvalid = Address.StreetAddressEnabled && ((SelectedStreet == null && Address.UseStreetCatalog && ValidateString(SelectedStreet?.Text ?? string.Empty)) || (!Address.UseStreetCatalog && ValidateString(Address.Address1)));
@@ -1325,8 +1325,7 @@ namespace DalvoZo.Core.ViewModels.Common
             var result = await countryApiService.GetZipPostalCodesByStreetAsync(streetId, streetNumber);
             // The first returned code is used. When the service returns none, the result is null
             // and the postal code field is cleared.
-            var zipPostalCode = result.response.FirstOrDefault();
-            return zipPostalCode?.Number;
+            return result.response.FirstOrDefault()?.Number;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace DalvoZo.Core.ViewModels.Common
 
             // The path is parsed as an invariant string, so numbers must use "." whatever the
             // device locale. A comma separator would break the path syntax.
-            NumberFormatInfo currencyFormat = new NumberFormatInfo { NumberDecimalSeparator = "." };
+            NumberFormatInfo pathNumberFormat = new NumberFormatInfo { NumberDecimalSeparator = "." };
 
             // The notch is 110 units wide and centred. For example, a 390-wide screen gives
             // halfWidth 140, so the notch spans 140 to 250 and the bar ends at 390.
@@ -55,11 +55,11 @@ namespace DalvoZo.Core.ViewModels.Common
             // arcs (radius 21 down to y 15, radius 36 across, radius 21 back up) cut the dip, then
             // it runs to full width and closes at y 100.
             BackgroundGeometry = (Geometry)new PathGeometryConverter().ConvertFromInvariantString(string.Format(@"M 0 100 V 0 H {0} A 21 21 0 0 1 {1} 15 A 36 36 0 0 0 {2} 15 A 21 21 0 0 1 {3} 0 H {4} V 100 Z",
-                halfWidth.ToString(currencyFormat),
-                (halfWidth + 20).ToString(currencyFormat),
-                (halfWidth + 90).ToString(currencyFormat),
-                (halfWidth + 110).ToString(currencyFormat),
-                (halfWidth * 2 + 110).ToString(currencyFormat)));
+                halfWidth.ToString(pathNumberFormat),
+                (halfWidth + 20).ToString(pathNumberFormat),
+                (halfWidth + 90).ToString(pathNumberFormat),
+                (halfWidth + 110).ToString(pathNumberFormat),
+                (halfWidth * 2 + 110).ToString(pathNumberFormat)));
 
             // Highlights the tab matching the page already current at construction. ShoppingCart
             // has no case and no flag, so for it nothing is highlighted.
@@ -169,8 +169,8 @@ namespace DalvoZo.Core.ViewModels.Common
         {
             try
             {
-                ShoppingCartPageViewModel shoppingCartPageViewModel = (ShoppingCartPageViewModel)((NavigationPage)((MultiPage<Page>)MainPagesContainerPage.ContainerPage.Detail).Children[2]).RootPage.BindingContext;
-                WishlistPageViewModel wishlistPageViewModel = (WishlistPageViewModel)((NavigationPage)((MultiPage<Page>)MainPagesContainerPage.ContainerPage.Detail).Children[3]).RootPage.BindingContext;
+                ShoppingCartPageViewModel shoppingCartPageViewModel = (ShoppingCartPageViewModel)((NavigationPage)MainPagesContainerPage.ContainerPage.Detail.Children[2]).RootPage.BindingContext;
+                WishlistPageViewModel wishlistPageViewModel = (WishlistPageViewModel)((NavigationPage)MainPagesContainerPage.ContainerPage.Detail.Children[3]).RootPage.BindingContext;
                 // The three fetches run concurrently. The carousel fetch below waits for them
                 // because it depends on the cart item count.
                 await Task.WhenAll(new List<Task>
@@ -224,12 +224,12 @@ namespace DalvoZo.Core.ViewModels.Common
 
             IsBusy = true;
 
-            HomePage homePage = (HomePage)((NavigationPage)((MultiPage<Page>)MainPagesContainerPage.ContainerPage.Detail).Children[0]).RootPage;
+            HomePage homePage = (HomePage)((NavigationPage)MainPagesContainerPage.ContainerPage.Detail.Children[0]).RootPage;
 
             // Pressing Home while already on the Home root page, with a stack depth of 1, scrolls
             // it back to the top.
             if (MainPagesContainerPage.CurrentNavigationBarPage == NavigationBarPage.Home &&
-                ((MultiPage<Page>)MainPagesContainerPage.ContainerPage.Detail).Children[0].Navigation.NavigationStack.Count == 1)
+                MainPagesContainerPage.ContainerPage.Detail.Children[0].Navigation.NavigationStack.Count == 1)
             {
                 // The resting offset differs per platform: scroll only past StatusBarHeight on
                 // Android, or past -StatusBarHeight on iOS. Other platforms never scroll.

@@ -612,9 +612,9 @@ namespace DalvoZo.Core.ViewModels.Home
                     {
                         // A parameterless constructor is preferred. The page is wrapped in its own
                         // NavigationPage with the bar hidden before it is pushed.
-                        ConstructorInfo getConstructor = pageType.GetConstructor(Type.EmptyTypes);
+                        ConstructorInfo constructor = pageType.GetConstructor(Type.EmptyTypes);
 
-                        if (getConstructor != null)
+                        if (constructor != null)
                         {
                             var page = new NavigationPage(Activator.CreateInstance(pageType) as Page);
 
@@ -629,11 +629,11 @@ namespace DalvoZo.Core.ViewModels.Home
                             // receives the stored token. Renaming that parameter in a page makes
                             // its slides do nothing. Any other constructor shape also leaves the
                             // tap with no effect.
-                            getConstructor = pageType.GetConstructor(new[] { typeof(string) });
+                            constructor = pageType.GetConstructor(new[] { typeof(string) });
 
-                            if (getConstructor != null)
+                            if (constructor != null)
                             {
-                                if (getConstructor.GetParameters()[0].Name == "authenticationToken")
+                                if (constructor.GetParameters()[0].Name == "authenticationToken")
                                 {
                                     string token = await SecureStorage.GetAsync(Defaults.TokenKey);
 
@@ -1045,8 +1045,8 @@ namespace DalvoZo.Core.ViewModels.Home
                 // Products from every offer in the zone are flattened into one list, in offer
                 // order.
                 SaleOfTheDayProducts = new ObservableRangeCollection<ProductOverviewModel>(
-                    saleOfTheDayOffers.SelectMany(saleOfTheWeekOffer =>
-                        saleOfTheWeekOffer.Products.Select(product => product.ProductOverviewModel)));
+                    saleOfTheDayOffers.SelectMany(saleOfTheDayOffer =>
+                        saleOfTheDayOffer.Products.Select(product => product.ProductOverviewModel)));
             }
             catch (Exception exception)
             {

@@ -121,11 +121,9 @@ namespace DalvoZo.Core.ViewModels.Orders
 
         public override async Task InitializeAsync()
         {
-            string currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
-            Currency = currency;
+            Currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
 
-            var currencyPositionValue = await SecureStorage.GetAsync(Defaults.CurrencyPositionKey);
-            CurrencyPosition = (Domain.CurrencyPosition)Convert.ToInt32(currencyPositionValue);
+            CurrencyPosition = (Domain.CurrencyPosition)Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CurrencyPositionKey));
 
             await Task.WhenAll(new List<Task>
             {

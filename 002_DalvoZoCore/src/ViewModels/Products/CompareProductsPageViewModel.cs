@@ -110,12 +110,10 @@ namespace DalvoZo.Core.ViewModels.Products
                 return;
             }
 
-            var currencyString = await SecureStorage.GetAsync(Defaults.CurrencyKey);
-            Currency = currencyString;
-            currencyString = await SecureStorage.GetAsync(Defaults.CurrencyPositionKey);
+            Currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
             // Convert.ToInt32 turns a missing (null) value into 0, giving the enum's zero value. A
             // non-numeric stored string throws FormatException.
-            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(currencyString);
+            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CurrencyPositionKey));
             await base.InitializeAsync();
         }
 

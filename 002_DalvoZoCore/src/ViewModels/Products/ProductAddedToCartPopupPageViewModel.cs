@@ -198,8 +198,7 @@ namespace DalvoZo.Core.ViewModels.Products
         {
             Currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
 
-            string currencyPosition = await SecureStorage.GetAsync(Defaults.CurrencyPositionKey);
-            CurrencyPosition = (CurrencyPosition) Convert.ToInt32(currencyPosition);
+            CurrencyPosition = (CurrencyPosition) Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CurrencyPositionKey));
 
             await Task.WhenAll(new List<Task>
             {
@@ -275,9 +274,9 @@ namespace DalvoZo.Core.ViewModels.Products
 
             if (ShoppingCartType == ShoppingCartType.ShoppingCart)
             {
-                if (!(((NavigationPage) ((MainPagesContainerPage.ContainerPage.Detail as MultiPage<Page>).Children[2])).CurrentPage is ShoppingCartPage))
+                if (!(((NavigationPage) (MainPagesContainerPage.ContainerPage.Detail.Children[2])).CurrentPage is ShoppingCartPage))
                 {
-                    await ((NavigationPage) (((MainPagesContainerPage.ContainerPage.Detail as MultiPage<Page>).Children[2]))).PopToRootAsync();
+                    await ((NavigationPage) ((MainPagesContainerPage.ContainerPage.Detail.Children[2]))).PopToRootAsync();
                 }
 
                 if (MainPagesContainerPage.CurrentNavigationBarPage != NavigationBarPage.ShoppingCart)
@@ -287,7 +286,7 @@ namespace DalvoZo.Core.ViewModels.Products
 
                 if (MainPagesContainerPage.CurrentNavigationBarPage == NavigationBarPage.ShoppingCart)
                 {
-                    if ((((NavigationPage)((MainPagesContainerPage.ContainerPage.Detail as MultiPage<Page>).Children[2])).CurrentPage as ShoppingCartPage) is { } shoppingCartPage)
+                    if ((((NavigationPage)(MainPagesContainerPage.ContainerPage.Detail.Children[2])).CurrentPage as ShoppingCartPage) is { } shoppingCartPage)
                     {
                         await shoppingCartPage.ShoppingCartScrollView.ScrollToAsync(0, 0, true);
                     }
@@ -295,9 +294,9 @@ namespace DalvoZo.Core.ViewModels.Products
                 return;
             }
 
-            if (!(((NavigationPage) ((MainPagesContainerPage.ContainerPage.Detail as MultiPage<Page>).Children[3])).CurrentPage is WishlistPage))
+            if (!(((NavigationPage) (MainPagesContainerPage.ContainerPage.Detail.Children[3])).CurrentPage is WishlistPage))
             {
-                await ((NavigationPage) (((MainPagesContainerPage.ContainerPage.Detail as MultiPage<Page>).Children[3]))).PopToRootAsync();
+                await ((NavigationPage) ((MainPagesContainerPage.ContainerPage.Detail.Children[3]))).PopToRootAsync();
             }
 
             if (MainPagesContainerPage.CurrentNavigationBarPage != NavigationBarPage.Wishlist)

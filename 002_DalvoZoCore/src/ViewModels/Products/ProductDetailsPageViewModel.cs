@@ -1531,8 +1531,7 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
             // product fetch.
             productBasePrice = response.ProductDetailsModel.ProductPrice.PriceValue;
 
-            var responseProductDetailsModel = response.ProductDetailsModel;
-            ProductDetailsModel = (App.Mapper as IMapper).Map<ProductDetailsModelDto, ProductDetailsModel>(responseProductDetailsModel);
+            ProductDetailsModel = App.Mapper.Map<ProductDetailsModelDto, ProductDetailsModel>(response.ProductDetailsModel);
             
             IsTicketProduct = response.ProductTemplateViewPath.Equals("ProductTemplate.HumanitarianCase", StringComparison.InvariantCultureIgnoreCase);
 
@@ -1834,7 +1833,7 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
                 ReviewFiveStarNumber = 0
             };
 
-            var allReviews = (App.Mapper as IMapper).Map<List<ProductReviewModel>>(productReviews.Items);
+            var allReviews = App.Mapper.Map<List<ProductReviewModel>>(productReviews.Items);
             if(allReviews.Count > 3)
             {
                 for(var i = 0; i < 3; i++)
@@ -1972,7 +1971,7 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
                 return new ObservableRangeCollection<ProductOverviewModel>();
             }
 
-            var correlatedProducts = (App.Mapper as IMapper).Map<List<ProductOverviewModel>>(response);
+            var correlatedProducts = App.Mapper.Map<List<ProductOverviewModel>>(response);
             // A null mapping result becomes an empty collection, so ShowCorrelatedProducts and the
             // container height stay valid.
             return new ObservableRangeCollection<ProductOverviewModel>(correlatedProducts ?? new List<ProductOverviewModel>());

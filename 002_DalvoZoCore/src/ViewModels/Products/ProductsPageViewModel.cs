@@ -397,10 +397,8 @@ namespace DalvoZo.Core.ViewModels.Products
 
         public override async Task InitializeAsync()
         {
-            var securestorageTask = await SecureStorage.GetAsync(Defaults.CurrencyKey);
-            Currency = securestorageTask;
-            securestorageTask = await SecureStorage.GetAsync(Defaults.CurrencyPositionKey);
-            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(securestorageTask);
+            Currency = await SecureStorage.GetAsync(Defaults.CurrencyKey);
+            CurrencyPosition = (CurrencyPosition)Convert.ToInt32(await SecureStorage.GetAsync(Defaults.CurrencyPositionKey));
 
             if (IsNewProductsCategory)
             {
@@ -774,12 +772,12 @@ namespace DalvoZo.Core.ViewModels.Products
 
                 if (EnableOrderBy && refreshProductsBasedOnOrderBy)
                 {
-                    var orderByItems = (from oo in searchResult.Item2?.AvailableSortOptions where oo.Value != "15" select new
+                    var orderByItems = (from sortOption in searchResult.Item2?.AvailableSortOptions where sortOption.Value != "15" select new
                                         DalvoZo.Core.Models.SpecificationAtributes.SelectListItem
                                         {
-                                            Text = oo.Text,
-                                            Value = oo.Value,
-                                            Selected = oo.Selected
+                                            Text = sortOption.Text,
+                                            Value = sortOption.Value,
+                                            Selected = sortOption.Selected
                                         }).ToList();
 
                     OrderByPickerItems = new ObservableRangeCollection<DalvoZo.Core.Models.SpecificationAtributes.SelectListItem>(orderByItems);
@@ -813,11 +811,11 @@ namespace DalvoZo.Core.ViewModels.Products
 
                 IsVisibleShimmer = false;
 
-                var orderByItems = (from oo in searchResult.Item2?.AvailableSortOptions where oo.Value != "15" select new DalvoZo.Core.Models.SpecificationAtributes.SelectListItem
+                var orderByItems = (from sortOption in searchResult.Item2?.AvailableSortOptions where sortOption.Value != "15" select new DalvoZo.Core.Models.SpecificationAtributes.SelectListItem
                                     {
-                                        Text = oo.Text,
-                                        Value = oo.Value,
-                                        Selected = oo.Selected
+                                        Text = sortOption.Text,
+                                        Value = sortOption.Value,
+                                        Selected = sortOption.Selected
                                     }).ToList();
 
                 OrderByPickerItems = new ObservableRangeCollection<DalvoZo.Core.Models.SpecificationAtributes.SelectListItem>(orderByItems);

@@ -148,8 +148,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 (_, ContactUsResultModelDto result) = await commonApiService.ContactUsSendAsync(contactUs);
                 if (result.SuccessfullySent)
                 {
-                    const ApiConversionsEventType eventType = ApiConversionsEventType.Contact;
-                    await facebookConversionsService.TrackEventAsync(eventType);
+                    await facebookConversionsService.TrackEventAsync(ApiConversionsEventType.Contact);
 
                     ToastNotificationService.ShortAlert("Mesajul dumneavoastră a fost trimis.");
                     await MainPagesContainerPage.PopAsync();

@@ -453,20 +453,20 @@ namespace DalvoZo.Core.ViewModels.SideMenu
             {
                 IsBusy = true;
             });
-            var breakLoop = false;
+            var hasValidationErrors = false;
 
             if (string.IsNullOrEmpty(ServiceSheet.CustomerName)
                 && ServiceSheet.CustomerNameRequired)
             {
                 CustomerNameInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.CustomerStateProvinceRequired
                     && SelectedState == null || SelectedState.Value == "0")
             {
                 CustomerStateProvinceInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
             else
             {
@@ -477,7 +477,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 && SelectedCity == null || SelectedCity.Value == "0")
             {
                 CustomerCityInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
             else
             {
@@ -488,21 +488,21 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 && string.IsNullOrEmpty(ServiceSheet.CustomerStreet))
             {
                 CustomerStreetInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.CustomerStreetNumberRequired
                 && string.IsNullOrEmpty(ServiceSheet.CustomerStreetNumber))
             {
                 CustomerStreetNumberInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.CustomerPhoneNumberRequired
                 && string.IsNullOrEmpty(ServiceSheet.CustomerPhoneNumber))
             {
                 CustomerPhoneNumberInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.PaymentRequired)
@@ -510,7 +510,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 if (ServiceSheet.Payment == null)
                 {
                     CustomerPaymentInvalid = true;
-                    breakLoop = true;
+                    hasValidationErrors = true;
                 }
             }
 
@@ -522,7 +522,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                         && !ServiceSheet.CustomerEmail.EndsWith(".")))
                 {
                     CustomerEmailInvalid = true;
-                    breakLoop = true;
+                    hasValidationErrors = true;
                 }
             }
 
@@ -530,14 +530,14 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 && string.IsNullOrEmpty(ServiceSheet.ProductManufacturer))
             {
                 ManufacturerInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.ProductModelRequired
                 && string.IsNullOrEmpty(ServiceSheet.ProductModel))
             {
                 ModelInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.ProductDefectivesRequired)
@@ -548,7 +548,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                             && string.IsNullOrWhiteSpace(ServiceSheet.OtherProductDefectives))))
                 {
                     ProductDefectivesInvalid = true;
-                    breakLoop = true;
+                    hasValidationErrors = true;
                 }
             }
 
@@ -560,7 +560,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                             && string.IsNullOrWhiteSpace(ServiceSheet.OtherProductAccessories))))
                 {
                     ProductAccesoryInvalid = true;
-                    breakLoop = true;
+                    hasValidationErrors = true;
                 }
             }
 
@@ -569,7 +569,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 if (ServiceSheet.ProductDelivery == null)
                 {
                     ProductDeliveryInvalid = true;
-                    breakLoop = true;
+                    hasValidationErrors = true;
                 }
             }
 
@@ -578,7 +578,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 if (ServiceSheet.ProductState == null)
                 {
                     FunctionalityInvalid = true;
-                    breakLoop = true;
+                    hasValidationErrors = true;
                 }
             }
 
@@ -586,21 +586,21 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 && string.IsNullOrEmpty(ServiceSheet.InvoiceValue))
             {
                 InvoiceValueInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.InvoiceNumberRequired
                 && string.IsNullOrEmpty(ServiceSheet.InvoiceNumber))
             {
                 InvoiceNumberInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
 
             if (ServiceSheet.ProductFailingDate == null
                 && ServiceSheet.ProductFailingDateRequired)
             {
                 ProductFailingDateInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
             else if (ServiceSheet.ProductFailingDate != null)
             {
@@ -613,7 +613,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 && ServiceSheet.InvoiceDateRequired)
             {
                 InvoiceDateInvalid = true;
-                breakLoop = true;
+                hasValidationErrors = true;
             }
             else if (ServiceSheet.InvoiceDate != null)
             {
@@ -622,7 +622,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
                 ServiceSheet.InvoiceYear = ServiceSheet.InvoiceDate.Value.Year;
             }
 
-            if (breakLoop)
+            if (hasValidationErrors)
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {

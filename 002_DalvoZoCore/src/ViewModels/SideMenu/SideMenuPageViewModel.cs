@@ -215,7 +215,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
         private static async Task ChristmasSalePressedAsync()
         {
             var accessToken = await SecureStorage.GetAsync(Defaults.TokenKey);
-            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ChristmasSaleCategoryId, accessToken));
+            await MainPagesContainerPage.PushAsync(new TopicPage(Defaults.ChristmasSaleTopicId, accessToken));
 
             MainPagesContainerPage.FlyoutPage.IsPresented = false;
         }
