@@ -14,14 +14,14 @@ public sealed class SplashScreenActivity : Activity
     {
         base.OnCreate(bundle);
 
-        Intent mainActivity = new(Application.Context, typeof(MainActivity));
+        Intent mainActivityIntent = new(Application.Context, typeof(MainActivity));
 
         if (Intent != null)
         {
-            mainActivity.PutExtras(Intent);
+            mainActivityIntent.PutExtras(Intent);
         }
 
-        StartActivity(mainActivity);
+        StartActivity(mainActivityIntent);
 
         Finish();
     }

@@ -143,7 +143,7 @@ namespace DalvoZo.Core
             // again later.
             MainPage = Connectivity.NetworkAccess == NetworkAccess.Internet
                 ? new LoadingPage()
-                : (Page)new NoInternetConnectionPage();
+                : new NoInternetConnectionPage();
 
             // The wipe runs in the constructor, before OnStart reads the stored credentials from
             // secure storage.
@@ -281,7 +281,7 @@ namespace DalvoZo.Core
                     await SecureStorage.SetAsync(Defaults.CurrentLanguageCultureNameKey, authenticateResponse.CurrentLanguageCultureName);
                 }
 
-                double stories = await storiesService.GetStoriesDisplayFrequencyAsync();
+                double storiesDisplayFrequencyInHours = await storiesService.GetStoriesDisplayFrequencyAsync();
                 DateTime? serverTime = await commonService.GetServerTimeAsync();
 
                 // Settings
@@ -436,37 +436,37 @@ namespace DalvoZo.Core
                             // directly in it, whose name contains TargetUrl case-insensitively.
                             // GetTypes returns types in no set order, so a TargetUrl that matches
                             // several names opens whichever comes first.
-                            var controllerType = Assembly.GetExecutingAssembly().GetTypes()
+                            var pageType = Assembly.GetExecutingAssembly().GetTypes()
                                 .Where(type => (type.MemberType & MemberTypes.TypeInfo) != 0 &&
                                                type.FullName != null && type.FullName.StartsWith(Defaults.ViewsNamespace) &&
                                                type.FullName != Defaults.ViewsNamespace + "." + type.Name).FirstOrDefault(type =>
                                     type.Name.Contains(NotificationAction.TargetUrl,
                                         StringComparison.InvariantCultureIgnoreCase));
-                            if(controllerType != null)
+                            if(pageType != null)
                             {
                                 // A parameterless constructor is preferred. Otherwise only a
                                 // single string parameter named exactly "authenticationToken" is
                                 // filled, with the stored token. Any other constructor shape
                                 // pushes nothing.
-                                var webTopicPageConstructor = controllerType.GetConstructor(Type.EmptyTypes);
+                                var parameterlessConstructor = pageType.GetConstructor(Type.EmptyTypes);
 
-                                if(webTopicPageConstructor != null)
+                                if(parameterlessConstructor != null)
                                 {
-                                    var page = new NavigationPage(Activator.CreateInstance(controllerType) as Page);
+                                    var page = new NavigationPage(Activator.CreateInstance(pageType) as Page);
                                     NavigationPage.SetHasNavigationBar(page, false);
 
                                     await MainPagesContainerPage.PushAsync(page, true);
                                 }
                                 else
                                 {
-                                    var paramConst = controllerType.GetConstructor(new[] { typeof(string) });
+                                    var authenticationTokenConstructor = pageType.GetConstructor(new[] { typeof(string) });
 
-                                    if(paramConst != null &&
-                                       paramConst.GetParameters()[0].Name == "authenticationToken")
+                                    if(authenticationTokenConstructor != null &&
+                                       authenticationTokenConstructor.GetParameters()[0].Name == "authenticationToken")
                                     {
                                         string authenticationToken = await SecureStorage.GetAsync(Defaults.TokenKey);
                                         var page = new NavigationPage(
-                                            Activator.CreateInstance(controllerType, authenticationToken) as Page);
+                                            Activator.CreateInstance(pageType, authenticationToken) as Page);
                                         NavigationPage.SetHasNavigationBar(page, false);
 
                                         await MainPagesContainerPage.PushAsync(page, true);
@@ -486,7 +486,7 @@ namespace DalvoZo.Core
                 // action is GoToEntity or GoToPage. A negative frequency turns stories off
                 // entirely. With a frequency of 24 and a last display at 10:00 UTC yesterday,
                 // stories show again from just after 10:00 UTC today.
-                bool skipStories = stories < 0 || DateTime.UtcNow <= lastTimeDisplayedDateTime.AddHours(stories) ||
+                bool skipStories = storiesDisplayFrequencyInHours < 0 || DateTime.UtcNow <= lastTimeDisplayedDateTime.AddHours(storiesDisplayFrequencyInHours) ||
                                    UrlRecord != null || NotificationAction != null &&
                                    NotificationAction.Action is Domain.Action.GoToEntity or Domain.Action.GoToPage;
                 if(skipStories)

@@ -43,7 +43,7 @@ public sealed class OnApplyWindowListener : Java.Lang.Object, IOnApplyWindowInse
                         bottomHeight;
 
         v!.LayoutParameters =
-            (ViewGroup.LayoutParams?)layoutParams;
+            layoutParams;
 
         CoreApp.BottomBarHeight =
                         bottomHeight / Device.Info.ScalingFactor;

@@ -14,20 +14,20 @@ public sealed class ConnectWebViewRenderer : WebViewRenderer
         base.OnElementPropertyChanged(sender, propertyChangedEventArgs);
 
         if (propertyChangedEventArgs?.PropertyName != "Source"
-            || sender is not ConnectWebView customWebView
-            || customWebView.Source is not UrlWebViewSource urlWebViewSource
-            || customWebView.IsLoaded
-            || string.IsNullOrWhiteSpace(customWebView.AuthenticationToken))
+            || sender is not ConnectWebView connectWebView
+            || connectWebView.Source is not UrlWebViewSource urlWebViewSource
+            || connectWebView.IsLoaded
+            || string.IsNullOrWhiteSpace(connectWebView.AuthenticationToken))
         {
             return;
         }
 
         Dictionary<string, string> headers = new()
         {
-            ["Authorization"] = $"Bearer {customWebView.AuthenticationToken}"
+            ["Authorization"] = $"Bearer {connectWebView.AuthenticationToken}"
         };
 
-        customWebView.IsLoaded = true;
+        connectWebView.IsLoaded = true;
 
         Control?.LoadUrl(urlWebViewSource.Url, headers);
 

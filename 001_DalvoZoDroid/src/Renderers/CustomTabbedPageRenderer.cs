@@ -25,11 +25,11 @@ public sealed class CustomTabbedPageRenderer : TabbedPageRenderer
         {
             var childView = ViewGroup.GetChildAt(i);
 
-            if (childView is ViewGroup viewChildView)
+            if (childView is ViewGroup childViewGroup)
             {
-                for (int j = 0; j <= viewChildView.ChildCount - 1; j++)
+                for (int j = 0; j <= childViewGroup.ChildCount - 1; j++)
                 {
-                    var grandChildView = viewChildView.GetChildAt(j);
+                    var grandChildView = childViewGroup.GetChildAt(j);
 
                     if (grandChildView is BottomNavigationView bottomNavigationView)
                     {

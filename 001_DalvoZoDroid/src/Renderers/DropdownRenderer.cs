@@ -36,8 +36,7 @@ public sealed class DropdownRenderer : ViewRenderer<Dropdown, Spinner>
         }
 
         Dropdown element = e.NewElement;
-        var adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, new List<string>(element.Items));
-        Control!.Adapter = adapter;
+        Control!.Adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, new List<string>(element.Items));
 
         if (element.SelectedIndex != -1)
         {
@@ -60,8 +59,7 @@ public sealed class DropdownRenderer : ViewRenderer<Dropdown, Spinner>
 
         if (e.PropertyName == Dropdown.ItemsSourceProperty.PropertyName)
         {
-            var adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, new List<string>(element.Items));
-            Control!.Adapter = adapter;
+            Control!.Adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleSpinnerItem, new List<string>(element.Items));
         }
 
         if (e.PropertyName == Dropdown.SelectedIndexProperty.PropertyName)

@@ -4,9 +4,7 @@ public sealed class CloseApplicationService : ICloseApplicationService
 {
     public void CloseApplication()
     {
-        var currentActivity = MainActivity.Instance;
-
-        currentActivity.FinishAffinity();
+        MainActivity.Instance.FinishAffinity();
 
         Java.Lang.Thread.Sleep(1000);
 

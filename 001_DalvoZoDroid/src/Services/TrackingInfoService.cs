@@ -8,7 +8,7 @@ public sealed class TrackingInfoService : ITrackingInfoService
     /// <returns>An instance of ExternalInfoDto with all the necessary information inside</returns>
     public ExternalInfoDto GetDeviceInfo()
     {
-        var externalInfo = new ExternalInfoDto
+        return new ExternalInfoDto
         {
             Carrier = ((TelephonyManager?)Android.App.Application.Context
                 .GetSystemService(Android.Content.Context.TelephonyService))?.NetworkOperatorName ?? string.Empty,
@@ -16,7 +16,5 @@ public sealed class TrackingInfoService : ITrackingInfoService
             ExternalStorage = (int)((Android.OS.Environment.ExternalStorageDirectory?.TotalSpace ?? 0L) / 1024 / 1024),
             FreeSpaceOnExternalStorage = (int)((Android.OS.Environment.ExternalStorageDirectory?.FreeSpace ?? 0L) / 1024 / 1024)
         };
-
-        return externalInfo;
     }
 }

@@ -6,10 +6,10 @@ namespace DalvoZo.Core.Controls
     {
         public BorderlessEditor()
         {
-            TextChanged += ExtendableEditor_TextChanged;
+            TextChanged += EditorTextChanged;
         }
 
-        void ExtendableEditor_TextChanged(object sender, TextChangedEventArgs e)
+        void EditorTextChanged(object sender, TextChangedEventArgs e)
         {
             InvalidateMeasure();
         }

@@ -10,25 +10,25 @@ namespace DalvoZo.Core.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class ProductSimpleView : ContentView
     {
-        public static readonly BindableProperty MHeightProperty = BindableProperty.Create(nameof(MHeight), typeof(double), typeof(ProductSimpleView), -1D);
+        public static readonly BindableProperty ImageHeightProperty = BindableProperty.Create(nameof(ImageHeight), typeof(double), typeof(ProductSimpleView), -1D);
 
-        public static readonly BindableProperty MWidthProperty = BindableProperty.Create(nameof(MWidth), typeof(double), typeof(ProductSimpleView), -1D);
+        public static readonly BindableProperty TileWidthProperty = BindableProperty.Create(nameof(TileWidth), typeof(double), typeof(ProductSimpleView), -1D);
 
         public ProductSimpleView()
         {
             InitializeComponent();
         }
 
-        public double MHeight
+        public double ImageHeight
         {
-            get => (double)GetValue(MHeightProperty);
-            set => SetValue(MHeightProperty, value);
+            get => (double)GetValue(ImageHeightProperty);
+            set => SetValue(ImageHeightProperty, value);
         }
 
-        public double MWidth
+        public double TileWidth
         {
-            get => (double)GetValue(MWidthProperty);
-            set => SetValue(MWidthProperty, value);
+            get => (double)GetValue(TileWidthProperty);
+            set => SetValue(TileWidthProperty, value);
         }
     }
 }

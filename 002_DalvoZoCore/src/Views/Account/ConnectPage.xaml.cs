@@ -112,11 +112,11 @@ namespace DalvoZo.Core.Views.Account
             }
             else if (webNavigatingEventArgs.Url.EndsWith("login?returnUrl=/telderio-connect"))
             {
-                var emailResult = Task.Run(() => SecureStorage.GetAsync(Defaults.EmailKey));
-                var secretResult = Task.Run(() => SecureStorage.GetAsync(Defaults.SecretKey));
-                var externalAccessResult = Task.Run(() => SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey));
+                var emailTask = Task.Run(() => SecureStorage.GetAsync(Defaults.EmailKey));
+                var secretTask = Task.Run(() => SecureStorage.GetAsync(Defaults.SecretKey));
+                var externalAccessTokenTask = Task.Run(() => SecureStorage.GetAsync(Defaults.ExternalAccessTokenKey));
 
-                var (email, secret, externalAccess) = await (emailResult, secretResult, externalAccessResult);
+                var (email, secret, externalAccess) = await (emailTask, secretTask, externalAccessTokenTask);
                 if (!string.IsNullOrWhiteSpace(email) && (!string.IsNullOrWhiteSpace(secret) || !string.IsNullOrWhiteSpace(externalAccess)))
                 {
                     await MainPagesContainerPage.PushAsync(new ConnectBillingAddressPage());
@@ -197,9 +197,9 @@ namespace DalvoZo.Core.Views.Account
             }
             else if (webNavigatingEventArgs.Url.Contains("telderio-connect?subId=", StringComparison.InvariantCultureIgnoreCase))
             {
-                var uri = new Uri(webNavigatingEventArgs.Url).Query;
+                var query = new Uri(webNavigatingEventArgs.Url).Query;
 
-                NameValueCollection queryParameters = System.Web.HttpUtility.ParseQueryString(uri);
+                NameValueCollection queryParameters = System.Web.HttpUtility.ParseQueryString(query);
                 int subscriptionId = int.Parse(queryParameters["subId"]);
 
                 await MainThread.InvokeOnMainThreadAsync(async () =>

@@ -31,8 +31,7 @@ namespace DalvoZo.Core.Views.Account
 				=>
             {
                 long currentTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
-                long passedTime = currentTime - lastBackButtonPressTime;
-                bool isSecondBackClick = passedTime <= 3500;
+                bool isSecondBackClick = currentTime - lastBackButtonPressTime <= 3500;
 
                 if (isSecondBackClick)
                 {

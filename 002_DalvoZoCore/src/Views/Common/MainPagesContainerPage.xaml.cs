@@ -151,7 +151,7 @@ namespace DalvoZo.Core.Views.Common
             // close the application, else show the toast message
             Device.BeginInvokeOnMainThread(() =>
             {
-                var currentTime = (long)(DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond);
+                long currentTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                 if (currentTime - lastBackButtonPressTime > 3500)
                 {
                     toastNotificationService.LongAlert("Apăsați încă o dată pentru a închide");

@@ -20,9 +20,9 @@ namespace DalvoZo.Core.Views.Common
 		private void ResolveStatusBarHeight()
 		{
 			double scroll = Device.RuntimePlatform == Device.Android ? HomePageScrollY : (HomePageScrollY + App.StatusBarHeight);
-			double colMin = scroll / App.StatusBarHeight;
-			colMin = colMin > 1 ? 1 : colMin < 0 ? 0 : colMin;
-			PopupFrame.Margin = new Thickness(16, 6 + App.StatusBarHeight + colMin * 10, 16, 16);
+			double scrollProgress = scroll / App.StatusBarHeight;
+			scrollProgress = scrollProgress > 1 ? 1 : scrollProgress < 0 ? 0 : scrollProgress;
+			PopupFrame.Margin = new Thickness(16, 6 + App.StatusBarHeight + scrollProgress * 10, 16, 16);
 		}
 
 		protected override async void OnAppearing()

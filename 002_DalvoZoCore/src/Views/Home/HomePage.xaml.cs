@@ -87,12 +87,12 @@ namespace DalvoZo.Core.Views.Home
 
             if (!(slideByAnywhereSlider is AnywhereSliderModel anywhereSlider)
                 || anywhereSlider.SlideAction?.Action != Domain.Action.SlideTo
-                || !(FindByName(slideByAnywhereSlider.SlideAction?.TargetUrl) is Element myElement))
+                || !(FindByName(slideByAnywhereSlider.SlideAction?.TargetUrl) is Element slideTargetElement))
             {
                 return;
             }
 
-            await HomePageScrollView.ScrollToAsync(myElement, ScrollToPosition.Center, true);
+            await HomePageScrollView.ScrollToAsync(slideTargetElement, ScrollToPosition.Center, true);
         }
 
         private void HomePageScrollViewScrolled(object sender, ScrolledEventArgs e)

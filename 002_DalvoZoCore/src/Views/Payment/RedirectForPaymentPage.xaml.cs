@@ -50,8 +50,7 @@ namespace DalvoZo.Core.Views.Payment
             ResolveStatusBarHeight();
             toastNotificationService = DependencyService.Resolve<IToastNotificationService>();
 
-            var paymentPageHtmlSource = new HtmlWebViewSource {Html = content};
-            RedirectWebView.Source = paymentPageHtmlSource;
+            RedirectWebView.Source = new HtmlWebViewSource { Html = content };
             RedirectWebView.Navigating += Navigating;
             RedirectWebView.Navigated += NavigatedAsync;
         }

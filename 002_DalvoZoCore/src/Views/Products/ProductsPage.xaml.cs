@@ -67,15 +67,15 @@ namespace DalvoZo.Core.Views.Products
 
             oldStatusBarStyle = statusBarService.GetStatusBarTheme();
 
-            var viewModelFilter = (ProductsPageViewModel)BindingContext;
-            var subcategories = viewModelFilter.Subcategories;
+            var productsPageViewModel = (ProductsPageViewModel)BindingContext;
+            var subcategories = productsPageViewModel.Subcategories;
             var hasSubcategories = !(subcategories is null || subcategories.Count == 0 ||
-                   (viewModelFilter.Subcategories.Count == 1 &&
-                   string.IsNullOrWhiteSpace(viewModelFilter.Subcategories.FirstOrDefault()?.ImageUrl)));
+                   (productsPageViewModel.Subcategories.Count == 1 &&
+                   string.IsNullOrWhiteSpace(productsPageViewModel.Subcategories.FirstOrDefault()?.ImageUrl)));
 
-            if (!hasSubcategories && !viewModelFilter.IsLandingPage && !viewModelFilter.IsNewProductsCategory)
+            if (!hasSubcategories && !productsPageViewModel.IsLandingPage && !productsPageViewModel.IsNewProductsCategory)
             {
-                var products = viewModelFilter.Products;
+                var products = productsPageViewModel.Products;
                 if (!(products is null) && products.Count > 0)
                 {
                     Device.BeginInvokeOnMainThread(() =>
@@ -87,7 +87,7 @@ namespace DalvoZo.Core.Views.Products
                 }
             }
 
-            if (!viewModelFilter.IsLandingPage)
+            if (!productsPageViewModel.IsLandingPage)
             {
                 AbsoluteLayout.SetLayoutBounds(FiltersOrderByFixedBar,
                     new Rectangle(0, 66 + App.StatusBarHeight, 1, 40));

@@ -9,7 +9,7 @@ namespace DalvoZo.Core.Views.SideMenu
 	{
 		public PartnerDetailsPage(int partnerId)
 		{
-			((PartnerDetailPageViewModel)(object)BindingContext).PartnerId = partnerId;
+			((PartnerDetailPageViewModel)BindingContext).PartnerId = partnerId;
 			InitializeComponent();
 			ResolveStatusBarHeight();
 		}
