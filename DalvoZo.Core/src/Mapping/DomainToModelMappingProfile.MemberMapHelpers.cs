@@ -14,8 +14,8 @@ namespace DalvoZo.Core.Mapping
                 : new Model.Products.PriceModel
                 {
                     DecimalValue = s.OrderTotalValue,
-                    IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(s.OrderTotalValue, 2))),
-                    DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(s.OrderTotalValue, 2) - Math.Truncate(Math.Round(s.OrderTotalValue, 2))) * 100))
+                    IntegerPart = string.Format("{0:0}", Math.Truncate(s.OrderTotalValue)),
+                    DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(s.OrderTotalValue - Math.Truncate(s.OrderTotalValue), 2) * 100))
                 });
         }
 
@@ -75,8 +75,8 @@ namespace DalvoZo.Core.Mapping
                 : new Model.Products.PriceModel
                 {
                     DecimalValue = s.ProductPrice.OldPriceValue,
-                    IntegerPart = string.Format("{0:0}", Math.Truncate(Math.Round(s.ProductPrice.OldPriceValue, 2))),
-                    DecimalPart = string.Format("{0:00}", Math.Round((Math.Round(s.ProductPrice.OldPriceValue, 2) - Math.Truncate(Math.Round(s.ProductPrice.OldPriceValue, 2))) * 100))
+                    IntegerPart = string.Format("{0:0}", Math.Truncate(s.ProductPrice.OldPriceValue)),
+                    DecimalPart = string.Format("{0:00}", Math.Truncate(Math.Round(s.ProductPrice.OldPriceValue - Math.Truncate(s.ProductPrice.OldPriceValue), 2) * 100))
                 });
         }
     }
