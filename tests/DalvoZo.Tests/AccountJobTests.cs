@@ -411,6 +411,33 @@ public class AccountJobTests
     }
 
     [Fact]
+    public async Task ServiceFormAsksOnlyItsRequiredFieldsThenSendsTheTicket()
+    {
+        shop.Home(false);
+        Do("push title=Service body=Formular action=GoToPage target_url=ServiceFormPage");
+        Do("notification");
+        WaitFor("Trimite");
+        foreach (var (field, text) in new[] { ("Nume", "Ion Pop"), ("Telefon", "0712345678"), ("Model", "Vela X1") })
+            Do($"type {shop.Phone.Find($"Entry \"{field}\"")} {text}");
+
+        Assert.Equal(new[] { "Tichet trimis" }, Toasts("tap Trimite")); // the city, not required, is left unchosen
+        Assert.Contains(shop.Store.Messages, m => m.StartsWith("service|") && m.Contains("|Ion Pop|"));
+
+        var countries = shop.Store.Countries;
+        shop.Store.Countries = new() { new() { Id = 9, Name = "România", States = null } }; // the server can't build the form
+        try
+        {
+            Do("push title=Service body=Formular action=GoToPage target_url=ServiceFormPage");
+            Assert.Equal(new[] { Defaults.GenericErrorMessage }, Toasts("notification"));
+            Assert.DoesNotContain("ServiceFormPage", shop.Phone.Screen()); // no form is left to send
+        }
+        finally
+        {
+            shop.Store.Countries = countries;
+        }
+    }
+
+    [Fact]
     public async Task EventsListTheEventTopicsAndOpenOne()
     {
         shop.Home(false);

@@ -463,25 +463,25 @@ namespace DalvoZo.Core.ViewModels.SideMenu
             }
 
             if (ServiceSheet.CustomerStateProvinceRequired
-                    && SelectedState == null || SelectedState.Value == "0")
+                    && (SelectedState == null || SelectedState.Value == "0"))
             {
                 CustomerStateProvinceInvalid = true;
                 hasValidationErrors = true;
             }
             else
             {
-                ServiceSheet.CustomerStateProvince = SelectedState.Value;
+                ServiceSheet.CustomerStateProvince = SelectedState?.Value;
             }
 
             if (ServiceSheet.CustomerCityRequired
-                && SelectedCity == null || SelectedCity.Value == "0")
+                && (SelectedCity == null || SelectedCity.Value == "0"))
             {
                 CustomerCityInvalid = true;
                 hasValidationErrors = true;
             }
             else
             {
-                ServiceSheet.CustomerCity = SelectedCity.Value;
+                ServiceSheet.CustomerCity = SelectedCity?.Value;
             }
 
             if (ServiceSheet.CustomerStreetRequired
@@ -652,6 +652,7 @@ namespace DalvoZo.Core.ViewModels.SideMenu
             if (status != HttpStatusCode.OK)
             {
                 ToastNotificationService.ShortAlert(Defaults.GenericErrorMessage);
+                await MainPagesContainerPage.PopAsync(animated: true);
                 return;
             }
 
