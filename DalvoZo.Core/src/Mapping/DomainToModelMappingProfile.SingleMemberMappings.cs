@@ -40,8 +40,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<WidgetZoneAnywhereSlidersModelDto, AnywhereSlidersModel>();
             this.CreateMap<AnywhereSliderDto, AnywhereSliderModel>().ForMember(
                 c => c.ImageUrl,
-                c => c.MapFrom(s => s.PicturePath));
-            this.CreateMap<AnywhereSliderDto, AnywhereSliderModel>().ForMember(
+                c => c.MapFrom(s => s.PicturePath)).ForMember(
                 c => c.MobileAppImageUrl,
                 c => c.MapFrom(s => s.MobileAppPicturePath));
 
@@ -54,29 +53,19 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<JCarouselsModelDto, JCarouselModel>()
                 .ForMember(
                     c => c.Title,
-                    c => c.MapFrom(s => s.Settings.Title));
-
-            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                    c => c.MapFrom(s => s.Settings.Title))
                 .ForMember(
                     c => c.IsHomePage,
-                    c => c.MapFrom(s => s.Settings.JCarouselEntitySettings.ShowTitle && !string.IsNullOrWhiteSpace(s.Settings.Title)));
-
-            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                    c => c.MapFrom(s => s.Settings.JCarouselEntitySettings.ShowTitle && !string.IsNullOrWhiteSpace(s.Settings.Title)))
                 .ForMember(
                     c => c.ProductSimples,
-                    c => c.MapFrom(s => s.Products));
-
-            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                    c => c.MapFrom(s => s.Products))
                 .ForMember(
                     c => c.SubCategories,
-                    c => c.MapFrom(s => s.SubCategories));
-
-            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                    c => c.MapFrom(s => s.SubCategories))
                 .ForMember(
                     c => c.Manufacturers,
-                    c => c.MapFrom(s => s.Manufacturers));
-
-            this.CreateMap<JCarouselsModelDto, JCarouselModel>()
+                    c => c.MapFrom(s => s.Manufacturers))
                 .ForMember(
                     c => c.Vendors,
                     c => c.MapFrom(s => s.Vendors));
@@ -84,9 +73,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<OrderDto, OrderModel>()
                 .ForMember(
                     c => c.CreationDate,
-                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOnUtc)));
-
-            this.CreateMap<OrderDto, OrderModel>()
+                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOnUtc)))
                 .ForMember(
                     c => c.OrderTotalPrice,
                     c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency));
@@ -94,44 +81,28 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
                 .ForMember(
                     c => c.Name,
-                    c => c.MapFrom(s => s.Name.Trim()));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.Name.Trim()))
                 .ForMember(
                     c => c.ShortDescription,
-                    c => c.MapFrom(s => s.ShortDescription));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.ShortDescription))
                 .ForMember(
                     c => c.ReviewsCount,
-                    c => c.MapFrom(s => s.ReviewOverviewModel.TotalReviews));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.ReviewOverviewModel.TotalReviews))
                 .ForMember(
                     c => c.AverageReview,
-                    c => c.MapFrom(s => s.ReviewOverviewModel.RatingSum));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.ReviewOverviewModel.RatingSum))
                 .ForMember(
                     c => c.DefaultPictureModel,
-                    c => c.MapFrom(s => s.DefaultPictureModel.ImageUrl));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.DefaultPictureModel.ImageUrl))
                 .ForMember(
                     c => c.IsInWishlist,
-                    c => c.MapFrom(s => s.AddToWishlistModel.Disabled));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.AddToWishlistModel.Disabled))
                 .ForMember(
                     c => c.ProductPrice,
-                    c => c.MapFrom(s => s.ProductPrice));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.ProductPrice))
                 .ForMember(
                     c => c.ProductPriceRangeModel,
-                    c => c.MapFrom(s => s.ProductsPriceRange));
-
-            this.CreateMap<ProductOverviewModelDto, ProductSimpleModel>()
+                    c => c.MapFrom(s => s.ProductsPriceRange))
                 .ForMember(
                     c => c.CanAddToCart,
                     c => c.MapFrom(s => s.AddToCartInformation.BasicallyInfo.IsEnabled));
@@ -139,14 +110,10 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
                 .ForMember(
                     c => c.OldPrice,
-                    c => c.MapFrom(s => s.OldPrice));
-
-            this.CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
+                    c => c.MapFrom(s => s.OldPrice))
                 .ForMember(
                     c => c.Price,
-                    c => c.MapFrom(s => s.Price));
-
-            this.CreateMap<ProductOverviewProductPriceModelDto, ProductOverviewProductPriceModel>()
+                    c => c.MapFrom(s => s.Price))
                 .ForMember(
                     c => c.PriceValue,
                     c => c.MapFrom(s => s.Product.PriceValue));
@@ -176,9 +143,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<SubscriptionBenefitsDto, SubscriptionBenefitsModel>()
                 .ForMember(
                     c => c.PriceModel,
-                    c => c.MapFrom(s => s.PriceModel));
-
-            this.CreateMap<SubscriptionBenefitsDto, SubscriptionBenefitsModel>()
+                    c => c.MapFrom(s => s.PriceModel))
                 .ForMember(
                     c => c.ProductPriceModel,
                     c => c.MapFrom(s => s.ProductPriceModel));
@@ -191,44 +156,34 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<AddressDto, AddressModel>()
                 .ForMember(
                     c => c.City,
-                    c => c.MapFrom(s => s.City));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.City))
                 .ForMember(
                     c => c.Address1,
-                    c => c.MapFrom(s => s.Address1));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.Address1))
                 .ForMember(
                     c => c.Address2,
-                    c => c.MapFrom(s => s.Address2));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.Address2))
                 .ForMember(
                     c => c.ZipPostalCode,
-                    c => c.MapFrom(s => s.ZipPostalCode));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.ZipPostalCode))
                 .ForMember(
                     c => c.DisableCounty,
-                    c => c.MapFrom(s => s.DisableCounty));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.DisableCounty))
                 .ForMember(
                     c => c.DisableCity,
-                    c => c.MapFrom(s => s.DisableCity));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.DisableCity))
                 .ForMember(
                     c => c.DisableStateProvince,
-                    c => c.MapFrom(s => s.DisableStateProvince));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.DisableStateProvince))
                 .ForMember(
                     c => c.LatLong,
-                    c => c.MapFrom(s => $"{s.Latitude};{s.Longitude}"));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => $"{s.Latitude};{s.Longitude}"))
                 .ForMember(
                     c => c.DisableZipCode,
-                    c => c.MapFrom(s => s.DisableZipCode));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.DisableZipCode))
                 .ForMember(
                     c => c.DisableAddress1,
-                    c => c.MapFrom(s => s.DisableAddress1));
-            this.CreateMap<AddressDto, AddressModel>()
+                    c => c.MapFrom(s => s.DisableAddress1))
                 .ForMember(
                     c => c.DisableAddress2,
                     c => c.MapFrom(s => s.DisableAddress2));
@@ -236,29 +191,19 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
                 .ForMember(
                     c => c.CreatedOnUtc,
-                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOnUtc)));
-
-            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                    c => c.MapFrom(s => DateTime.Parse(s.CreatedOnUtc)))
                 .ForMember(
                     c => c.OrderSubtotal,
-                    c => c.MapFrom(s => s.OrderSubtotal.PriceWithCurrency));
-
-            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                    c => c.MapFrom(s => s.OrderSubtotal.PriceWithCurrency))
                 .ForMember(
                     c => c.OrderTotal,
-                    c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency));
-
-            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                    c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency))
                 .ForMember(
                     c => c.OrderShipping,
-                    c => c.MapFrom(s => s.OrderShipping.PriceWithCurrency));
-
-            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                    c => c.MapFrom(s => s.OrderShipping.PriceWithCurrency))
                 .ForMember(
                     c => c.PaymentMethodAdditionalFeeWithTax,
-                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeWithTax.PriceWithCurrency));
-
-            this.CreateMap<OrderDetailsDto, OrderDetailsModel>()
+                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeWithTax.PriceWithCurrency))
                 .ForMember(
                     c => c.OrderDiscount,
                     c => c.MapFrom(s => s.OrderDiscount.PriceWithCurrency));
@@ -266,9 +211,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<OrderItemDto, OrderItemModel>()
                 .ForMember(
                     c => c.UnitPriceInclTax,
-                    c => c.MapFrom(s => s.UnitPriceInclTax.PriceWithCurrency));
-
-            this.CreateMap<OrderItemDto, OrderItemModel>()
+                    c => c.MapFrom(s => s.UnitPriceInclTax.PriceWithCurrency))
                 .ForMember(
                     c => c.UnitPriceExclTax,
                     c => c.MapFrom(s => s.UnitPriceExclTax.PriceWithCurrency));
@@ -276,29 +219,19 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
                 .ForMember(
                     c => c.SubTotalInclTax,
-                    c => c.MapFrom(s => s.SubTotalInclTax.PriceWithCurrency));
-
-            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                    c => c.MapFrom(s => s.SubTotalInclTax.PriceWithCurrency))
                 .ForMember(
                     c => c.SubTotalExclTax,
-                    c => c.MapFrom(s => s.SubTotalExclTax.PriceWithCurrency));
-
-            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                    c => c.MapFrom(s => s.SubTotalExclTax.PriceWithCurrency))
                 .ForMember(
                     c => c.OrderShipping,
-                    c => c.MapFrom(s => s.OrderShipping.PriceWithCurrency));
-
-            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                    c => c.MapFrom(s => s.OrderShipping.PriceWithCurrency))
                 .ForMember(
                     c => c.PaymentMethodAdditionalFeeInclTax,
-                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeInclTax.PriceWithCurrency));
-
-            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeInclTax.PriceWithCurrency))
                 .ForMember(
                     c => c.PaymentMethodAdditionalFeeExclTax,
-                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeExclTax.PriceWithCurrency));
-
-            this.CreateMap<CoreOrderTotalsModelDto, CoreOrderTotalsModel>()
+                    c => c.MapFrom(s => s.PaymentMethodAdditionalFeeExclTax.PriceWithCurrency))
                 .ForMember(
                     c => c.OrderTotal,
                     c => c.MapFrom(s => s.OrderTotal.PriceWithCurrency));
@@ -311,9 +244,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<CoreShippingMethodModelDto, CoreShippingMethodModel>()
                 .ForMember(
                     c => c.IsSelected,
-                    c => c.MapFrom(s => s.BasicInformation.IsSelected));
-
-            this.CreateMap<CoreShippingMethodModelDto, CoreShippingMethodModel>()
+                    c => c.MapFrom(s => s.BasicInformation.IsSelected))
                 .ForMember(
                     c => c.Fee,
                     c => c.MapFrom(s => s.Fee.PriceWithCurrency));
@@ -336,9 +267,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<SubCategoryModelDto, SubcategorySimpleModel>()
                 .ForMember(
                     c => c.Name,
-                    c => c.MapFrom(s => s.Name.Trim()));
-
-            this.CreateMap<SubCategoryModelDto, SubcategorySimpleModel>()
+                    c => c.MapFrom(s => s.Name.Trim()))
                 .ForMember(
                     c => c.SeName,
                     c => c.MapFrom(s => s.SeName.Trim()));
@@ -346,9 +275,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<ProductReviewModelDto, ProductReviewModel>()
                 .ForMember(
                     c => c.Title,
-                    c => c.MapFrom(s => s.Title.Trim()));
-
-            this.CreateMap<ProductReviewModelDto, ProductReviewModel>()
+                    c => c.MapFrom(s => s.Title.Trim()))
                 .ForMember(
                     c => c.WrittenOnStr,
                     c => c.MapFrom(s => DateTime.Parse(s.WrittenOnStr)));
@@ -371,14 +298,10 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>()
                 .ForMember(
                     c => c.OldPrice,
-                    c => c.MapFrom(s => s.OldPrice));
-
-            this.CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>()
+                    c => c.MapFrom(s => s.OldPrice))
                 .ForMember(
                     c => c.Price,
-                    c => c.MapFrom(s => s.Price));
-
-            this.CreateMap<ProductDetailsModelDto.ProductPriceModelDto, ProductPriceModel>()
+                    c => c.MapFrom(s => s.Price))
                 .ForMember(
                     c => c.IsKilled,
                     c => c.MapFrom(s => s.Price == s.OldPrice));
@@ -386,9 +309,7 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<ProductAttributeValueModelDto, ProductAttributeValueModel>()
                 .ForMember(
                     c => c.PriceAdjustment,
-                    c => c.MapFrom(s => s.PriceAdjustment));
-
-            this.CreateMap<ProductAttributeValueModelDto, ProductAttributeValueModel>()
+                    c => c.MapFrom(s => s.PriceAdjustment))
                 .ForMember(
                     c => c.ColorSquaresRgb,
                     c => c.MapFrom(s => string.IsNullOrWhiteSpace(s.ColorSquaresRgb) ? (Color?)null : Color.FromArgb(int.Parse(s.ColorSquaresRgb, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture))));
@@ -396,14 +317,10 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<TopicModelDto, TopicModel>()
                 .ForMember(
                     c => c.Title,
-                    c => c.MapFrom(s => s.Title.Trim()));
-
-            this.CreateMap<TopicModelDto, TopicModel>()
+                    c => c.MapFrom(s => s.Title.Trim()))
                 .ForMember(
                     c => c.Body,
-                    c => c.MapFrom(s => s.Body.Trim()));
-
-            this.CreateMap<TopicModelDto, TopicModel>()
+                    c => c.MapFrom(s => s.Body.Trim()))
                 .ForMember(
                     c => c.CreatedOn,
                     c => c.MapFrom(s => DateTime.Parse(s.CreatedOn)));
@@ -416,19 +333,13 @@ namespace DalvoZo.Core.Mapping
             this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
                 .ForMember(
                     c => c.UnitPrice,
-                    c => c.MapFrom(s => s.UnitPrice));
-
-            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                    c => c.MapFrom(s => s.UnitPrice))
                 .ForMember(
                     c => c.SubTotal,
-                    c => c.MapFrom(s => s.SubTotal));
-
-            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                    c => c.MapFrom(s => s.SubTotal))
                 .ForMember(
                     c => c.Discount,
-                    c => c.MapFrom(s => s.Discount));
-
-            this.CreateMap<ShoppingCartItemModelDto, ShoppingCartItemModel>()
+                    c => c.MapFrom(s => s.Discount))
                 .ForMember(
                     c => c.ShoppingCartPictureModel,
                     c => c.MapFrom(s => s.Picture.ImageUrl));
