@@ -261,9 +261,12 @@ public class AccountJobTests
             var quantity = shop.Phone.Find("Picker \"Cantitate\"");
             var toasts = Toasts("tap Trimite cererea", $"pick {quantity} 1", "pick " + shop.Phone.Find("Picker \"Motivul") + " Produs defect",
                 "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Rambursare în cont bancar", "tap Trimite cererea",
-                "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Voucher", "tap Trimite cererea");
+                "pick " + shop.Phone.Find("Picker \"Acțiunea") + " Voucher", "tap Altă adresă", "tap Trimite cererea"); // no pickup address added
+            Assert.Contains("Adăugați adresa de ridicare sau folosiți adresa de livrare", shop.Phone.Screen());
+            toasts.AddRange(Toasts("tap Folosește adresa de livrare a comenzii", "tap Trimite cererea"));
 
-            Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Unele câmpuri sunt necompletate sau nu conțin date valide", "Cererea ta a fost inregistrată" }, toasts);
+            Assert.Equal(new[] { "Unele câmpuri sunt necompletate sau nu conțin date valide", "Unele câmpuri sunt necompletate sau nu conțin date valide",
+                "Unele câmpuri sunt necompletate sau nu conțin date valide", "Cererea ta a fost inregistrată" }, toasts);
             var request = Assert.Single(shop.Store.ReturnRequests, r => r.OrderId == 500);
             Assert.Equal(("Produs defect", "Voucher"), (request.Reason, request.Action));
             Assert.Equal(1, Assert.Single(request.Quantities).Value);

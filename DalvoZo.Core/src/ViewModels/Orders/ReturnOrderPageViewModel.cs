@@ -195,7 +195,7 @@ namespace DalvoZo.Core.ViewModels.Orders
 
             InvalidAddress = !ReturnRequestModel.UseShippingAddress && !_addressInserted;
 
-            if (ReturnRequestModel.OrderItems.All(order => order.QuantityToReturn <= 0) ||
+            if (InvalidAddress || ReturnRequestModel.OrderItems.All(order => order.QuantityToReturn <= 0) ||
                 (ReturnRequestModel.ReturnRequestActionId == 3 && (SelectedBank <= 0 || string.IsNullOrWhiteSpace(ReturnRequestModel.BankAccount))))
             {
                 IsBusy = false;
