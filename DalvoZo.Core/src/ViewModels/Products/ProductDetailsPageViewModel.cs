@@ -1998,20 +1998,24 @@ public sealed class ProductDetailsPageViewModel : BaseViewModel
     private async Task DownloadAttachmentAsync(int downloadId)
     {
         IsBusy = true;
-
-        ToastNotificationService.LongAlert("Se descarcă...");
-
-        // The download id must belong to one of the loaded attachments. Its Name becomes the saved
-        // file name.
-        var attachment = Attachments.FirstOrDefault(a => a.DownloadId == downloadId);
-        if(attachment == null)
+        try
         {
-            return;
+            ToastNotificationService.LongAlert("Se descarcă...");
+
+            // The download id must belong to one of the loaded attachments. Its Name becomes the saved
+            // file name.
+            var attachment = Attachments.FirstOrDefault(a => a.DownloadId == downloadId);
+            if(attachment == null)
+            {
+                return;
+            }
+
+            await DependencyService.Get<ILocalStorageService>()
+                                   .DownloadFileAsync($"{ApiDefaults.BaseApiUrl}/Attachment/DownloadFile?downloadId={downloadId}", attachment.Name, new Dictionary<string, string>());
         }
-
-        await DependencyService.Get<ILocalStorageService>()
-                               .DownloadFileAsync($"{ApiDefaults.BaseApiUrl}/Attachment/DownloadFile?downloadId={downloadId}", attachment.Name, new Dictionary<string, string>());
-
-        IsBusy = false;
+        finally
+        {
+            IsBusy = false;
+        }
     }
 }
