@@ -20,6 +20,7 @@ namespace DalvoZo.Core.Views.Cart
             return new DataTemplate(() =>
             {
                 var invertedBoolConverter = new InvertedBoolConverter();
+                var viewModelSource = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ShoppingCartPageViewModel));
 
                 var root = new StackLayout();
                 var tapGesture = new TapGestureRecognizer();
@@ -79,10 +80,12 @@ namespace DalvoZo.Core.Views.Cart
 
                 var decreaseButton = new Button { Text = "-" };
                 decreaseButton.SetBinding(Button.CommandParameterProperty, ".");
+                decreaseButton.SetBinding(Button.CommandProperty, new Binding(nameof(ShoppingCartPageViewModel.DecreseQuantityCommand), source: viewModelSource));
                 quantityLayout.Children.Add(decreaseButton);
 
                 var increaseButton = new Button { Text = "+" };
                 increaseButton.SetBinding(Button.CommandParameterProperty, ".");
+                increaseButton.SetBinding(Button.CommandProperty, new Binding(nameof(ShoppingCartPageViewModel.IncreseQuantityCommand), source: viewModelSource));
                 increaseButton.SetBinding(VisualElement.IsVisibleProperty, nameof(ShoppingCartItemModel.IsGiftProduct), converter: invertedBoolConverter);
                 quantityLayout.Children.Add(increaseButton);
 
@@ -93,6 +96,7 @@ namespace DalvoZo.Core.Views.Cart
 
                 var removeButton = new Button();
                 removeButton.SetBinding(Button.CommandParameterProperty, ".");
+                removeButton.SetBinding(Button.CommandProperty, new Binding(nameof(ShoppingCartPageViewModel.RemoveProductCommand), source: viewModelSource));
                 // The remove button is hidden for gifts, so gift lines cannot be removed from this
                 // view.
                 removeButton.SetBinding(VisualElement.IsVisibleProperty, nameof(ShoppingCartItemModel.IsGiftProduct), converter: invertedBoolConverter);

@@ -22,6 +22,8 @@ namespace DalvoZo.Core.Views.SideMenu
                 // "." binds the whole brand item, so a tap hands over the brand itself rather than
                 // one of its properties.
                 tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty,
+                    new Binding("ManufacturerCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(BrandsPageViewModel))));
                 image.GestureRecognizers.Add(tapGesture);
 
                 return image;
