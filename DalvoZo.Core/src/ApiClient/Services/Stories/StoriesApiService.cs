@@ -23,7 +23,7 @@ namespace DalvoZo.Core.ApiClient.Services.Stories
                 var (statusCode, storiesModelDto) = await RequestAsync<StoriesModelDto>(
                     ApiDefaults.GetStoriesEndpoint,
                     Method.Get,
-                    body: new List<QueryParameter>
+                    queryParameters: new List<QueryParameter>
                     {
                         new("aspectRatioValue", aspectRatio.ToString(CultureInfo.InvariantCulture))
                     });
