@@ -89,7 +89,7 @@ public static class RoutesAccount
             store.Out.WriteLine($"[mail] {customer.Email} | Recuperare parolă | {link}");
             return J(model with { Result = "Un e-mail cu instrucțiuni a fost trimis" });
         }));
-        app.MapPost(F + "Customer/PasswordRecoveryConfirm", (HttpContext c) => Customer(c, _ => Recovery(store, c, out var customer) is > 0 and var failure ? Status(failure) : J(new { email = customer.Email })));
+        app.MapGet(F + "Customer/PasswordRecoveryConfirm", (HttpContext c) => Customer(c, _ => Recovery(store, c, out var customer) is > 0 and var failure ? Status(failure) : J(new { email = customer.Email })));
         app.MapPost(F + "Customer/PasswordRecoveryConfirmPOST", (HttpContext c) => Customer(c, _ =>
         {
             if (Recovery(store, c, out var customer) is > 0 and var failure) return Status(failure == 406 ? 400 : failure);

@@ -46,7 +46,7 @@ namespace DalvoZo.Core.ApiClient.Services.Customer
         {
             try
             {
-                return await RequestAsync<object>(ApiDefaults.PasswordRecoveryConfirmEndpoint, Method.Post, null, new List<QueryParameter>
+                return await RequestAsync<object>(ApiDefaults.PasswordRecoveryConfirmEndpoint, Method.Get, null, new List<QueryParameter>
                 {
                     new QueryParameter("token", passwordRecoveryToken),
                     new QueryParameter("email", email),
