@@ -312,7 +312,7 @@ namespace DalvoZo.Core.Mapping
                     c => c.MapFrom(s => s.PriceAdjustment))
                 .ForMember(
                     c => c.ColorSquaresRgb,
-                    c => c.MapFrom(s => string.IsNullOrWhiteSpace(s.ColorSquaresRgb) ? (Color?)null : Color.FromArgb(int.Parse(s.ColorSquaresRgb, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture))));
+                    c => c.MapFrom(s => string.IsNullOrWhiteSpace(s.ColorSquaresRgb) ? (Color?)null : (Color)ColorExtensions.FromHex(s.ColorSquaresRgb)));
 
             this.CreateMap<TopicModelDto, TopicModel>()
                 .ForMember(
